@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Wait means the baluster is not moving.
+/// </summary>
+public enum BalusterState
+{
+	Open,
+	Close,
+	Wait
+}

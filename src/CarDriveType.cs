@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The three drive layouts for a car.
+/// </summary>
+enum CarDriveType
+{
+    FrontWheelDrive,
+    RearWheelDrive,
+    FourWheelDrive
+}

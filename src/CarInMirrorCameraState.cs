@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// In and Out are movements; Wait means idle.
+/// </summary>
+public enum CarInMirrorCameraState
+{
+	In,
+	Out,
+	Wait,
+}

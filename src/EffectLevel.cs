@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The quality levels, from Fast up to Good.
+/// </summary>
+public enum EffectLevel
+{
+	Fast,
+	Simple,
+	Good,
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PlayerTrailerMode : MonoBehaviour
+{
+    public Transform[] wheels;
+
+    public void SetReplayInfo(ReplayInformation replayInfo)
+    {
+    }
+}

@@ -1,0 +1,16 @@
+#region
+
+using UnityEngine;
+using UnityEditor;
+
+#endregion
+
+namespace SA.IOSDeploy {
+	[System.Serializable]
+	public class Flag  {
+		public string Name;
+		public FlagType Type;
+		public bool IsOpen = true;
+	}
+
+}

@@ -1,0 +1,66 @@
+using UnityEngine;
+
+/// <summary>
+/// Tilt steering: the device's sideways gravity becomes a steer value, doubled so about half tilt
+/// reaches full lock.
+/// </summary>
+public class TiltInput : MonoBehaviour
+{
+	private bool isEnable = false;
+	public float OutputValue
+	{
+		get { return outputValue; }
+		set { outputValue = value; }
+	}
+	public bool IsEnable
+	{
+		get { return isEnable; }
+		set { isEnable = value; }
+	}
+
+	private Gyroscope gyro;
+	private bool gyroBool;
+	private float outputValue;
+
+	private void Start()
+	{
+		gyroBool = SystemInfo.supportsGyroscope;
+		if (gyroBool)
+		{
+			gyro = Input.gyro;
+			gyro.enabled = true;
+		}
+	}
+
+	private void Update()
+	{
+		if (isEnable)
+		{
+			if (gyroBool)
+			{
+				// Gyro gravity x runs -1..1; doubling and clamping the top gives a 0.5 tilt → 1.
+				// Only the upper bound is clamped, so the full left range reaches -2.
+				float gVectorX = gyro.gravity.x;
+				gVectorX *= 2;
+				if (gVectorX > 1)
+				{
+					gVectorX = 1;
+				}
+				outputValue = gVectorX;
+			}else
+			{
+				// Without a gyroscope or accelerometer, outputValue keeps its last value.
+				if (SystemInfo.supportsAccelerometer)
+				{
+					float gVectorX = Input.acceleration.x * 2;
+					if(gVectorX > 1)
+					{
+						gVectorX = 1;
+					}
+					outputValue = gVectorX;
+				}
+			}
+		}
+
+	}
+}
