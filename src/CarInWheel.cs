@@ -1,12 +1,5 @@
 using UnityEngine;
 
-public enum CarInWheelAxie
-{
-	X,
-	Y,
-	Z
-}
-
 public class CarInWheel : MonoBehaviour {
 
 	public CarInWheelAxie _carInWheelAxie;

@@ -10,4 +10,6 @@ public enum CarType
 	car2 = 2,
 	car3 = 3,
 	TypeNUM = 1,
+	CAR_C = car1,
+	CAR_MAXNUM = TypeNUM,
 }

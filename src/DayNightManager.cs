@@ -218,7 +218,7 @@ public class DayNightManager {
                 l.intensity = _LightIntensity;
                 // Soft shadows are used only when the saved quality is HIGH; this reads
                 // GameSave.instance, which must already exist.
-                if (GameSave.instance.quality == QUALITY.HIGH)
+                if (GameSave.instance.quality == GameSave.Quality.High)
                 { 
                     l.shadows = LightShadows.Soft;
                     l.shadowStrength = _ShadowStrength;        

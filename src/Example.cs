@@ -23,8 +23,8 @@ public class Example : MonoBehaviour
 		                      GUILayout.MinHeight (Screen.height * 0.1f))) {
 
 			// Reading the instance first makes sure the singleton exists before initAD is called.
-			XQBanner ad = XQBanner.instance;
-			XQBanner.instance.initAD ();
+			XQBannerManager ad = XQBannerManager.instance;
+			XQBannerManager.instance.initAD ();
 
 		}
 
@@ -32,7 +32,7 @@ public class Example : MonoBehaviour
 		                      GUILayout.MinWidth (Screen.width * 0.1f), 
 		                      GUILayout.MinHeight (Screen.height * 0.1f))) {
 
-			XQBanner.instance.showAD ();
+			XQBannerManager.instance.showAD ();
 		
 		}
 
@@ -40,7 +40,7 @@ public class Example : MonoBehaviour
 		                      GUILayout.MinWidth (Screen.width * 0.1f), 
 		                      GUILayout.MinHeight (Screen.height * 0.1f))) {
 
-			XQBanner.instance.hideAD ();
+			XQBannerManager.instance.hideAD ();
 		}
 
 		
@@ -115,7 +115,7 @@ public class Example : MonoBehaviour
 		                      GUILayout.MinWidth (Screen.width * 0.1f), 
 		                      GUILayout.MinHeight (Screen.height * 0.1f))) {
 
-			XQUMengSocial.instance.openShareWithType(SocialType.Type_QQ,"分享测试");
+			XQUMengSocial.instance.openShareWithType(SocialType.QQ,"分享测试");
 
 		}
 
@@ -123,21 +123,21 @@ public class Example : MonoBehaviour
 		                      GUILayout.MinWidth (Screen.width * 0.1f), 
 		                      GUILayout.MinHeight (Screen.height * 0.1f))) {
 			
-			XQUMengSocial.instance.openShareWithType(SocialType.Type_WeChat,"分享测试");
+			XQUMengSocial.instance.openShareWithType(SocialType.Wechat,"分享测试");
 		}
 
 		if (GUILayout.Button ("分享-Facebook",
 		                      GUILayout.MinWidth (Screen.width * 0.1f),
 		                      GUILayout.MinHeight (Screen.height * 0.1f))) {
 			
-			XQUMengSocial.instance.openShareWithType(SocialType.Type_Facebook,"分享测试");
+			XQUMengSocial.instance.openShareWithType(SocialType.Facebook,"分享测试");
 		}
 
 		if (GUILayout.Button ("分享-Twitter",
 		                      GUILayout.MinWidth (Screen.width * 0.1f),
 		                      GUILayout.MinHeight (Screen.height * 0.1f))) {
 
-			XQUMengSocial.instance.openShareWithType(SocialType.Type_Twitter,"分享测试");
+			XQUMengSocial.instance.openShareWithType(SocialType.Twitter,"分享测试");
 		}
 		
 		GUILayout.EndArea ();

@@ -11,18 +11,18 @@ public class ExampleBanner : MonoBehaviour
         // and 30% of the screen height.
         if (GUI.Button(new Rect(Screen.width * 0.5f - 100,Screen.height*0.1f,200,100), "Banner 初始化"))
         {
-            XQBanner ad = XQBanner.instance;
-            XQBanner.instance.initAD();
+            XQBannerManager ad = XQBannerManager.instance;
+            XQBannerManager.instance.initAD();
         }
         
         if (GUI.Button(new Rect(Screen.width * 0.5f -100,Screen.height*0.2f,200,100), "Banner 展示"))
         {
-            XQBanner.instance.showAD();
+            XQBannerManager.instance.showAD();
         }
 
         if (GUI.Button(new Rect(Screen.width * 0.5f  - 100,Screen.height*0.3f,200,100), "Banner 隐藏"))
         {
-            XQBanner.instance.hideAD();
+            XQBannerManager.instance.hideAD();
         }
     }
 }

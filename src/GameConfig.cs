@@ -11,6 +11,11 @@ public class GameConfig
     public const int onePageLevels = 10;
 
     /// <summary>
+    /// The width the UI is laid out for; GameTools.GetDisplayWidth never returns less.
+    /// </summary>
+    public const float Max_width = 1920f;
+
+    /// <summary>
     /// 当前关卡
     /// </summary>
     private static int level = 0;

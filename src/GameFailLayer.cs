@@ -130,7 +130,7 @@ public class GameFailLayer : MonoBehaviour
         }
         // Past the last car there is no next level; returning here leaves the retry and next
         // buttons as they were from the previous showing.
-        if (car > (int)CarType.Car3 || car < (int)CarType.Car1)
+        if (car > (int)CarType.car3 || car < (int)CarType.car1)
         {
             Debug.Log("car type error");
             return;
@@ -195,7 +195,7 @@ public class GameFailLayer : MonoBehaviour
         {
             car = (int)GameSave.instance.currentCar;
         }
-        if (car > (int)CarType.Car3 || car < (int)CarType.Car1)
+        if (car > (int)CarType.car3 || car < (int)CarType.car1)
         {
             Debug.Log("car type error");
             return;

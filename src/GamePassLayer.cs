@@ -52,14 +52,14 @@ public class GamePassLayer : MonoBehaviour {
 	}
 
 	public void InitUI() {
-		if (GameConfig.m_language == GameConfig.Language.CN) {
-			misson.SetSpriteImage("mission-title-cn");
-			title.SetSpriteImage("success-title-cn");
-			yourtime.SetSpriteImage("your-time-cn");
-			besttime.SetSpriteImage("best-time-cn");
-			score.SetSpriteImage("score-cn");
-			targettime.SetSpriteImage("target-time-cn");
-			btnupgrade.setButtonImages("upgrade-cn");
+		if (GameConfig.m_language == GameLanguage.CHINESE) {
+			GameTools.SetSpriteImage(misson, "mission-title-cn");
+			GameTools.SetSpriteImage(title, "success-title-cn");
+			GameTools.SetSpriteImage(yourtime, "your-time-cn");
+			GameTools.SetSpriteImage(besttime, "best-time-cn");
+			GameTools.SetSpriteImage(score, "score-cn");
+			GameTools.SetSpriteImage(targettime, "target-time-cn");
+			GameTools.setButtonImages(btnupgrade, "upgrade-cn");
 		}
 		btnupgrade.gameObject.SetActive(false);
 	}
@@ -191,7 +191,7 @@ public class GamePassLayer : MonoBehaviour {
 		}
 		GameSave.LevelState state = GameSave.instance.GetLevelData((CarType)type,nle).nLevelState;
 		//没解锁
-		if(state == GameSave.LevelState.E_LEVEL_STAGE_0)
+		if(state == GameSave.LevelState.Lock)
 		{
 			GameUIManager.instance.m_GameUnLockLayer.unLockLevel = nle;
 			GameUIManager.instance.m_GameUnLockLayer.showLayer();

@@ -64,7 +64,7 @@ public class GamePauseLayer : MonoBehaviour {
 		this.gameObject.SetActive( false);
 	}
 	public void InitUI() {
-		if (GameConfig.m_language == GameConfig.Language.CN) {
+		if (GameConfig.m_language == GameLanguage.CHINESE) {
 			retry.transform.Find("text").GetComponent<UISprite>().spriteName = "setting-retry-text-cn";
 			retry.transform.Find("text").GetComponent<UISprite>().MakePixelPerfect();
 			home.transform.Find("text").GetComponent<UISprite>().spriteName = "setting-home-text-cn";
@@ -160,13 +160,13 @@ public class GamePauseLayer : MonoBehaviour {
 	/// </summary>
 	private void updateQuality() {
 		if (GameSave.instance.quality == GameSave.Quality.Low) {
-			if (GameConfig.m_language == GameConfig.Language.CN) {
+			if (GameConfig.m_language == GameLanguage.CHINESE) {
 				quality.normalSprite = "Quality_Max-cn";
 			} else {
 				quality.normalSprite = QUALITY_MAX;
 			}
 		} else {
-			if (GameConfig.m_language == GameConfig.Language.CN) {
+			if (GameConfig.m_language == GameLanguage.CHINESE) {
 				quality.normalSprite = "Quality_Min-cn";
 			} else {
 				quality.normalSprite = QUALITY_MIN;

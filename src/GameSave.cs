@@ -1,6 +1,4 @@
-using ALDEDOR;
 using System.Runtime.Serialization.Formatters.Binary;
-using CnControls;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 

@@ -69,7 +69,7 @@ public class GameShopLayer : MonoBehaviour
     {
         // Only the Chinese build swaps title sprites. Other languages keep the sprites set on the
         // prefab.
-        if (GameConfig.m_language == Language.CN)
+        if (GameConfig.m_language == GameLanguage.CHINESE)
         {
             btnUnlimitedRepaired.GetComponent<ShopItem>().title.GetComponent<UISprite>().spriteName = "shopunlimitedrepairtext-cn";
             btnDouble.GetComponent<ShopItem>().title.GetComponent<UISprite>().spriteName = "shopdoublescoretext-cn";

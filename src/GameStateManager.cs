@@ -28,6 +28,7 @@ public class GameStateManager : Singleton<GameStateManager>
         NGUISetting,
         NGUIShop,
         NGUIPaint,
+        Idle,
     };
 
     GameState m_GameState;        

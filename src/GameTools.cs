@@ -1,4 +1,3 @@
-using ALDEDOR;
 using System.Net.Sockets;
 using UnityEngine;
 

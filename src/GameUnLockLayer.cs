@@ -54,7 +54,7 @@ public class GameUnLockLayer : MonoBehaviour
 
     public void InitUI()
     {
-        if (GameConfig.m_language == Language.CN)
+        if (GameConfig.m_language == GameLanguage.CHINESE)
         {
             GameTools.SetSpriteImage(m_SpriteBuy, "unlock-buy-des-cn");
             GameTools.SetSpriteImage(m_SpriteFree, "unlock-vedio-des-cn");

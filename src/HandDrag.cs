@@ -97,7 +97,7 @@ public class HandDrag : MonoBehaviour
 		// Normal-size layout first; on big screens it is fully recomputed at double size.
 		bgRect.width = width * dpi;
 		bgRect.height = bgRect.width / scaleBg;
-		if (PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left)
+		if (PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT)
 		{
 			// The pedal sits on the opposite side from the steering buttons, so Left measures from
 			// the right edge.
@@ -112,7 +112,7 @@ public class HandDrag : MonoBehaviour
 		{
 			bgRect.width = width * dpi * 2;
 			bgRect.height = bgRect.width / scaleBg;
-			if (PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left)
+			if (PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT)
 			{
 				bgRect.x = Screen.width - pointx * dpi * 2 - bgRect.width * 0.5f;
 			}else

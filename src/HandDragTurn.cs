@@ -98,7 +98,7 @@ public class HandDragTurn : MonoBehaviour {
 		
 		bgRect.width = width*dpi;
 		bgRect.height = bgRect.width/scaleBg;
-		if( PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left )
+		if( PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT )
 		{
 			bgRect.x = pointx*dpi-bgRect.width*0.5f;
 		}
@@ -116,7 +116,7 @@ public class HandDragTurn : MonoBehaviour {
 			bgRect.width = width*dpi*2;
 			bgRect.height = bgRect.width/scaleBg;
 			
-			if( PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left )
+			if( PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT )
 			{
 				bgRect.x = pointx*dpi*2-bgRect.width*0.5f;
 			}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using XQPlugins;
-using ALDEDOR;
 
 /// <summary>
 /// A level cell showing lock, unlock or pass state, and unlocking a locked level after a finished

@@ -1,5 +1,4 @@
 using System.Collections;
-using ALDEDOR;
 using UnityEngine;
 
 /// <summary>
@@ -23,7 +22,7 @@ public class LoadingScene : Singleton<LoadingScene>
 
     void Start()
     {
-        if (GameConfig.m_language == GameLanguage.ChineseLang)
+        if (GameConfig.m_language == GameLanguage.CHINESE)
         {
             loading.text = "载入中...";
             loading.MakePixelPerfect();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ALDEDOR;
 
 /// <summary>
 /// Swaps sprite names on the first of UISprite, UIImageButton or UIButton found; adjustName and

@@ -72,7 +72,7 @@ public class MyCarBrake : MonoBehaviour {
 		// right edge. In TILT mode it sits half a density unit from the chosen edge.
 		if(PlayerControlConfig.playerControlMode != PlayerControlMode.TILT)
 		{
-			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left)
+			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT)
 			{
 				texRect.x = Screen.width-pointx*dpi-texRect.width/2;
 			}
@@ -83,7 +83,7 @@ public class MyCarBrake : MonoBehaviour {
 		}
 		else
 		{
-			if( PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left )
+			if( PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT )
 			{
 				texRect.x = 0.5f*dpi-texRect.width*0.5f;
 			}
@@ -102,7 +102,7 @@ public class MyCarBrake : MonoBehaviour {
 			
 			if(PlayerControlConfig.playerControlMode != PlayerControlMode.TILT)
 			{
-				if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left)
+				if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT)
 				{
 					texRect.x = Screen.width-pointx*dpi*2-texRect.width/2;
 				}
@@ -113,7 +113,7 @@ public class MyCarBrake : MonoBehaviour {
 			}
 			else
 			{
-				if( PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left )
+				if( PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT )
 				{
 					texRect.x = 0.5f*dpi*2-texRect.width*0.5f;
 				}

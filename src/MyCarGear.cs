@@ -91,7 +91,7 @@ public class MyCarGear : MonoBehaviour {
 		texRect.height = gearHeight*dpi;
 		texRect.width = texRect.height *texScale;
 		
-		if( PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left )
+		if( PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT )
 		{
 			texRect.x = Screen.width-pointx*dpi-texRect.width/2;
 		}
@@ -107,7 +107,7 @@ public class MyCarGear : MonoBehaviour {
 		{
 			texRect.height = gearHeight*dpi*2;
 			texRect.width = texRect.height * texScale;
-			if( PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left )
+			if( PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT )
 			{
 				texRect.x = Screen.width-pointx*dpi*2-texRect.width/2;
 			}

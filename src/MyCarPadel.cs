@@ -85,7 +85,7 @@ public class MyCarPadel : MonoBehaviour {
 		
 		padelBGRect.height = height*dpi;
 		padelBGRect.width = textureBgScale*padelBGRect.height;
-		if(PlayerControlConfig.playerControlDirection == PlayerControlConfig.PlayerControlDirection.RIGHT){
+		if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.RIGHT){
 			padelBGRect.x = Screen.width - pointx*dpi- padelBGRect.width*0.5f;
 		}else{
 			padelBGRect.x = pointx*dpi - padelBGRect.width*0.5f;
@@ -98,7 +98,7 @@ public class MyCarPadel : MonoBehaviour {
 		if(MathTools.IsBigScreen()){
 			padelBGRect.height = height*dpi*2;
 			padelBGRect.width = textureBgScale*padelBGRect.height;
-			if(PlayerControlConfig.playerControlDirection == PlayerControlConfig.PlayerControlDirection.RIGHT){
+			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.RIGHT){
 				padelBGRect.x = Screen.width - pointx*dpi*2- padelBGRect.width*0.5f;
 			}else{
 				padelBGRect.x = pointx*dpi*2 - padelBGRect.width*0.5f;

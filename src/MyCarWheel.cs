@@ -102,7 +102,7 @@ public class MyCarWheel : MonoBehaviour
 		// screen.
 		wheelRect.height= wheelRadius*dpi*2;
 		wheelRect.width = texScale*wheelRect.height;
-		if(PlayerControlConfig.playerControlDirection == PlayerControlConfig.PlayerControlDirection.LEFT){
+		if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT){
 			wheelRect.x = pointx*dpi-wheelRect.width*0.5f;
 			
 		}else{
@@ -115,7 +115,7 @@ public class MyCarWheel : MonoBehaviour
 		if(MathTools.IsBigScreen()){
 			wheelRect.height = wheelRadius * dpi * 4.0f;
 			wheelRect.width = texScale*wheelRect.height;
-			if(PlayerControlConfig.playerControlDirection == PlayerControlConfig.PlayerControlDirection.LEFT){
+			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT){
 				wheelRect.x = pointx*dpi*2-wheelRect.width*0.5f;
 				
 			}else{

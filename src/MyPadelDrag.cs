@@ -71,7 +71,7 @@ public class MyPadelDrag : MonoBehaviour {
 		
 		texRect.height= height*dpi;
 		texRect.width = texRect.height*textureScale;
-		if(PlayerControlConfig.playerControlDirection == PlayerControlConfig.PlayerControlDirection.RIGHT){
+		if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.RIGHT){
 			texRect.x = Screen.width - pointx*dpi- texRect.width/2.0f;
 			
 		}else{
@@ -84,7 +84,7 @@ public class MyPadelDrag : MonoBehaviour {
 			
 			texRect.height= height*dpi*2;
 			texRect.width = textureScale * texRect.height;
-			if(PlayerControlConfig.playerControlDirection == PlayerControlConfig.PlayerControlDirection.RIGHT){
+			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.RIGHT){
 				texRect.x = Screen.width - pointx * dpi * 2- texRect.width * 0.5f;
 				
 			}else{

@@ -46,7 +46,7 @@ public class SettingLayer : Singleton<SettingLayer> {
 	}
 
 	public void InitUI(){
-		if(GameConfig.m_language == LanguageEnum.CN){
+		if(GameConfig.m_language == GameLanguage.CHINESE){
 			GameTools.setButtonImages(m_ButtonQuality,QUALITY_MAX+"-cn");
 			GameTools.setButtonImages(m_ButtonRestore,"restore"+"-cn");
 		}
@@ -114,13 +114,13 @@ public class SettingLayer : Singleton<SettingLayer> {
 
 	private void updateQuality(){
 		if (GameSave.instance.quality == GameSave.Quality.High) {
-			if(GameConfig.m_language == LanguageEnum.CN){
+			if(GameConfig.m_language == GameLanguage.CHINESE){
 				m_ButtonQuality.normalSprite = QUALITY_MAX+"-cn";
 			}else{
 				m_ButtonQuality.normalSprite = QUALITY_MAX;
 			}
 		} else {
-			if(GameConfig.m_language == LanguageEnum.CN){
+			if(GameConfig.m_language == GameLanguage.CHINESE){
 				m_ButtonQuality.normalSprite = QUALITY_MIN+"-cn";
 			}else{
 				m_ButtonQuality.normalSprite = QUALITY_MIN;

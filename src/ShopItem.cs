@@ -14,7 +14,7 @@ public class ShopItem : MonoBehaviour {
 	}
 
 	void Start(){
-		if (GameConfig.m_language == LanguageEnum.CN) {
+		if (GameConfig.m_language == GameLanguage.CHINESE) {
 			buy.GetComponent<UISprite> ().spriteName = "shopbuytext" + "-" + "cn";
 		}
 	}

@@ -78,7 +78,7 @@ public class ShopLayer : Singleton<ShopLayer> {
 	}
 
 	public void InitUI(){
-		if (GameConfig.m_language == LanguageEnum.CN) {
+		if (GameConfig.m_language == GameLanguage.CHINESE) {
 			btnUnlimitedRepaired.GetComponent<ShopItem>().title.GetComponent<UISprite>().spriteName = "shopunlimitedrepairtext-cn";
 			btnDouble.GetComponent<ShopItem>().title.GetComponent<UISprite>().spriteName = "shopdoublescoretext-cn";
 			btnUnlockAll.GetComponent<ShopItem>().title.GetComponent<UISprite>().spriteName = "shopunlockalltext-cn";

@@ -31,7 +31,7 @@ public class SpalshScene : Singleton<SpalshScene>
         logo.GetComponent<UISprite>().enabled = true;
         MusicControl.instance.PlayMusic(MusicEnum.Menu);
 
-        if (GameConfig.m_language == LanguageEnum.Chinese)
+        if (GameConfig.m_language == GameLanguage.CHINESE)
         {
             tips.text = "轻触屏幕开始游戏！";
             tips.MakePixelPerfect();

@@ -271,7 +271,7 @@ public class SteerButtonInput : MonoBehaviour {
 			TextureLeftRect.height = height * dpi * 2;
 			TextureLeftRect.width = TextureLeftRect.height * texLeftScale;
 
-			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left)
+			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT)
 			{
 				TextureLeftRect.x = (x - centerOffset) * 2 * dpi - TextureLeftRect.width * 0.5f;
 			}else
@@ -284,7 +284,7 @@ public class SteerButtonInput : MonoBehaviour {
 
 			TextureRightRect.width = TextureLeftRect.width;
 			TextureRightRect.height = TextureLeftRect.height;
-			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left)
+			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT)
 			{
 				TextureRightRect.x = (x + centerOffset) * 2 * dpi - TextureRightRect.width * 0.5f;
 			}else
@@ -297,7 +297,7 @@ public class SteerButtonInput : MonoBehaviour {
 			TextureLeftRect.height = height * dpi;
 			TextureLeftRect.width = TextureLeftRect.height * texLeftScale;
 
-			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left)
+			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT)
 			{
 				TextureLeftRect.x = (x - centerOffset) * dpi - TextureLeftRect.width * 0.5f;
 			}else
@@ -308,7 +308,7 @@ public class SteerButtonInput : MonoBehaviour {
 
 			TextureRightRect.width = TextureLeftRect.width;
 			TextureRightRect.height = TextureLeftRect.height;
-			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.Left)
+			if(PlayerControlConfig.playerControlDirection == PlayerControlDirection.LEFT)
 			{
 				TextureRightRect.x = (x + centerOffset) * dpi - TextureRightRect.width * 0.5f;
 			}else

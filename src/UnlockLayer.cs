@@ -67,7 +67,7 @@ public class UnLockLayer : Singleton<UnLockLayer> {
 	}
 
 	public void InitUI(){
-		if (GameConfig.m_language == LanguageEnum.CN) {
+		if (GameConfig.m_language == GameLanguage.CHINESE) {
 
 			GameTools.SetSpriteImage(m_SpriteBuy,"unlock-buy-des-cn");
 			GameTools.SetSpriteImage(m_SpriteFree,"unlock-vedio-des-cn");

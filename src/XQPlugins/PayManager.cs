@@ -66,6 +66,10 @@ namespace XQPlugins
         {
             if (!_init) { return; }
             Debug.Log("OnPay ：" + type);
+            // Store index in the order callback_payScuccess decodes; other types are not sold.
+            int index = Array.IndexOf(new[] { PayType.doubled, PayType.RemoveAds, PayType.RewindTime, PayType.UnLockAllLevels }, type);
+            if (index < 0) { return; }
+            OnPay(index);
         }
 
 

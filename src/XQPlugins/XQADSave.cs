@@ -48,7 +48,7 @@ namespace XQPlugins
         {
             get
             {
-                return m_PluginsSaveData.nEnableAD;
+                return m_PluginsSaveData.nEnableAD && !GameSave.instance.removeAds;
             }
             // Each assignment writes and saves at once, so the choice survives an app kill.
             set

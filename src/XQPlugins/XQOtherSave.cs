@@ -3,7 +3,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace XQPlugins
 {
-	public class XQOtherSave : MonoBehaviour
+	public class XQOtherSave
 	{
 		public struct XQOtherSaveData
 		{

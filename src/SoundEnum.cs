@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// The values index SoundControl's clip cache of 16; Length means no sound and must stay last.
+/// </summary>
+public enum SoundEnum
+{
+	Brake,
+	Gears,
+	CarHorns,
+	LevelUp,
+	GameOver,
+	TeachIn,
+	TeachOut,
+	Engine,
+	Crash,
+	ScoreCur,
+	ScoreBest,
+	ReLive,
+	Button,
+	Star,
+	Score,
+	TireImpact,
+	Length,
+}

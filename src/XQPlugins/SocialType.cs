@@ -1,0 +1,11 @@
+namespace XQPlugins
+{
+    public enum SocialType
+    {
+        QQ,
+        Wechat,
+        Sina,
+        Facebook,
+        Twitter,
+    }
+}
