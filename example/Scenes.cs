@@ -57,14 +57,4 @@ public static partial class Scenes
         scene.loading = Add<UILabel>(root, "loading");
         scene.logo = Add<UISprite>(root, "logo");
     }
-
-    static void Menu()
-    {
-        Make(null, "UI Root", typeof(UIRoot));
-    }
-
-    static void Level(int level)
-    {
-        Make(null, "Level" + level.ToString("D2"));
-    }
 }

@@ -1,0 +1,10 @@
+// MainScene: the main menu.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void Menu()
+    {
+        Make(null, "UI Root", typeof(UIRoot));
+    }
+}
