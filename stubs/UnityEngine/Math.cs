@@ -369,7 +369,6 @@ namespace UnityEngine
             return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).normalized;
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
 
         public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
         {
@@ -525,11 +524,6 @@ namespace UnityEngine
             float pw = 1f / (m30 * p.x + m31 * p.y + m32 * p.z + m33);
             return new Vector3(px * pw, py * pw, pz * pw);
         }
-
-        public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
-            m00 * p.x + m01 * p.y + m02 * p.z + m03,
-            m10 * p.x + m11 * p.y + m12 * p.z + m13,
-            m20 * p.x + m21 * p.y + m22 * p.z + m23);
 
         public Vector3 MultiplyVector(Vector3 v) => new Vector3(
             m00 * v.x + m01 * v.y + m02 * v.z,
@@ -810,7 +804,6 @@ namespace UnityEngine
     {
         private static System.Random s_Random = new System.Random();
 
-        public static void InitState(int seed) { s_Random = new System.Random(seed); }
 
         public static float value => (float)(s_Random.Next(0, 16777217) / 16777216.0);
 

@@ -44,17 +44,6 @@ namespace UnityEngine
         public Vector3 center, size = Vector3.one;
         internal override Bounds Local { get { return new Bounds(center, size); } }
     }
-    public class SphereCollider : Collider
-    {
-        public Vector3 center; public float radius = 0.5f;
-        internal override Bounds Local { get { return new Bounds(center, Vector3.one * radius * 2); } }
-    }
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center; public float radius = 0.5f, height = 2f;
-        internal override Bounds Local { get { return new Bounds(center, new Vector3(radius * 2, Mathf.Max(height, radius * 2), radius * 2)); } }
-    }
-    public class MeshCollider : Collider { }
 
     /// <summary>Moves its object by velocity and angularVelocity each physics step unless kinematic (no gravity or contact solving).</summary>
     public class Rigidbody : Component
