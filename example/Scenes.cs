@@ -39,6 +39,7 @@ public static partial class Scenes
     static void Boot()
     {
         Make(null, "SplashInit", typeof(SplashInit));
+        Make(null, "XQPluginsInit", typeof(XQPlugins.XQPluginsInit));
     }
 
     static void Splash()

@@ -27,6 +27,7 @@ namespace Android
             queue = new List<(string, string, string)>();
             foreach (var (obj, method, arg) in due)
             {
+                Debug.Log("Java -> " + obj + "." + method + "(" + arg + ")");
                 var go = GameObject.Find(obj);
                 if (go == null) Debug.LogWarning("UnitySendMessage: object " + obj + " not found");
                 else go.SendMessage(method, arg);
