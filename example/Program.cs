@@ -54,6 +54,8 @@ public static class Host
     {
         var go = Find(path);
         if (go == null) { Console.WriteLine("no active object: " + path); return; }
+        var collider = go.GetComponent<Collider>();
+        if (collider != null && !collider.enabled) { Console.WriteLine("not clickable (collider off): " + path); return; }
         go.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
     }
 

@@ -67,6 +67,7 @@ public class ChooseCar3D : Singleton<ChooseCar3D>
                 m_curTrans = tempGO;
                 m_curTrans.gameObject.SetActive(true);
                 m_curTrans.localRotation = Quaternion.identity;
+                GetCurMesh().sharedMaterial = SkinManager.instance.GetCurrentMat()[GameSave.instance.GetCarSkin(GameSave.instance.currentCar)];
 
             }
             else

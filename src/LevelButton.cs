@@ -64,7 +64,7 @@ public class LevelButton : MonoBehaviour
         }
         if (levelData.nLevelState == GameSave.LevelState.Pass)
         {
-            Debug.Log("level " + levelData.ToString());
+            Debug.Log("level " + levelData.dataString());
             m_Button.isEnabled = true;
             m_LabelScore.enabled = true;
             m_LabelTime.enabled = true;
@@ -85,7 +85,7 @@ public class LevelButton : MonoBehaviour
     }
 
     /// <summary>
-    /// A locked level with no video ready does nothing on click.
+    /// A locked level with no video ready opens the unlock dialog for it.
     /// </summary>
     private void OnClick()
     {
@@ -94,6 +94,12 @@ public class LevelButton : MonoBehaviour
             if (XQPlugins.XQVedio.instance.haveAD())
             {
                 XQPlugins.XQVedio.instance.playAD(callback_FinishOfUnLock, callback_FailOfUnLock, XQPlugins.XQVedio.videoType.unlockLevel);
+            }
+            else
+            {
+                UnLockLayer.instance.unLockLevel = index;
+                UnLockLayer.instance.Show();
+                GameTools.setButtonsEnable(LevelLayer.instance.gameObject, false);
             }
             return;
         }

@@ -156,6 +156,7 @@ public class MainLayer : Singleton<MainLayer>
         {
             controlMode = ControlMode.Car;
         }
+        GameConfig.PlayerControlMode = controlMode;
     }
 
 

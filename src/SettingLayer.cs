@@ -127,7 +127,7 @@ public class SettingLayer : Singleton<SettingLayer> {
 			}
 		}
 		
-		GameObject go = GameObject.Find ("Directional light");
+		GameObject go = GameObject.Find ("Directional Light");
 		if (go == null) {
 			return;
 		}

@@ -8,6 +8,8 @@ namespace Android
     {
         public static readonly List<(string Method, object[] Args)> Calls = new List<(string, object[])>();
         public static bool Paid;
+        /// <summary>Whether a rewarded video is ready (AD_haveVedio); a test may set it false.</summary>
+        public static bool VideoReady = true;
         internal static readonly AndroidJavaObject JavaObject = new AndroidJavaObject();
         static List<(string, string, string)> queue = new List<(string, string, string)>();
         static readonly HashSet<string> logged = new HashSet<string> { "Pay_init", "Info_openEmail", "Other_showToast", "Other_openMoreGame", "AD_deleteNative", "AD_clickNative",
@@ -16,7 +18,7 @@ namespace Android
         static Activity()
         {
             Engine.StartFrame += Deliver;
-            Engine.OnReset += () => { Calls.Clear(); queue.Clear(); Paid = false; };
+            Engine.OnReset += () => { Calls.Clear(); queue.Clear(); Paid = false; VideoReady = true; };
         }
 
         public static void UnitySendMessage(string obj, string method, string arg) { queue.Add((obj, method, arg)); }
@@ -43,7 +45,8 @@ namespace Android
             {
                 case "initPolicy": UnitySendMessage("XQSystem", "setPolicy", "1"); break;
                 case "Sys_QuitAPP": Application.Quit(); break;
-                case "AD_initInsert": case "AD_haveInsert": case "AD_initVedio": case "AD_haveVedio": case "AD_initNative": return true;
+                case "AD_initInsert": case "AD_haveInsert": case "AD_initVedio": case "AD_initNative": return true;
+                case "AD_haveVedio": return VideoReady;
                 case "AD_requestInsert": UnitySendMessage("XQInsertLayer", "callback_receivesuccess", a); break;
                 case "AD_showInsert":
                     if (args.Length == 0) UnitySendMessage("XQInsert", "callback_close", "");
