@@ -37,10 +37,11 @@ public static class Host
             case "lift": Input.SetTouch(int.Parse(a[0]), TouchPhase.Ended, Input.allTouches.First(t => t.fingerId == int.Parse(a[0])).position); Engine.Frame(); break;
             case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), a[0], true), a.Length < 2 || a[1] == "down"); Engine.Frame(); break;
             case "tilt": Input.acceleration = new Vector3(F(a[0]), F(a[1]), F(a[2])); break;
+            case "gui": GUI.Press(arg); Engine.Frame(); break;
             case "back": GameObject.Find("XQSystem")?.SendMessage("onAndroidReturn", SendMessageOptions.DontRequireReceiver); Engine.Frame(); break;
             case "show": Show(arg); break;
             case "prefs": foreach (var kv in PlayerPrefs.All) Console.WriteLine(kv.Key + " = " + kv.Value); break;
-            case "scene": Console.WriteLine(Application.loadedLevelName); break;
+            case "scene": if (arg == "") Console.WriteLine(Application.loadedLevelName); else { Application.LoadLevel(arg); Engine.Frame(); } break;
             case "quit": return false;
             default: Console.WriteLine("unknown command: " + parts[0]); break;
         }

@@ -12,6 +12,7 @@ public static partial class Scenes
         Engine.RegisterScene("LoadingScene", Loading);
         Engine.RegisterScene("MainScene", Menu);
         for (int i = 1; i <= 20; i++) { int level = i; Engine.RegisterScene("Level" + level.ToString("D2"), () => Level(level)); }
+        Engine.RegisterScene("Example", Plugins);
     }
 
     /// <summary>A new object named by its path under parent (or a root when parent is null), made of the given components.</summary>

@@ -7,9 +7,6 @@ public class AD3DViewGroup : MonoBehaviour
 
     void Awake()
     {
-        // The group starts hidden. Nothing shown here turns it back on, so it stays inactive until
-        // some other code enables it.
-        gameObject.SetActive(false);
     }
 
     void Start()
@@ -37,7 +34,7 @@ public class AD3DViewGroup : MonoBehaviour
     /// <summary>
     /// This is called when a download batch finishes. It looks the group up by its GameObject name,
     /// so it does nothing when no active object is named exactly "AD3DViewGroup". GameObject.Find
-    /// skips inactive objects, including the hidden group.
+    /// skips inactive objects.
     /// </summary>
     public static void startResetTexure()
     {

@@ -116,13 +116,12 @@ namespace XQPlugins
         //收到点击广告
         public void callback_click(string mode)
         {
-            // Click and shown events are sent to XQInsertManager, not XQNativeManager.
-            XQInsertManager.instance.callback_click(convertToMode(mode));
+            XQNativeManager.instance.callback_click(convertToMode(mode));
         }
         //收到展示
         public void callback_shown(string mode)
         {
-            XQInsertManager.instance.callback_shown(convertToMode(mode));
+            XQNativeManager.instance.callback_shown(convertToMode(mode));
         }
         #endregion
 

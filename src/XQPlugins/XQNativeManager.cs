@@ -308,6 +308,20 @@ namespace XQPlugins
             confirmAD();
         }
 
+        public void callback_click(XQADConfig.ADMode admode)
+        {
+            XQADConfig.ADData data = convertToADData(admode);
+            if (data != null)
+                XQADStatistics.instance.SendStatistics(data.adMode, CUR_TYPE, XQADStatistics.ADState.click);
+        }
+
+        public void callback_shown(XQADConfig.ADMode admode)
+        {
+            XQADConfig.ADData data = convertToADData(admode);
+            if (data != null)
+                XQADStatistics.instance.SendStatistics(data.adMode, CUR_TYPE, XQADStatistics.ADState.shown);
+        }
+
         #endregion
     }
 

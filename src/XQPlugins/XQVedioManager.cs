@@ -401,7 +401,7 @@ namespace XQPlugins
                     GameUIManager.instance.m_GameUnLockLayer.callback_FinishMedia();
                 }
 
-                if (Singleton<UnLockLayer>.instance != null)
+                if (UnLockLayer.m_instance != null)
                 {
                     Singleton<UnLockLayer>.instance.callback_FinishMedia();
                 }

@@ -12,7 +12,7 @@ namespace Android
         public static bool VideoReady = true;
         internal static readonly AndroidJavaObject JavaObject = new AndroidJavaObject();
         static List<(string, string, string)> queue = new List<(string, string, string)>();
-        static readonly HashSet<string> logged = new HashSet<string> { "Pay_init", "Info_openEmail", "Other_showToast", "Other_openMoreGame", "AD_deleteNative", "AD_clickNative",
+        static readonly HashSet<string> logged = new HashSet<string> { "Pay_init", "Info_openEmail", "Other_showToast", "Other_openMoreGame", "AD_deleteNative", "AD_hideBanner", "AD_deleteBanner",
             "UM_initSocial", "UM_Init", "UM_OnEvent", "UM_OnEventWithLabel", "UM_gamePay", "UM_gameBuy", "UM_gameUse", "UM_gameBonus", "UM_gameStartLevel", "UM_gameFinishLevel", "UM_gameFailLevel" };
 
         static Activity()
@@ -45,14 +45,16 @@ namespace Android
             {
                 case "initPolicy": UnitySendMessage("XQSystem", "setPolicy", "1"); break;
                 case "Sys_QuitAPP": Application.Quit(); break;
-                case "AD_initInsert": case "AD_haveInsert": case "AD_initVedio": case "AD_initNative": return true;
+                case "AD_initInsert": case "AD_haveInsert": case "AD_initVedio": case "AD_initNative": case "AD_initBanner": return true;
                 case "AD_haveVedio": return VideoReady;
                 case "AD_requestInsert": UnitySendMessage("XQInsertLayer", "callback_receivesuccess", a); break;
                 case "AD_showInsert":
                     if (args.Length == 0) UnitySendMessage("XQInsert", "callback_close", "");
                     else { UnitySendMessage("XQInsertLayer", "callback_shown", a); UnitySendMessage("XQInsertLayer", "callback_close", a); }
                     break;
+                case "AD_showBanner": UnitySendMessage("XQBannerLayer", "callback_shown", a); break;
                 case "AD_requestNative": UnitySendMessage("XQNativeLayer", "callback_receivesuccess", a + "#http://ads.example/native.png"); break;
+                case "AD_clickNative": UnitySendMessage("XQNativeLayer", "callback_click", a); break;
                 case "AD_playVedio": UnitySendMessage("XQVedio", "callback_Success", ""); break;
                 case "AD_haveVedioRelive": UnitySendMessage("XQVedioLayer", "callback_HaveRelive", a); break;
                 case "AD_haveVedioUnLock": UnitySendMessage("XQVedioLayer", "callback_HaveUnLock", a); break;

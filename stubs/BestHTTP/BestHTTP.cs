@@ -1,8 +1,10 @@
-// Stand-in for BestHTTP (a web client, not rebuilt): requests go to HttpClient (which honours http_proxy), callbacks come back on the main thread.
+// Stand-in for BestHTTP (a web client, not rebuilt): requests go to HttpClient (which honours http_proxy), callbacks come back on the main thread at the start of the next frame, which waits for them.
 using System;
 using System.Collections.Concurrent;
 using System.Net.Http;
+using System.Collections.Generic;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 
 namespace BestHTTP
@@ -18,14 +20,16 @@ namespace BestHTTP
 
     public class HTTPRequest
     {
-        static readonly HttpClient client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
+        // A client per request, so the proxy in force at the time (HttpClient.DefaultProxy) is used.
+        static HttpClient client { get { return new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan }; } }
         static readonly ConcurrentQueue<(int, Action)> done = new ConcurrentQueue<(int, Action)>();
+        static readonly List<Task> inFlight = new List<Task>();
         static int generation;
         readonly Uri uri;
 
         static HTTPRequest()
         {
-            Engine.StartFrame += () => { while (done.TryDequeue(out var d)) if (d.Item1 == generation) d.Item2(); };
+            Engine.StartFrame += () => { Task[] t; lock (inFlight) { t = inFlight.ToArray(); inFlight.Clear(); } Task.WaitAll(t); while (done.TryDequeue(out var d)) if (d.Item1 == generation) d.Item2(); };
             Engine.OnReset += () => { generation++; done.Clear(); };
         }
 
@@ -36,7 +40,9 @@ namespace BestHTTP
         public OnRequestFinishedDelegate Callback { get; set; }
         public HTTPRequestStates State { get; private set; }
 
-        public async void Send()
+        public void Send() { lock (inFlight) inFlight.Add(Run()); }
+
+        async Task Run()
         {
             int g = generation;
             State = HTTPRequestStates.Processing;
@@ -48,8 +54,8 @@ namespace BestHTTP
                 var msg = new HttpRequestMessage(HttpMethod.Get, uri);
                 msg.Headers.ConnectionClose = !IsKeepAlive;
                 using (var cts = new CancellationTokenSource(Timeout))
-                using (var r = await client.SendAsync(msg, cts.Token))
-                    response = new HTTPResponse { DataAsText = await r.Content.ReadAsStringAsync(cts.Token) };
+                using (var r = await client.SendAsync(msg, cts.Token).ConfigureAwait(false))
+                    response = new HTTPResponse { DataAsText = await r.Content.ReadAsStringAsync(cts.Token).ConfigureAwait(false) };
             }
             catch (OperationCanceledException) { state = HTTPRequestStates.TimedOut; }
             catch (Exception e) { state = HTTPRequestStates.Error; error = e.Message; }

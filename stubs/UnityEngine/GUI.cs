@@ -18,6 +18,8 @@ namespace UnityEngine
     public static class GUI
     {
         static readonly List<string> pressed = new List<string>();
+        /// <summary>The label texts drawn in the last OnGUI pass.</summary>
+        public static readonly List<string> Labels = new List<string>();
         static GUISkin m_skin = new GUISkin();
         public static int depth { get; set; }
         public static Color color { get; set; } = Color.white;
@@ -27,7 +29,7 @@ namespace UnityEngine
         [ModuleInitializer]
         internal static void Hook()
         {
-            Engine.LateFrame += () => { matrix = Matrix4x4.identity; color = Color.white; Engine.Broadcast("OnGUI"); };
+            Engine.LateFrame += () => { matrix = Matrix4x4.identity; color = Color.white; Labels.Clear(); Engine.Broadcast("OnGUI"); };
             Engine.OnReset += () => pressed.Clear();
         }
 
@@ -36,8 +38,8 @@ namespace UnityEngine
         internal static bool Take(string text) { return pressed.Remove(text); }
 
         public static void Box(Rect position, string text) { }
-        public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
+        public static void Label(Rect position, string text) { Labels.Add(text); }
+        public static void Label(Rect position, string text, GUIStyle style) { Labels.Add(text); }
         public static void DrawTexture(Rect position, Texture image) { }
         public static bool Button(Rect position, string text) { return Take(text); }
     }

@@ -256,6 +256,7 @@ namespace UnityEngine
             var old = i >= 0 ? touches[i] : new Touch { fingerId = finger, position = position, tapCount = 1 };
             var touch = new Touch { fingerId = finger, position = position, deltaPosition = position - old.position, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = phase };
             if (i >= 0) touches[i] = touch; else touches.Add(touch);
+            if (touches[0].fingerId == finger) mousePosition = position; // the first touch moves the mouse, as on a device
         }
         internal static void Clear()
         {

@@ -2,5 +2,6 @@
 namespace UnityEngine.UI
 {
     public class Image : MonoBehaviour { }
-    public class Button : MonoBehaviour { }
+    /// <summary>onClick: what the inspector wires; the host's tap (OnClick) stands for the pointer click.</summary>
+    public class Button : MonoBehaviour { public System.Action onClick; void OnClick() { if (onClick != null) onClick(); } }
 }

@@ -1,5 +1,6 @@
-// Stand-in for Unity's WWW: file:// URLs are read at once, others are a real HTTP GET (HttpClient); a coroutine yields on it.
+// Stand-in for Unity's WWW: file:// URLs are read at once, others are a real HTTP GET (HttpClient) that the next frame's start waits for; a coroutine yields on it.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -11,12 +12,15 @@ namespace UnityEngine
 
     public class WWW : IPending
     {
-        static readonly HttpClient client = new HttpClient();
+        static HttpClient client { get { return new HttpClient(); } } // per request: the proxy in force at the time
+        static readonly List<Task> inFlight = new List<Task>();
         readonly Task<(byte[] data, string error)> task;
+        static WWW() { Engine.StartFrame += () => { Task[] t; lock (inFlight) { t = inFlight.ToArray(); inFlight.Clear(); } Task.WaitAll(t); }; }
         public WWW(string url)
         {
             this.url = url;
             task = url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? Task.FromResult(ReadFile(url)) : Get(url);
+            lock (inFlight) inFlight.Add(task);
         }
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
