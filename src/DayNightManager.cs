@@ -52,7 +52,7 @@ public class DayNightManager {
     /// </summary>
     public DayNightManager()
     {
-        _Direction_light = GameObject.Find("Directional light");
+        _Direction_light = GameObject.Find("Directional Light");
         _Other_Lights = GameObject.Find("OtherLights");
 
         builds = GameObject.Find("Build");

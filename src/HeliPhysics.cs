@@ -148,8 +148,7 @@ public class HeliPhysics : MonoBehaviour
             upAndDown = 0;
         }
 
-        // This branch can never run, because the method has already returned in car mode.
-        if (GameConfig.PlayerControlMode == ControlMode.Car)
+        if (GameConfig.PlayerControlMode == ControlMode.Fly)
         {
             upAndDown = TouchUIManager.Instance().GetFlyInput();
             beforeAndAfterMove = TouchUIManager.Instance().GetThrolleInput();

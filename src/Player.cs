@@ -117,6 +117,8 @@ public class Player : MonoBehaviour
 
         GameObject dLight = GameObject.Find("Directional Light");
         dLight.transform.localRotation = Quaternion.Euler(90, 0, 0);
+
+        new DayNightManager().SetIsNight(GameConfig.NNight, EffectLevel.Good);
     }
 
 

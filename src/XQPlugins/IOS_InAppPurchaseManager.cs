@@ -5,7 +5,7 @@ namespace XQPlugins
 {
     /// <summary>
     /// StoreKit bridge: the native side answers with UnitySendMessage("IOS_InAppPurchase",
-    /// "UnlockProducts" or "FailedProducts", productId).
+    /// "UnlockProducts" or "FailedProducts", productId); elsewhere every purchase fails (unpaid).
     /// </summary>
     public static class IOS_InAppPurchaseManager
     {
@@ -20,6 +20,9 @@ namespace XQPlugins
         {
 #if UNITY_IPHONE
             _buyItem(productId);
+#else
+            // No StoreKit off iOS: the purchase fails, answered as the native side would.
+            IOS_InAppPurchase.instance.SendMessage("FailedProducts", productId);
 #endif
         }
 
