@@ -71,7 +71,8 @@ public static class Host
         if (!t.gameObject.activeSelf) return;
         var info = string.Concat(t.GetComponents<Component>().Select(c =>
             c is UILabel l ? " label=\"" + l.text + "\"" + (l.enabled ? "" : "(off)") :
-            c is UISprite s ? " sprite=" + s.spriteName + (s.enabled ? "" : "(off)") : ""));
+            c is UISprite s ? " sprite=" + s.spriteName + (s.enabled ? "" : "(off)") :
+            c is UISlider v ? " value=" + v.value.ToString("0.00", CultureInfo.InvariantCulture) : ""));
         Console.WriteLine(new string(' ', depth * 2) + t.name + info);
         foreach (Transform child in t) Show(child, depth + 1);
     }

@@ -93,6 +93,7 @@ public class GameLayerParking : Singleton<GameLayerParking>
 		// The level is saved as passed with the used time cut to whole seconds, and level buttons
 		// are refreshed to match.
 		GameSave.instance.SetLevelPass (GameConfig.Level, (int)GameUIManager.instance.m_GameLayer.coutdown.Time);
+		XQPlugins.XQUmengStatistics.instance.GameAnalytics_FinishLevel (GameConfig.Level);
 		GameUIManager.instance.m_GameLevelLayer.updateAllLevels();
         GameUIManager.instance.m_GameLayer.protection.m_SpriteRound.enabled = false;
 		Player.Instance().GameLevelUp();

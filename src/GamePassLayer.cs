@@ -176,7 +176,7 @@ public class GamePassLayer : MonoBehaviour {
 	
 	private void OnNext(GameObject obj) {
 		// After the last of the 20 levels, play wraps to level 0 of the next car. A car type
-		// outside 0..2 stops here.
+		// this build does not have stops here.
 		int nle = (GameConfig.Level + 1) % 20;
 
 		int type = -1;
@@ -185,7 +185,7 @@ public class GamePassLayer : MonoBehaviour {
 		} else {
 			type = (int)GameSave.instance.currentCar;
 		}
-		if(type > 2 || type < 0){
+		if(type >= (int)CarType.CAR_MAXNUM || type < 0){
 			Debug.Log("car type error");
 			return;
 		}

@@ -66,6 +66,7 @@ public class GameUnLockLayer : MonoBehaviour
 
     public void showLayer()
     {
+        Singleton<GameStateManager>.instance.gameState = GameStateManager.GameState.GameLevels;
         gameObject.SetActive(true);
     }
 

@@ -271,6 +271,7 @@ public class Player : MonoBehaviour
     public void GameStart()
     {
         TouchUIManager.Instance().SetGearInput(AutoMaticState.Forword);
+        XQPlugins.XQUmengStatistics.instance.GameAnalytics_StartLevel(GameConfig.Level);
         SpeedoMeterScript speedoMeterScript = speedoMeter.GetComponent<SpeedoMeterScript>();
         speedoMeterScript.playerRigidbody = PlayerCar.GetComponent<Rigidbody>();
         speedoMeter.gameObject.SetActive(true);
@@ -670,7 +671,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public void EndReplay()
     {
-        PlayerCarTriggers.ProgressNum = 0;
+        PlayerCarTriggers.CurrentProgress = 0;
         CreatePlayerCar(PlayerCarMode.position, PlayerCarMode.rotation);
         DestroyPlayerCarMode();
         proFlareBatch.ForceRefresh();
@@ -715,6 +716,7 @@ public class Player : MonoBehaviour
         }
 
         Singleton<SoundControl>.instance.PlaySound(SoundEnum.Crash);
+        XQPlugins.XQUmengStatistics.instance.GameAnalytics_FailLevel(GameConfig.Level);
 
         GameConfig.PlayerState = PlayerState.Pause;
 

@@ -38,15 +38,14 @@ public class TiltInput : MonoBehaviour
 		{
 			if (gyroBool)
 			{
-				// Gyro gravity x runs -1..1; doubling and clamping the top gives a 0.5 tilt → 1.
-				// Only the upper bound is clamped, so the full left range reaches -2.
+				// Gyro gravity x runs -1..1; doubling and clamping gives a 0.5 tilt → ±1.
 				float gVectorX = gyro.gravity.x;
 				gVectorX *= 2;
 				if (gVectorX > 1)
 				{
 					gVectorX = 1;
 				}
-				outputValue = gVectorX;
+				outputValue = Mathf.Clamp(gVectorX, -1f, 1f);
 			}else
 			{
 				// Without a gyroscope or accelerometer, outputValue keeps its last value.
@@ -57,7 +56,7 @@ public class TiltInput : MonoBehaviour
 					{
 						gVectorX = 1;
 					}
-					outputValue = gVectorX;
+					outputValue = Mathf.Clamp(gVectorX, -1f, 1f);
 				}
 			}
 		}
