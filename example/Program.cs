@@ -72,7 +72,8 @@ public static class Host
         var info = string.Concat(t.GetComponents<Component>().Select(c =>
             c is UILabel l ? " label=\"" + l.text + "\"" + (l.enabled ? "" : "(off)") :
             c is UISprite s ? " sprite=" + s.spriteName + (s.enabled ? "" : "(off)") :
-            c is UISlider v ? " value=" + v.value.ToString("0.00", CultureInfo.InvariantCulture) : ""));
+            c is UISlider v ? " value=" + v.value.ToString("0.00", CultureInfo.InvariantCulture) :
+            c is Rigidbody r ? " position=" + r.position : ""));
         Console.WriteLine(new string(' ', depth * 2) + t.name + info);
         foreach (Transform child in t) Show(child, depth + 1);
     }

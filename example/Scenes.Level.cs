@@ -60,6 +60,7 @@ public static partial class Scenes
         Make(null, "GameStateManager", typeof(GameStateManager));
         Box(null, "Ground", new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200), false, "Ground");
         var start = Make(null, "PlayerCarPosition");
+        start.transform.position = new Vector3(0, 1, 0);
         Make(null, "WalkPath", typeof(iTweenPath), typeof(WalkPath));
 
         var player = Make(null, "Player").AddComponent<Player>();
@@ -140,6 +141,7 @@ public static partial class Scenes
         var car = Make(null, "Car", typeof(Rigidbody), typeof(EVP.VehicleController), typeof(PlayerCarInput), typeof(CarLightManager), typeof(GroundAudio));
         car.tag = "PlayerCar";
         car.layer = LayerMask.NameToLayer("PlayerCar");
+        car.GetComponent<Rigidbody>().mass = 1000;
         var body = car.AddComponent<BoxCollider>();
         body.center = new Vector3(0, 0.9f, 0);
         body.size = new Vector3(2, 1, 4.4f);
@@ -156,6 +158,11 @@ public static partial class Scenes
         ground.groundAudio = new AudioClip { name = "ground" };
         ground.groundAudioPitchFactor = 1;
         car.GetComponent<EVP.VehicleController>().wheels = wheelNames.Select(n => new EVP.Wheel { wheelTransform = Make(car, n).transform, steer = n.StartsWith("WheelF") }).ToArray();
+        // Fly mode: four trigger thrusters that reach the ground when the car stands on it (the car starts above it).
+        var thrusters = Enumerable.Range(0, 4).Select(i => Box(car, "Thruster" + i, new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.2f, i < 2 ? 1.5f : -1.5f), Vector3.one * 0.5f, true, "Default", typeof(Thruster)).transform).ToArray();
+        foreach (var t in thrusters) Make(t.gameObject, "ThrusterMesh");
+        var fly = car.AddComponent<FlyController>();
+        fly.thrustersFL = thrusters[0]; fly.thrustersFR = thrusters[1]; fly.thrustersRL = thrusters[2]; fly.thrustersRR = thrusters[3];
         return car;
     }
 

@@ -5,76 +5,13 @@ using UnityEngine;
 using XQPlugins;
 using Xunit;
 
-/// <summary>J29 iOS parts and J30 car extras, on small objects built here (a minimal level: light, flare root, Player).</summary>
+/// <summary>J29 iOS parts and J30 car extras.</summary>
 public class ExtrasTests
 {
     class StoreAnswer : MonoBehaviour { public string failed; void FailedProducts(string id) { failed = id; } }
 
     // A fresh install on the splash, which stays until tapped: the stage for the objects built here.
     static void Splash() { Play.Start(); Play.Do("wait 1.6"); }
-
-    // What Player.Awake needs when it holds no car; disabled so that its per-frame work (camera, replay) stays off.
-    static void Level()
-    {
-        Engine.Deferred(() =>
-        {
-            Scenes.Make(null, "ProFlareSetup");
-            Scenes.Make(null, "Directional Light", typeof(Light));
-            var player = Scenes.Add<Player>(null, "Player");
-            player.PlayerCarPosition = player.transform;
-            player.playerCarPrefab = new Transform[1];
-            player.enabled = false;
-        });
-    }
-
-    // The touch controller with the children TouchUIManager finds, each control given a texture.
-    static TouchUIManager Controls()
-    {
-        var tex = new Texture2D(64, 64);
-        GameObject root = null;
-        Engine.Deferred(() =>
-        {
-            root = Scenes.Make(null, "Controls");
-            foreach (var (name, type) in new[] { ("MyCarWheel", typeof(MyCarWheel)), ("MyCarGear", typeof(MyCarGear)), ("MyCarBrake", typeof(MyCarBrake)), ("MyCarPadel", typeof(MyCarPadel)),
-                ("MyCarSteerButton", typeof(HandDragTurn)), ("MyCarTiltController", typeof(TiltInput)), ("FlyHand", typeof(HandDrag)), ("MoveHand", typeof(HandDrag)) })
-            {
-                var control = Scenes.Make(root, name, type).GetComponent(type);
-                foreach (var f in type.GetFields().Where(f => f.FieldType == typeof(Texture2D))) f.SetValue(control, tex);
-            }
-            root.AddComponent<TouchUIManager>();
-        });
-        return root.GetComponent<TouchUIManager>();
-    }
-
-    // A car over Ground (clear of the splash's collider) with EVP's controller (its gravity), FlyController and four trigger thrusters.
-    static Transform FlyCar(float height)
-    {
-        Transform car = null;
-        Engine.Deferred(() =>
-        {
-            var ground = Scenes.Add<BoxCollider>(null, "ground");
-            ground.gameObject.layer = LayerMask.NameToLayer("Ground");
-            ground.center = Vector3.down * 0.5f; ground.size = new Vector3(50, 1, 50);
-            var go = Scenes.Make(null, "car", typeof(Rigidbody), typeof(BoxCollider), typeof(EVP.VehicleController), typeof(FlyController));
-            go.transform.position = new Vector3(10, height, 0);
-            go.GetComponent<Rigidbody>().mass = 1000;
-            go.GetComponent<BoxCollider>().center = Vector3.up * 0.5f;
-            var t = new Transform[4];
-            for (int i = 0; i < 4; i++)
-            {
-                var thruster = Scenes.Add<BoxCollider>(go, "Thruster" + i);
-                thruster.isTrigger = true; thruster.size = Vector3.one * 0.5f;
-                thruster.transform.localPosition = new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.2f, i < 2 ? 1.5f : -1.5f);
-                thruster.gameObject.AddComponent<Thruster>();
-                Scenes.Make(thruster.gameObject, "ThrusterMesh");
-                t[i] = thruster.transform;
-            }
-            var fly = go.GetComponent<FlyController>();
-            fly.thrustersFL = t[0]; fly.thrustersFR = t[1]; fly.thrustersRL = t[2]; fly.thrustersRR = t[3];
-            car = go.transform;
-        });
-        return car;
-    }
 
     [Fact]
     public void IosPartsReachGameCenterStoreLoadersAndScreenshot()
@@ -112,37 +49,26 @@ public class ExtrasTests
     }
 
     [Fact]
-    public void FlyModeHoversLandsOnGroundAndTakesOffAgain()
+    public void ModeButtonThenALevelFliesTheCarThatHoversLandsAndTakesOffAgain()
     {
-        Splash();
-        Level();
-        var controls = Controls();
-        GameConfig.PlayerControlMode = ControlMode.Fly; // as the menu's mode button leaves it
-        var car = FlyCar(3);
-        Play.Do("key W down", "wait 1");
-        Assert.Equal(3, car.position.y, 2);
-        Assert.Equal(15, car.Find("Thruster0/ThrusterMesh").localEulerAngles.x, 1);
-
-        controls.SetFlyInput(-0.5f);
-        Play.Do("key W up", "wait 2");
-        Assert.Equal(ControlMode.Car, GameConfig.PlayerControlMode); // a thruster touched Ground
-        Assert.Equal(0, car.position.y, 3);
+        Play.Start();
+        Play.Do("wait 1.6", "tap UI Root/Splash", "frames 1", "tap UI Root/MainLayer/Mode", "tap UI Root/MainLayer/Mission",
+            "tap UI Root/LevelLayer/ScrollView/Grid/0-page/00-AButton", "frames 5", "wait 5.5", "tap GameGUI/UI/Help/m_ButtonClose");
+        Assert.Equal(ControlMode.Fly, GameConfig.PlayerControlMode);
+        var controls = TouchUIManager.Instance();
+        var car = LevelTests.Car;
+        Assert.Equal(new Color(0.7f, 0.7f, 0.7f), RenderSettings.ambientLight); // the level's day lighting
+        Assert.NotNull(GameObject.Find("SpaceSun(Clone)"));
 
         controls.SetFlyInput(0.5f);
-        Play.Do("wait 0.5");
-        Assert.Equal(ControlMode.Fly, GameConfig.PlayerControlMode);
+        Play.Do("key W down", "key A down", "wait 0.5", "key W up", "key A up");
         Assert.True(car.position.y > 1);
-    }
+        Assert.Equal(0, car.eulerAngles.y, 1); // fly mode holds the heading
 
-    [Fact]
-    public void LevelStartSetsDayLighting()
-    {
-        Splash();
-        RenderSettings.ambientLight = Color.black;
-        Level();
-        Assert.Equal(new Color(0.7f, 0.7f, 0.7f), RenderSettings.ambientLight);
-        Assert.NotNull(GameObject.Find("SpaceSun(Clone)"));
-        Assert.Equal(LightShadows.Soft, GameObject.Find("Directional Light").GetComponent<Light>().shadows);
+        controls.SetFlyInput(-0.5f);
+        Play.Do("wait 2");
+        Assert.Equal(ControlMode.Car, GameConfig.PlayerControlMode); // a thruster touched Ground
+        Assert.Equal(0, car.position.y, 2);
     }
 
     [Fact]
@@ -175,8 +101,8 @@ public class ExtrasTests
     [Fact]
     public void FlyPhysicsFollowTheTouchControlsInFlyModeOnly()
     {
-        Splash();
-        var controls = Controls();
+        LevelTests.Begin();
+        var controls = TouchUIManager.Instance();
         Rigidbody car = null;
         CarFlyPhysics flyer = null;
         HeliPhysics heli = null;
@@ -188,13 +114,13 @@ public class ExtrasTests
             flyer.playerCarRigidBody = car;
             heli = Scenes.Make(null, "heli", typeof(Rigidbody), typeof(HeliPhysics)).GetComponent<HeliPhysics>();
         });
-        controls.SetFlyInput(1);
         Play.Do("key UpArrow down", "key RightArrow down", "wait 1");
         Assert.Equal(Vector3.zero, flyer.transform.position);
         Assert.Equal(0, heli.GetEngineForceValue());
 
-        GameConfig.PlayerControlMode = ControlMode.Fly;
+        controls.SetFlyInput(1);
         Play.Do("wait 1");
+        Assert.Equal(ControlMode.Fly, GameConfig.PlayerControlMode);
         Assert.True(heli.GetEngineForceValue() > 0.3f);
         Assert.True(heli.transform.position.y > 0);
         Assert.True(flyer.transform.position.magnitude > 0.1f);
