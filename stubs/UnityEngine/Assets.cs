@@ -90,9 +90,7 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { LastOneShot = c; }
-        /// <summary>The last clip played with PlayOneShot (NGUITools.PlaySound).</summary>
-        public AudioClip LastOneShot { get; private set; }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public class Camera : Behaviour

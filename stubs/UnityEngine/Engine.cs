@@ -51,8 +51,6 @@ namespace UnityEngine
         static int asyncFrames;
         static float fixedAccumulator;
 
-        /// <summary>Script exceptions caught by the loop (Unity logs them and goes on).</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
         /// <summary>Called after each physics step (FixedUpdate).</summary>
         public static event Action FixedStep;
         /// <summary>Called at the start of each frame, before Update (device messages, web replies).</summary>
@@ -67,7 +65,6 @@ namespace UnityEngine
         class InvokeEntry { public MonoBehaviour target; public string method; public float time; public float repeat; }
 
         public static void RegisterScene(string name, Action build) { scenes.Add(new KeyValuePair<string, Action>(name, build)); }
-        public static IEnumerable<string> SceneNames { get { return scenes.Select(s => s.Key); } }
 
         /// <summary>Destroys every object and clears the loop, time, input and registered scenes.</summary>
         public static void Reset()
@@ -75,7 +72,7 @@ namespace UnityEngine
             foreach (var go in objects.ToList()) go.destroyed = true;
             foreach (var b in behaviours) b.destroyed = true;
             objects.Clear(); behaviours.Clear(); scenes.Clear(); invokes.Clear(); coroutines.Clear(); destroyQueue.Clear();
-            Errors.Clear(); deferred = null; pendingScene = null; pendingAsync = null; fixedAccumulator = 0;
+            deferred = null; pendingScene = null; pendingAsync = null; fixedAccumulator = 0;
             Time.ResetClock(); Input.Clear(); Application.ResetLevel();
             OnReset?.Invoke();
         }
@@ -122,7 +119,6 @@ namespace UnityEngine
         internal static void Report(Exception e)
         {
             if (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
-            Errors.Add(e);
             Console.WriteLine("Exception: " + e);
         }
 

@@ -240,14 +240,6 @@ namespace UnityEngine
             if (pressed) { if (held.Add(key)) down.Add(key); }
             else if (held.Remove(key)) up.Add(key);
         }
-        /// <summary>Host: the mouse button goes down or up at a position for the next frame.</summary>
-        public static void SetMouse(int button, bool pressed, Vector3 position)
-        {
-            Roll();
-            mousePosition = position;
-            if (pressed) { if (mouseHeld.Add(button)) mouseDown.Add(button); }
-            else if (mouseHeld.Remove(button)) mouseUp.Add(button);
-        }
         /// <summary>Host: finger f touches, moves to or lifts from (x, y), pixels from the bottom left.</summary>
         public static void SetTouch(int finger, TouchPhase phase, Vector2 position)
         {
