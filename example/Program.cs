@@ -40,6 +40,7 @@ public static class Host
             case "gui": GUI.Press(arg); Engine.Frame(); break;
             case "back": GameObject.Find("XQSystem")?.SendMessage("onAndroidReturn", SendMessageOptions.DontRequireReceiver); Engine.Frame(); break;
             case "show": Show(arg); break;
+            case "slide": Find(arg.Substring(0, arg.LastIndexOf(' '))).GetComponent<UISlider>().value = F(a[a.Length - 1]); Engine.Frame(); break;
             case "prefs": foreach (var kv in PlayerPrefs.All) Console.WriteLine(kv.Key + " = " + kv.Value); break;
             case "scene": if (arg == "") Console.WriteLine(Application.loadedLevelName); else { Application.LoadLevel(arg); Engine.Frame(); } break;
             case "quit": return false;
@@ -73,7 +74,10 @@ public static class Host
             c is UILabel l ? " label=\"" + l.text + "\"" + (l.enabled ? "" : "(off)") :
             c is UISprite s ? " sprite=" + s.spriteName + (s.enabled ? "" : "(off)") :
             c is UISlider v ? " value=" + v.value.ToString("0.00", CultureInfo.InvariantCulture) :
-            c is Rigidbody r ? " position=" + r.position : ""));
+            c is Rigidbody r ? " position=" + r.position :
+            c is Renderer m && m.sharedMaterial != null ? " material=" + m.sharedMaterial.name :
+            c is AudioSource a && a.isPlaying ? " playing=" + a.clip.name : ""));
+        if (t.localRotation != Quaternion.identity) info += " rotation=" + t.localEulerAngles;
         Console.WriteLine(new string(' ', depth * 2) + t.name + info);
         foreach (Transform child in t) Show(child, depth + 1);
     }

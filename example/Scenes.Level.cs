@@ -1,6 +1,7 @@
 // Level01..Level20: one course serves every level number. The car starts at the origin facing +z; three rings
-// (z 3..5) lead into the parking bay (z 6); behind the start are a barrier gate (z -7) and a wall (z -15.5);
-// past the bay are the jump camera triggers (z 14 and 20). The UI sits far below the course.
+// (z 10, 13, 16) lead into the parking bay (z 32); behind the start are a barrier gate (z -7) and a wall (z -15.5);
+// past the bay are the jump camera triggers (z 42 and 48). The course's triggers are on "Ignore Raycast", out of
+// the follow camera's obstacle cast. The UI sits far below the course.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -77,12 +78,12 @@ public static partial class Scenes
         path.Red1_Material = path.Red2_Material = Mat("red");
         for (int i = 0; i < 3; i++)
         {
-            var ring = Box(path.gameObject, "Ring" + (i + 1), new Vector3(0, 1.5f, 3 + i), new Vector3(8, 3, 0.4f), true, "Default", typeof(PathCirclePoint)).GetComponent<PathCirclePoint>();
+            var ring = Box(path.gameObject, "Ring" + (i + 1), new Vector3(0, 1.5f, 10 + 3 * i), new Vector3(8, 3, 0.4f), true, "Ignore Raycast", typeof(PathCirclePoint)).GetComponent<PathCirclePoint>();
             foreach (var n in new[] { "circle1", "circle1_1", "circle2", "circle2_1" }) typeof(PathCirclePoint).GetField(n).SetValue(ring, Make(ring.gameObject, n, typeof(MeshRenderer)).transform);
         }
 
         var bay = Make(null, "Parking", typeof(Parking));
-        bay.transform.position = new Vector3(0, 0, 6);
+        bay.transform.position = new Vector3(0, 0, 32);
         var parking = bay.GetComponent<Parking>();
         parking.move = Make(bay, "move", typeof(MeshRenderer)).transform;
         parking.mmove1 = Mat("route over");
@@ -91,17 +92,17 @@ public static partial class Scenes
         Make(bay, "Place", typeof(ParkingPlace));
         var pixels = Make(bay, "Pixels", typeof(PlayerCarTriggers));
         for (int i = 0; i < 15; i++)
-            Box(pixels, "Pixel" + i, new Vector3((i % 3 - 1) * 0.7f, 0.25f, (i / 3 - 2) * 0.8f), new Vector3(0.2f, 0.5f, 0.2f), true, "Default", typeof(MeshRenderer), typeof(ParkingPixel));
+            Box(pixels, "Pixel" + i, new Vector3((i % 3 - 1) * 0.7f, 0.25f, (i / 3 - 2) * 0.8f), new Vector3(0.2f, 0.5f, 0.2f), true, "Ignore Raycast", typeof(MeshRenderer), typeof(ParkingPixel));
 
         var gate = Make(Make(null, "Gates", typeof(BalusterManager)), "Gate", typeof(Baluster));
         gate.transform.position = new Vector3(0, 0, -7);
-        Box(gate, "Zone", Vector3.zero, new Vector3(8, 4, 4), true, "Default", typeof(BalusterCollision));
+        Box(gate, "Zone", Vector3.zero, new Vector3(8, 4, 4), true, "Ignore Raycast", typeof(BalusterCollision));
         Make(gate, "GameObject", typeof(BalusterRotate)).transform.localPosition = new Vector3(-3, 1, 0);
         Box(null, "Wall", new Vector3(0, 1.5f, -15.5f), new Vector3(8, 3, 1), false, "Default", typeof(DimianCollisoin));
-        var jumpIn = Box(null, "JumpIn", new Vector3(0, 1.5f, 14), new Vector3(8, 3, 0.4f), true, "Default", typeof(CameraInTrigger)).GetComponent<CameraInTrigger>();
+        var jumpIn = Box(null, "JumpIn", new Vector3(0, 1.5f, 42), new Vector3(8, 3, 0.4f), true, "Default", typeof(CameraInTrigger)).GetComponent<CameraInTrigger>();
         jumpIn.cameraPosition = Make(null, "JumpCamera").transform;
-        jumpIn.cameraPosition.position = new Vector3(8, 6, 17);
-        Box(null, "JumpOut", new Vector3(0, 1.5f, 20), new Vector3(8, 3, 0.4f), true, "Default", typeof(CameraOutTrigger)).GetComponent<CameraOutTrigger>().camerain = jumpIn;
+        jumpIn.cameraPosition.position = new Vector3(8, 6, 45);
+        Box(null, "JumpOut", new Vector3(0, 1.5f, 48), new Vector3(8, 3, 0.4f), true, "Default", typeof(CameraOutTrigger)).GetComponent<CameraOutTrigger>().camerain = jumpIn;
 
         var gui = Make(null, "GameGUI");
         gui.transform.position = new Vector3(0, -1000, 0);
@@ -147,7 +148,11 @@ public static partial class Scenes
         body.size = new Vector3(2, 1, 4.4f);
         Box(car, "dipan", new Vector3(0, 0.2f, 0), new Vector3(1.8f, 0.4f, 4), false, "PlayerCar");
         Box(car, "Noindent", new Vector3(0, 0.5f, 0), new Vector3(2, 1, 4.4f), true, "Noindent");
-        Make(Make(car, "CarIn"), "CarInPoint").transform.localPosition = new Vector3(-0.4f, 1.2f, 0.2f);
+        var carIn = Make(car, "CarIn", typeof(CarIn));
+        Make(carIn, "CarInPoint").transform.localPosition = new Vector3(-0.4f, 1.2f, 0.2f);
+        // The mirrors' viewports start where CarIn slides them in.
+        Make(carIn, "Camera_Left", typeof(Camera), typeof(MirrorFlipCamera)).GetComponent<Camera>().rect = new Rect(0.2f, 0.55f, 0.2f, 0.4f);
+        Make(carIn, "Camera_Right", typeof(Camera), typeof(MirrorFlipCamera)).GetComponent<Camera>().rect = new Rect(0.6f, 0.55f, 0.2f, 0.4f);
         Add<Projector>(car, "Projector");
         Add<CarInWheel>(car, "SteeringWheel")._carInWheelAxie = CarInWheelAxie.Z;
         var lights = car.GetComponent<CarLightManager>();

@@ -783,6 +783,9 @@ public class Player : MonoBehaviour
                     break;
 
                 case ViewState.FREE:
+                    // The camera leaves CarInPoint before the interior and its mirrors go off.
+                    followCamera.transform.parent = null;
+                    CarIn.gameObject.SetActive(false);
                     followCamera.SetCarOutState();
                     followCamera.Distance = cameraDis;
                     break;

@@ -8,8 +8,9 @@ namespace Android
     {
         public static readonly List<(string Method, object[] Args)> Calls = new List<(string, object[])>();
         public static bool Paid;
-        /// <summary>Whether a rewarded video is ready (AD_haveVedio); a test may set it false.</summary>
-        public static bool VideoReady = true;
+        /// <summary>Whether a rewarded video is ready (AD_haveVedio): false when GAME_NO_VIDEO is set; a test may set it.</summary>
+        public static bool VideoReady = VideoAllowed();
+        static bool VideoAllowed() { return string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("GAME_NO_VIDEO")); }
         internal static readonly AndroidJavaObject JavaObject = new AndroidJavaObject();
         static List<(string, string, string)> queue = new List<(string, string, string)>();
         static readonly HashSet<string> logged = new HashSet<string> { "Pay_init", "Info_openEmail", "Other_showToast", "Other_openMoreGame", "AD_deleteNative", "AD_hideBanner", "AD_deleteBanner",
@@ -18,7 +19,7 @@ namespace Android
         static Activity()
         {
             Engine.StartFrame += Deliver;
-            Engine.OnReset += () => { Calls.Clear(); queue.Clear(); Paid = false; VideoReady = true; };
+            Engine.OnReset += () => { Calls.Clear(); queue.Clear(); Paid = false; VideoReady = VideoAllowed(); };
         }
 
         public static void UnitySendMessage(string obj, string method, string arg) { queue.Add((obj, method, arg)); }

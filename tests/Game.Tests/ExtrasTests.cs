@@ -74,22 +74,21 @@ public class ExtrasTests
     [Fact]
     public void InCarMirrorsFlipAndDemoScriptsMove()
     {
-        Splash();
-        GameObject carIn = null;
+        LevelTests.Begin();
         Transform pusher = null, spinner = null, flyThrough = null;
         Engine.Deferred(() =>
         {
-            carIn = Scenes.Make(null, "CarIn", typeof(CarIn));
-            Scenes.Make(carIn, "Camera_Left", typeof(Camera), typeof(MirrorFlipCamera));
-            Scenes.Make(carIn, "Camera_Right", typeof(Camera), typeof(MirrorFlipCamera));
-            carIn.SetActive(false);
             pusher = Scenes.Make(null, "pusher", typeof(Rigidbody), typeof(PlayerScript)).transform;
             spinner = Scenes.Make(null, "spinner", typeof(ActRotatorExample)).transform;
             flyThrough = Scenes.Make(null, "flyThrough", typeof(FlyThrough)).transform;
         });
-        carIn.SetActive(true);
-        Play.Do("frames 1");
-        Assert.All(carIn.GetComponentsInChildren<Camera>(), c => Assert.True(c.projectionMatrix.m00 < 0));
+        Play.Do("tap GameGUI/UI/Game/cameraSwitch", "frames 1");
+        var carIn = Play.At("Car(Clone)/CarIn");
+        var mirrors = carIn.GetComponentsInChildren<MirrorFlipCamera>();
+        Assert.Equal(2, mirrors.Length);
+        Assert.All(mirrors, m => Assert.True(m.GetComponent<Camera>().projectionMatrix.m00 < 0));
+        Play.Do("tap GameGUI/UI/Game/cameraSwitch", "frames 1");
+        Assert.False(carIn.activeSelf); // back outside, the mirrors are off
 
         Play.Do("key W down", "key W up", "key D down", "wait 1", "key D up", "touch 0 1500 500", "wait 1", "lift 0");
         Assert.Equal(35, pusher.GetComponent<Rigidbody>().velocity.z, 1);

@@ -177,7 +177,9 @@ public class LevelScreenTests
     public void LockedNextOpensTheUnlockDialogAndSharingOpensTheLevel()
     {
         Begin();
-        Park();
+        // A pass under 4 s is not saved: through the rings and into the bay at once.
+        foreach (var ring in PathCircleManager.Instance().GetComponentsInChildren<PathCirclePoint>()) { ring.SendMessage("OnTriggerEnter", Car.GetComponent<Collider>()); Play.Do("frames 1"); }
+        Car.GetComponent<Rigidbody>().position = Play.At("Parking").transform.position;
         Play.Do("wait 2.5");
         Assert.Equal("---", Ui<UILabel>("Pass/labelbesttime").text);
         Play.Do("tap GameGUI/UI/Pass/btnnext");
@@ -209,7 +211,6 @@ public class LevelScreenTests
     public void NextAfterTheLastLevelStaysWithTheOnlyCar()
     {
         Begin(20);
-        Play.Do("wait 2");
         Park();
         Play.Do("wait 3", "tap GameGUI/UI/Pass/btnnext", "frames 5");
         Assert.Equal("Level20", Application.loadedLevelName);

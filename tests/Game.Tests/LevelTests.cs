@@ -16,7 +16,7 @@ public class LevelTests
     }
 
     /// <summary>Drives through the three rings and brakes in the bay.</summary>
-    internal static void Park() { Play.Do("key W down", "wait 1", "key W up", "key Space down", "wait 0.6", "key Space up"); }
+    internal static void Park() { Play.Do("key W down", "wait 2.5", "key W up", "key Space down", "wait 1", "key Space up"); }
 
     internal static Transform Car { get { return Host.Find("Car(Clone)")?.transform; } }
     internal static T Ui<T>(string path) { return Play.At("GameGUI/UI/" + path).GetComponent<T>(); }
@@ -134,7 +134,7 @@ public class LevelTests
         Play.Do("tap GameGUI/UI/Game/cameraSwitch", "frames 2");
         Assert.Equal(ViewState.FREE, cam.ViewState);
         Assert.Null(cam.transform.parent);
-        Play.Do("key W down", "wait 1.8");
+        Play.Do("key W down", "wait 3.3");
         Assert.Equal(GameStateManager.GameState.GameJump, State);
         Assert.Equal(0.2f, Time.timeScale);
         Assert.Equal(ViewState.Ground, cam.ViewState);
@@ -153,7 +153,7 @@ public class LevelTests
         Assert.Equal("0/3", Ui<UILabel>("Game/m_LabelProgross").text);
         Play.Do("wait 2");
         Assert.Equal("00:00:02", Ui<UILabel>("Game/coutdown/m_LabelCountDown").text);
-        Play.Do("key W down", "wait 0.5");
+        Play.Do("key W down", "wait 1.5");
         Assert.True(Play.At("SpeedoMeter(Clone)").GetComponent<SpeedoMeterScript>().angle > -110);
         Assert.Equal("1/3", Ui<UILabel>("Game/m_LabelProgross").text);
         Play.Do("key W up", "tap GameGUI/UI/Game/btnPause");
@@ -188,7 +188,7 @@ public class LevelTests
         Assert.Equal("route on", Play.At("Parking/move").GetComponent<Renderer>().sharedMaterial.name);
         rings[2].SendMessage("OnTriggerEnter", Car.GetComponent<Collider>());
         Assert.Equal(PathPointState.ShowAndDisabled, rings[2].PathPointState);
-        Play.Do("key W down", "wait 0.45");
+        Play.Do("key W down", "wait 1.5");
         Assert.False(rings[0].circle1.GetComponent<Renderer>().enabled);
         Assert.Equal("green", rings[1].circle2.GetComponent<Renderer>().sharedMaterial.name);
         Assert.Equal("1/3", Ui<UILabel>("Game/m_LabelProgross").text);
@@ -204,7 +204,6 @@ public class LevelTests
     public void ParkingSeventyPercentForTwoSecondsPassesSavesAndOpensTheNextLevel()
     {
         Begin();
-        Play.Do("wait 2");
         Park();
         Play.Do("frames 15");
         Play.At("GameGUI/UI/Game/parking/m_SliderParking");
@@ -245,7 +244,6 @@ public class LevelTests
     public void PassScreenButtonsShareListLevelsAndRetry()
     {
         Begin();
-        Play.Do("wait 2");
         Park();
         Play.Do("wait 3", "tap GameGUI/UI/Pass/btnShare", "tap GameGUI/UI/Pass/btnRate", "tap GameGUI/UI/Pass/btnrank");
         Assert.Contains(Android.Activity.Calls, c => c.Method == "UM_share");
