@@ -63,12 +63,14 @@ public class Example : MonoBehaviour
 		                      GUILayout.MinWidth (Screen.width * 0.1f), 
 		                      GUILayout.MinHeight (Screen.height * 0.1f))) {
 
+			XQInsertManager.instance.requestAD ();
 		}
 
 		if (GUILayout.Button ("展示", 
 		                      GUILayout.MinWidth (Screen.width * 0.1f), 
 		                      GUILayout.MinHeight (Screen.height * 0.1f))) {
 
+			XQInsertManager.instance.showAD ();
 		}
 
 		GUILayout.EndArea ();
@@ -91,12 +93,14 @@ public class Example : MonoBehaviour
 		                      GUILayout.MinWidth (Screen.width * 0.1f), 
 		                      GUILayout.MinHeight (Screen.height * 0.1f))) {
 
+			XQVedioManager.instance.playADOfRelive ();
 		}
 
 		if (GUILayout.Button ("展示Unlock", 
 		                      GUILayout.MinWidth (Screen.width * 0.1f), 
 		                      GUILayout.MinHeight (Screen.height * 0.1f))) {
 
+			XQVedioManager.instance.playADOfUnLock (1);
 		}
 
 		GUILayout.EndArea ();
@@ -109,6 +113,7 @@ public class Example : MonoBehaviour
 		                      GUILayout.MinWidth (Screen.width * 0.1f), 
 		                      GUILayout.MinHeight (Screen.height * 0.1f))) {
 
+			XQUMengSocial.instance.openShare("分享测试");
 		}
 
 		if (GUILayout.Button ("分享-QQ", 

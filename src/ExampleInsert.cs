@@ -29,7 +29,7 @@ public class ExampleInsert : MonoBehaviour
 
         if (GUI.Button(new Rect(Screen.width * 0.25f - 100,Screen.height*0.2f,200,100), "Insert 请求"))
         {
-
+            XQInsertManager.instance.requestAD();
         }
 
         // The show button appears only when the plugin reports a loaded ad; this is polled every
@@ -40,7 +40,7 @@ public class ExampleInsert : MonoBehaviour
 
             if (GUI.Button(new Rect(Screen.width * 0.25f - 100,Screen.height*0.3f,200,100), "Insert 展示"))
             {
-
+                XQInsertManager.instance.showAD();
             }
         }
     }

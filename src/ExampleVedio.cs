@@ -26,10 +26,12 @@ public class ExampleVedio : MonoBehaviour
         
         if (GUI.Button(new Rect(Screen.width * 0.75f - 100,Screen.height*0.2f,200,100), "Vedio 展示Reilve)"))
         {
+            XQVedioManager.instance.playADOfRelive();
         }
 
         if (GUI.Button(new Rect(Screen.width * 0.75f - 100,Screen.height*0.3f,200,100), "Vedio 展示Unlock"))
         {
+            XQVedioManager.instance.playADOfUnLock(1);
         }
     }
 }

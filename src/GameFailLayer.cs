@@ -81,6 +81,7 @@ public class GameFailLayer : MonoBehaviour
 		// The state is set before initLayer so handlers that check GameFail see it while the layer
 		// is built.
 		Singleton<GameStateManager>.instance.gameState = GameStateManager.GameState.GameFail;
+        XQPlugins.XQUmengStatistics.instance.GameAnalytics_FailLevel(GameConfig.Level);
         initLayer();
         gameObject.SetActive(true);
     }
@@ -224,7 +225,7 @@ public class GameFailLayer : MonoBehaviour
 
 	private void OnLeaderboard(GameObject obj)
 	{
-        Debug.Log("show rank");
+        XQPlugins.IOS_GameCenter.instance.showLeaderBoard();
 	}
 
 	private void OnUpgrade(GameObject obj)

@@ -206,7 +206,7 @@ public class GamePassLayer : MonoBehaviour {
 	}
 
 	private void OnLeaderboard(GameObject obj) {
-		Debug.Log( "show rank");
+		IOS_GameCenter.instance.showLeaderBoard();
 	}
 	
 	private void OnUpgrade(GameObject obj) {

@@ -64,14 +64,25 @@ public class GameUnLockLayer : MonoBehaviour
         }
     }
 
+    private GameStateManager.GameState m_stateBefore;
+
+    /// <summary>
+    /// The share and purchase callbacks close this dialog in the GameLevels state; the state it
+    /// found is back when it closes.
+    /// </summary>
     public void showLayer()
     {
+        m_stateBefore = Singleton<GameStateManager>.instance.gameState;
         Singleton<GameStateManager>.instance.gameState = GameStateManager.GameState.GameLevels;
         gameObject.SetActive(true);
     }
 
     public void hideLayer()
     {
+        if (gameObject.activeSelf)
+        {
+            Singleton<GameStateManager>.instance.gameState = m_stateBefore;
+        }
         gameObject.SetActive(false);
     }
 
@@ -94,6 +105,7 @@ public class GameUnLockLayer : MonoBehaviour
     }
     void OnVedio(GameObject obj)
     {
+        XQVedioManager.instance.playADOfUnLock(m_unLockIndex);
     }
 
 

@@ -148,7 +148,7 @@ public class MainLayer : Singleton<MainLayer>
 
     public void ModeClick(GameObject obj)
     {
-        if (controlMode == ControlMode.Car)
+        if (GameConfig.PlayerControlMode == ControlMode.Car)
         {
             controlMode = ControlMode.Fly;
         }

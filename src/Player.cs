@@ -716,7 +716,6 @@ public class Player : MonoBehaviour
         }
 
         Singleton<SoundControl>.instance.PlaySound(SoundEnum.Crash);
-        XQPlugins.XQUmengStatistics.instance.GameAnalytics_FailLevel(GameConfig.Level);
 
         GameConfig.PlayerState = PlayerState.Pause;
 

@@ -92,6 +92,7 @@ public class UnLockLayer : Singleton<UnLockLayer> {
 	}
 
 	private void OnVedio(GameObject obj){
+		XQPlugins.XQVedioManager.instance.playADOfUnLock (unLockLevel);
 	}
 
 	private void OnShare(GameObject obj){

@@ -66,10 +66,14 @@ namespace XQPlugins
         {
             if (!_init) { return; }
             Debug.Log("OnPay ：" + type);
+#if UNITY_IPHONE
+            IOS_InAppPurchase.instance.BuyIndex(type);
+#else
             // Store index in the order callback_payScuccess decodes; other types are not sold.
             int index = Array.IndexOf(new[] { PayType.doubled, PayType.RemoveAds, PayType.RewindTime, PayType.UnLockAllLevels }, type);
             if (index < 0) { return; }
             OnPay(index);
+#endif
         }
 
 
@@ -84,6 +88,9 @@ namespace XQPlugins
 
         public void OnRestore()
         {
+#if UNITY_IPHONE
+            IOS_InAppPurchase.instance.BuyRestore();
+#endif
         }
 
         #region CallBack

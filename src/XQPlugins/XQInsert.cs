@@ -54,8 +54,7 @@ namespace XQPlugins
         /// </summary>
         public void showAD(InsertFuncDelegate finishFunc)
         {
-            // Set before the init check, so onCloseAD must run on every early exit to clear it and
-            // restore the time scale.
+            // Set before the init check, so onCloseAD must run on every early exit to clear it.
             XQHandle.isPlayAD = true;
             if (init == false)
             {
@@ -97,16 +96,14 @@ namespace XQPlugins
         {
             XQPlayAD.instance.InitTimer();
             XQHandle.isPlayAD = false;
-            Time.timeScale = 1;
         }
 
         /// <summary>
-        /// Restores time scale and resets the ad timer after the native side reports the
-        /// interstitial closed.
+        /// Resets the ad timer after the native side reports the interstitial closed; the time
+        /// scale stays as the game had it.
         /// </summary>
         public void callback_close()
         {
-            Time.timeScale = 1;
             onCloseAD();
         }
     }

@@ -94,10 +94,14 @@ namespace XQPlugins
             {
                 return;
             }
+            openRateLink();
         }
 
         public void openRateLink()
         {
+            Debug.Log("openRateLink:" + XQPluginsConfig.nAppleID);
+            string method = "Other_openRate";
+            AndroidHandle.Call(method, XQPluginsConfig.nAppleID);
         }
 
         /// <summary>

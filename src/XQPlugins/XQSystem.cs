@@ -115,6 +115,8 @@ namespace XQPlugins
                     {
                         XQInsert.instance.initAD();
 						XQVedio.instance.initAD();
+						XQInsertManager.instance.initAD();
+						XQVedioManager.instance.initAD();
 						// Reading the instance creates the ad timer object so it starts ticking.
 						XQPlayAD ins = XQPlayAD.instance;
                     }

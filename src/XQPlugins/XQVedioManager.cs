@@ -400,11 +400,12 @@ namespace XQPlugins
                 {
                     GameUIManager.instance.m_GameUnLockLayer.callback_FinishMedia();
                 }
+            }
 
-                if (UnLockLayer.m_instance != null)
-                {
-                    Singleton<UnLockLayer>.instance.callback_FinishMedia();
-                }
+            // The menu's dialog lives in MainScene, where no GameUIManager exists.
+            if (UnLockLayer.m_instance != null)
+            {
+                Singleton<UnLockLayer>.instance.callback_FinishMedia();
             }
 
             XQUmengStatistics.instance.onEvent("MediaUnLock", GameConfig.Level);

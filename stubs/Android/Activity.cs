@@ -66,6 +66,7 @@ namespace Android
                     if (Paid) UnitySendMessage("PayManager", "callback_payScuccess", a);
                     else UnitySendMessage("PayManager", "callback_payFail", "");
                     break;
+                case "Other_openRate": UnitySendMessage("XQPopUpRate", "Rated", a); break;
                 case "Other_getAddress": UnitySendMessage("XQDeviceInfo", "callback_AddressInfo", "CN|Beijing|Beijing"); break;
                 default: if (!logged.Contains(method)) Debug.LogError("java.lang.NoSuchMethodError: " + method); break;
             }

@@ -47,10 +47,12 @@ namespace UnityEngine
     public static class GUILayout
     {
         static readonly Stack<Rect> areas = new Stack<Rect>();
-        public static void BeginArea(Rect screenRect) { areas.Push(screenRect); }
+        /// <summary>The area's label, so the host can name a button as "LABEL TEXT" where texts repeat across areas.</summary>
+        static string areaLabel;
+        public static void BeginArea(Rect screenRect) { areas.Push(screenRect); areaLabel = null; }
         public static void EndArea() { if (areas.Count > 0) areas.Pop(); }
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Take(text); }
+        public static void Label(string text, params GUILayoutOption[] options) { areaLabel = text; }
+        public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Take(text) || areaLabel != null && GUI.Take(areaLabel + " " + text); }
         public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(); }
         public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(); }
     }

@@ -38,10 +38,8 @@ public class AdConfigTests
     {
         using (new Server())
         {
-            Play.Start();
+            Play.Start(); // the ad policy starts the insert and video managers
             XQBannerManager.instance.initAD();
-            XQInsertManager.instance.initAD();
-            XQVedioManager.instance.initAD();
             XQNative.instance.initAD();
             Play.Do("frames 3");
             Assert.Equal(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "insert.txt")), File.ReadAllText(Cache("Insert")));
@@ -94,6 +92,8 @@ public class AdConfigTests
             Play.Do("scene Example", "frames 2", "gui Banner 初始化", "frames 1", "gui Banner 展示", "gui 隐藏", "gui Insert 初始化", "gui Vedio 初始化", "gui MoreGames");
             Assert.True(Called("AD_initBanner", 1, "1000000000", "0", "1000000000") && Called("AD_showBanner", 1) && Called("AD_hideBanner", 1));
             Assert.True(Called("AD_initInsert") && Called("AD_initVedio") && Called("Other_openMoreGame", "www.baidu.com"));
+            Play.Do("gui Insert 请求", "gui Insert 展示", "gui Vedio 展示Reilve", "gui Vedio 展示Unlock", "gui 打开分享面板", "frames 1");
+            Assert.True(Called("AD_requestInsert", 1) && Called("AD_showInsert", 1) && Called("AD_playVedioRelive", 1) && Called("AD_playVedioUnLock", 1) && Called("UM_share", 1, "屋顶飞跃 - 飞跃最难以逾越的极限距离"));
             Assert.Null(Host.Find("XQMoreGame/MoreGame"));
             XQWarnning.instance.Warn("a");
             XQWarnning.instance.Warn("b");

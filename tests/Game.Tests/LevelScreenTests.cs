@@ -11,6 +11,14 @@ public class LevelScreenTests
     static BalusterRotate Arm { get { return Play.At("Gates/Gate/GameObject").GetComponent<BalusterRotate>(); } }
     static Transform Model { get { return Play.At("CarMode(Clone)").transform; } }
 
+    /// <summary>Through the rings and into the bay at once: a pass under 4 s, which is not saved.</summary>
+    static void QuickPass()
+    {
+        foreach (var ring in PathCircleManager.Instance().GetComponentsInChildren<PathCirclePoint>()) { ring.SendMessage("OnTriggerEnter", Car.GetComponent<Collider>()); Play.Do("frames 1"); }
+        Car.GetComponent<Rigidbody>().position = Play.At("Parking").transform.position;
+        Play.Do("wait 2.5");
+    }
+
     [Fact]
     public void GateOpensWhileTheCarIsInItsZoneAndClosesAfter()
     {
@@ -112,6 +120,7 @@ public class LevelScreenTests
         Assert.Equal(kept + 1, Player.Instance().Replay.CurrentTotalFrame());
         Assert.Equal(z, Car.position.z, 3);
         Assert.Equal(GameStateManager.GameState.GamePlaying, State);
+        Assert.DoesNotContain(Android.Activity.Calls, c => c.Method == "UM_gameFailLevel"); // rewound, not failed
         Play.At("GameGUI/UI/Game");
         Play.Do("key W down", "wait 0.3", "key W up");
         Assert.True(Car.position.z > z);
@@ -177,10 +186,7 @@ public class LevelScreenTests
     public void LockedNextOpensTheUnlockDialogAndSharingOpensTheLevel()
     {
         Begin();
-        // A pass under 4 s is not saved: through the rings and into the bay at once.
-        foreach (var ring in PathCircleManager.Instance().GetComponentsInChildren<PathCirclePoint>()) { ring.SendMessage("OnTriggerEnter", Car.GetComponent<Collider>()); Play.Do("frames 1"); }
-        Car.GetComponent<Rigidbody>().position = Play.At("Parking").transform.position;
-        Play.Do("wait 2.5");
+        QuickPass();
         Assert.Equal("---", Ui<UILabel>("Pass/labelbesttime").text);
         Play.Do("tap GameGUI/UI/Pass/btnnext");
         Play.At("GameGUI/UI/UnLock");
@@ -191,6 +197,31 @@ public class LevelScreenTests
         Assert.Equal(GameSave.LevelState.UnLock, GameSave.instance.GetLevelData(CarType.CAR_C, 1).nLevelState);
         Play.Do("tap GameGUI/UI/Pass/btnnext", "frames 5");
         Assert.Equal("Level02", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void ClosingTheUnlockDialogGivesBackThePassScreenAndItsVideoOpensTheLevel()
+    {
+        Begin();
+        QuickPass();
+        Play.Do("tap GameGUI/UI/Pass/btnnext", "tap GameGUI/UI/UnLock/m_ButtonClose");
+        Assert.Equal(GameStateManager.GameState.GamePass, State); // the ad timer shows here again
+        Play.Do("tap GameGUI/UI/Pass/btnnext", "tap GameGUI/UI/UnLock/m_ButtonVideo", "frames 2");
+        Assert.Null(Host.Find("GameGUI/UI/UnLock"));
+        Assert.Equal(GameSave.LevelState.UnLock, GameSave.instance.GetLevelData(CarType.CAR_C, 1).nLevelState);
+        Assert.Equal(GameStateManager.GameState.GamePass, State);
+    }
+
+    [Fact]
+    public void AnAdClosingOnThePauseScreenKeepsTheGamePaused()
+    {
+        Begin();
+        XQHandle.startAD = true;
+        Play.Do("tap GameGUI/UI/Game/btnPause", "wait 1");
+        Assert.Contains(Android.Activity.Calls, c => c.Method == "AD_showInsert");
+        Play.Do("key W down", "wait 2", "key W up");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0f, Car.position.z, 2);
     }
 
     [Fact]

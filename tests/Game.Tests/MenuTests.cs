@@ -134,19 +134,20 @@ public class MenuTests
         Console.SetOut(log);
         try { Play.Do("tap " + M + "Share", "frames 1", "tap " + M + "Rank"); }
         finally { Console.SetOut(stdout); }
-        Assert.True(Called("UM_share") >= 0);
+        Assert.True(Called("UM_share") > 0);
         Assert.Contains("GameCenterManager.ShowLeaderboards", log.ToString());
-        Play.Do("tap " + M + "Mode");
-        Assert.Equal(ControlMode.Fly, GameConfig.PlayerControlMode);
+        GameConfig.PlayerControlMode = ControlMode.Fly; // as back from a level in fly mode
         Play.Do("tap " + M + "Mode");
         Assert.Equal(ControlMode.Car, GameConfig.PlayerControlMode);
+        Play.Do("tap " + M + "Mode");
+        Assert.Equal(ControlMode.Fly, GameConfig.PlayerControlMode);
         Play.Do("tap " + M + "Close");
         Assert.True(Application.quitRequested);
         Assert.InRange(Called("AD_showInsert"), 0, Called("Sys_QuitAPP"));
     }
 
     [Fact]
-    public void LockedCellUnlocksByVideoOrFromTheUnlockDialogByShare()
+    public void LockedCellUnlocksByVideoOrFromTheUnlockDialogByShareOrVideo()
     {
         Play.Start();
         Menu();
@@ -163,6 +164,9 @@ public class MenuTests
         Assert.Equal("unlockbg", Sprite(Cell + "02-AButton"));
         Assert.Equal("lockbg", Sprite(Cell + "03-AButton"));
         Assert.True(Clickable(Cell + "03-AButton"));
+        Play.Do("tap " + Cell + "03-AButton", "tap UI Root/UnLockLayer/Video", "frames 2");
+        Assert.Null(Host.Find("UI Root/UnLockLayer"));
+        Assert.Equal("unlockbg", Sprite(Cell + "03-AButton"));
     }
 
     [Fact]

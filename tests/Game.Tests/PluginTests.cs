@@ -73,8 +73,8 @@ public class PluginTests
         Assert.Equal(0, N("AD_playVedio"));
         Play.Do("frames 1");
         Assert.Equal(XQSystem.ADPolicy.GG1, XQSystem.instance.Policy);
-        Assert.Equal(1, N("AD_initInsert"));
-        Assert.Equal(1, N("AD_initVedio"));
+        Assert.Single(Args("AD_initInsert"), a => a.Length == 0);
+        Assert.Single(Args("AD_initVedio"), a => a.Length == 0);
         Assert.NotNull(GameObject.Find("XQPlayAD"));
     }
 
@@ -170,9 +170,13 @@ public class PluginTests
         XQOtherSave.instance.rated = true;
         XQOtherSave.instance.version = "1.0";
         Assert.False(XQPopUpRate.instance.isRated());
+        XQPopUpRate.instance.openRate();
+        Assert.Equal(XQPluginsConfig.nAppleID, Args("Other_openRate").Single()[0]);
         XQPopUpRate.instance.Rated("5");
         Play.Restart();
         Assert.True(XQPopUpRate.instance.isRated());
         Assert.Equal(XQPluginsConfig.nVersion, XQOtherSave.instance.version);
+        XQPopUpRate.instance.openRate();
+        Assert.Equal(0, N("Other_openRate"));
     }
 }
