@@ -20,11 +20,7 @@ public class ExtrasTests
         GameSave.instance.SetLevelPass(0, 40);
         Assert.Equal(1, GameCenterManager.Scores.Single(s => s.Key.EndsWith(".Levels")).Value);
         Assert.Equal(GameSave.instance.GetLevelData(CarType.CAR_C, 0).nScore, GameCenterManager.Scores.Single(s => s.Key.EndsWith(".Score")).Value);
-        var log = new StringWriter(); var stdout = System.Console.Out;
-        System.Console.SetOut(log);
-        IOS_GameCenter.instance.showLeaderBoard();
-        System.Console.SetOut(stdout);
-        Assert.Contains("GameCenterManager.ShowLeaderboards", log.ToString());
+        Assert.Contains("GameCenterManager.ShowLeaderboards", Play.Output(IOS_GameCenter.instance.showLeaderBoard));
 
         var store = IOS_InAppPurchase.instance.gameObject.AddComponent<StoreAnswer>();
         IOS_InAppPurchase.instance.BuyIndex(PayManager.PayType.car1);

@@ -245,14 +245,10 @@ public class LevelTests
     {
         Begin();
         Park();
-        var log = new System.IO.StringWriter();
-        var stdout = System.Console.Out;
-        System.Console.SetOut(log);
-        try { Play.Do("wait 3", "tap GameGUI/UI/Pass/btnShare", "tap GameGUI/UI/Pass/btnRate", "tap GameGUI/UI/Pass/btnrank"); }
-        finally { System.Console.SetOut(stdout); }
+        string log = Play.Output(() => Play.Do("wait 3", "tap GameGUI/UI/Pass/btnShare", "tap GameGUI/UI/Pass/btnRate", "tap GameGUI/UI/Pass/btnrank"));
         Assert.Contains(Android.Activity.Calls, c => c.Method == "UM_share");
         Assert.True(XQPlugins.XQPopUpRate.instance.isRated()); // the device answered the rate link
-        Assert.Contains("GameCenterManager.ShowLeaderboards", log.ToString());
+        Assert.Contains("GameCenterManager.ShowLeaderboards", log);
         Assert.Null(Host.Find("GameGUI/UI/Pass/btnupgrade"));
         Play.Do("tap GameGUI/UI/Pass/btnlevels", "frames 2");
         Assert.Equal("00:00:05", Ui<UILabel>("Levels/m_GridObj/0-page/00-AButton/m_LabelTime").text);

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using XQPlugins;
@@ -129,13 +127,9 @@ public class MenuTests
         PlayerPrefs.SetString("UserID", "10086");
         Menu();
         Assert.Equal("10086", Play.At("UI Root/UserID/Label").GetComponent<UILabel>().text);
-        var log = new StringWriter();
-        var stdout = Console.Out;
-        Console.SetOut(log);
-        try { Play.Do("tap " + M + "Share", "frames 1", "tap " + M + "Rank"); }
-        finally { Console.SetOut(stdout); }
+        string log = Play.Output(() => Play.Do("tap " + M + "Share", "frames 1", "tap " + M + "Rank"));
         Assert.True(Called("UM_share") > 0);
-        Assert.Contains("GameCenterManager.ShowLeaderboards", log.ToString());
+        Assert.Contains("GameCenterManager.ShowLeaderboards", log);
         GameConfig.PlayerControlMode = ControlMode.Fly; // as back from a level in fly mode
         Play.Do("tap " + M + "Mode");
         Assert.Equal(ControlMode.Car, GameConfig.PlayerControlMode);

@@ -41,6 +41,17 @@ public static class Play
         foreach (var c in commands) Host.Run(c);
     }
 
+    /// <summary>What the game prints to standard output while run runs.</summary>
+    public static string Output(Action run)
+    {
+        var log = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try { run(); }
+        finally { Console.SetOut(stdout); }
+        return log.ToString();
+    }
+
     /// <summary>The active object at a hierarchy path; fails when missing.</summary>
     public static GameObject At(string path)
     {

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -140,10 +139,7 @@ public class PluginTests
     public void ShareRatePopUpToastAddressEmailAndMoreGamesGoThroughTheDevice()
     {
         Play.Start();
-        var log = new StringWriter();
-        var stdout = Console.Out;
-        Console.SetOut(log);
-        try
+        string log = Play.Output(() =>
         {
             XQUMengSocial.instance.openShare("", 3);
             Android.Activity.UnitySendMessage("XQPopUpRate", "Rated", "5");
@@ -152,15 +148,14 @@ public class PluginTests
             XQDeviceInfo.instance.getAddress();
             XQDeviceInfo.instance.openEmail("a@b.example");
             Play.Do("frames 1");
-        }
-        finally { Console.SetOut(stdout); }
+        });
         Assert.Equal(3, N("UM_initSocial"));
         Assert.Equal(GameSave.LevelState.UnLock, GameSave.instance.GetLevelData(CarType.CAR_C, 3).nLevelState);
         Assert.True(XQPopUpRate.instance.isRated());
         Assert.Equal("hi", Args("Other_showToast").Single()[0]);
         Assert.Equal("http://more.example", Args("Other_openMoreGame").Single()[0]);
         Assert.Equal("a@b.example", Args("Info_openEmail").Single()[0]);
-        Assert.Contains("callback_AddressInfo = CN|Beijing|Beijing - end", log.ToString());
+        Assert.Contains("callback_AddressInfo = CN|Beijing|Beijing - end", log);
     }
 
     [Fact]
