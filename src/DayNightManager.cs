@@ -1,11 +1,12 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class DayNightManager {
 
     //字符串前面加@是为了忽略转义字符
     string sunFlarePath = @"Perfabs/Flares/SpaceSun";
     /// <summary>
-    /// Set when day mode spawns the flare prefab.
+    /// Set when day mode first spawns the flare prefab.
     /// </summary>
     Transform sunFlare;
     ProFlare proFlare;
@@ -24,6 +25,11 @@ public class DayNightManager {
     GameObject items;
     GameObject ground_all;
 
+    // What night mode replaced, so that day mode can put it back.
+    LightmapData[] dayLightmaps;
+    Dictionary<Material, string> dayShaders = new Dictionary<Material, string>();
+    Dictionary<MeshRenderer, Material> dayMaterials = new Dictionary<MeshRenderer, Material>();
+
     struct ShaderName
     {
         public ShaderName(string day, string night)
@@ -37,7 +43,7 @@ public class DayNightManager {
 
     /// <summary>
     /// Each entry pairs a day shader with its night shader. Several day shaders map to the same
-    /// night shader, so switching back to day picks the first matching entry.
+    /// night shader, so switching back to day restores the shader each material had.
     /// </summary>
     ShaderName[] m_ShaderNames = new ShaderName[]{
         new ShaderName("Mobile/Diffuse","Diffuse"),
@@ -59,6 +65,7 @@ public class DayNightManager {
         roads = GameObject.Find("Road");
         items = GameObject.Find("Item");
         ground_all = GameObject.Find("ground_all");
+        dayLightmaps = LightmapSettings.lightmaps;
     }
 
     /// <summary>
@@ -87,7 +94,7 @@ public class DayNightManager {
             _Direction_light.SetActive(false);
         if (_Other_Lights)
             _Other_Lights.SetActive(false);
-        // Clearing lightmaps affects the whole scene, not just the named roots.
+        // Clearing lightmaps affects the whole scene, not just the named roots; day mode restores them.
         LightmapSettings.lightmaps = null;
 
        SetObjectNightModeShader(builds);
@@ -122,6 +129,7 @@ public class DayNightManager {
                     matObj = obj as Material;
                     // sharedMaterial is changed on this renderer only, so other renderers that use
                     // the same atlas are unaffected until they are visited.
+                    dayMaterials[renderer] = renderer.sharedMaterial;
                     renderer.sharedMaterial = matObj;
                 }else
                 {
@@ -142,9 +150,15 @@ public class DayNightManager {
 
         if (_Direction_light && !_Direction_light.activeSelf)
             _Direction_light.SetActive(true);
+        LightmapSettings.lightmaps = dayLightmaps;
+        foreach (KeyValuePair<MeshRenderer, Material> day in dayMaterials)
+            if (day.Key)
+                day.Key.sharedMaterial = day.Value;
+        dayMaterials.Clear();
 
-        // A new flare is spawned on every call to day mode, and the previous one is not removed.
-        sunFlare = UnityEngine.Object.Instantiate(Resources.Load(sunFlarePath)) as Transform;
+        // The flare is spawned on the first call to day mode only.
+        if (!sunFlare)
+            sunFlare = (UnityEngine.Object.Instantiate(Resources.Load(sunFlarePath)) as GameObject).transform;
 
         SetObjectDayModeShader(builds);
         SetObjectDayModeShader(roads);
@@ -252,6 +266,7 @@ public class DayNightManager {
                 {
                     if (render.sharedMaterial.shader.name.Equals(m_ShaderNames[i].nDay))
                     {
+                        dayShaders[render.sharedMaterial] = m_ShaderNames[i].nDay;
                         render.sharedMaterial.shader = Shader.Find(m_ShaderNames[i].nNight);
                         break;
                     }
@@ -270,8 +285,8 @@ public class DayNightManager {
     /// <param name="obj"></param>
     public void SetObjectDayModeShader(GameObject obj)
     {
-        // This reverses the night mapping by matching the night shader name, then stops at the
-        // first match.
+        // This reverses the night mapping by matching the night shader name: a material goes back
+        // to the day shader it had, or else to the first matching entry.
         if (obj)
         {
             Renderer render = obj.GetComponent<Renderer>();
@@ -281,7 +296,8 @@ public class DayNightManager {
                 {
                     if (render.sharedMaterial.shader.name.Equals(m_ShaderNames[i].nNight))
                     {
-                        render.sharedMaterial.shader = Shader.Find(m_ShaderNames[i].nDay);
+                        string day;
+                        render.sharedMaterial.shader = Shader.Find(dayShaders.TryGetValue(render.sharedMaterial, out day) ? day : m_ShaderNames[i].nDay);
                         break;
                     }
                 }

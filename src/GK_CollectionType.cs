@@ -5,6 +5,6 @@ public enum GK_CollectionType {
     /// <summary>
     /// The values are fixed and match the native side.
     /// </summary>
-    FRIENDS    = 0,
-    GLOBAL    = 1
+    FRIENDS    = 1,
+    GLOBAL    = 0
 };

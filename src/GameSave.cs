@@ -75,7 +75,8 @@ public class GameSave
             // Twenty levels, matching the literal 20 used by every loop and the level < 19 check
             // in SetLevelPass.
             this.nLevelDatas = new GameSave.LevelData[20];
-            this.nCarSkin = new int[1];
+            // One skin slot per car value, car3 being the highest.
+            this.nCarSkin = new int[(int)CarType.car3 + 1];
         }
 
         /// <summary>

@@ -94,8 +94,9 @@ public class HeliPhysics : MonoBehaviour
             horizontalRotate = 1;
         }
 
-        // Keys set an axis to plus or minus one and only a key release puts it back to zero.
-        if (Input.GetKeyUp(KeyCode.J) || Input.GetKeyUp(KeyCode.L))
+        // Keys set an axis to plus or minus one, and it goes back to zero once neither key is held
+        // (a key-up seen only in a frame without a physics step would be missed).
+        if (!Input.GetKey(KeyCode.J) && !Input.GetKey(KeyCode.L))
         {
             horizontalRotate = 0;
         }
@@ -109,7 +110,7 @@ public class HeliPhysics : MonoBehaviour
             beforeAndAfterMove = -1;
         }
 
-        if (Input.GetKeyUp(KeyCode.I) || Input.GetKeyUp(KeyCode.K))
+        if (!Input.GetKey(KeyCode.I) && !Input.GetKey(KeyCode.K))
         {
             beforeAndAfterMove = 0;
         }
@@ -123,7 +124,7 @@ public class HeliPhysics : MonoBehaviour
             horizontalMove = 1;
         }
 
-        if (Input.GetKeyUp(KeyCode.A) || Input.GetKeyUp(KeyCode.D))
+        if (!Input.GetKey(KeyCode.A) && !Input.GetKey(KeyCode.D))
         {
             horizontalMove = 0;
         }
@@ -138,7 +139,7 @@ public class HeliPhysics : MonoBehaviour
             upAndDown = -1;
         }
 
-        if (Input.GetKeyUp(KeyCode.W) || Input.GetKeyUp(KeyCode.S))
+        if (!Input.GetKey(KeyCode.W) && !Input.GetKey(KeyCode.S))
         {
             upAndDown = 0;
         }
@@ -193,9 +194,9 @@ public class HeliPhysics : MonoBehaviour
         {
             CurEngineForce -= Time.deltaTime * (MaxEngineForce * 0.15f) * Mathf.Abs(upAndDown);
 
-            // Descending never lets the force fall under 70% of maximum (770), so the body stays
-            // above the take-off threshold.
-            if (CurEngineForce < MaxEngineForce * 0.7f)
+            // Descending in the air never lets the force fall under 70% of maximum (770), so the
+            // body stays above the take-off threshold; on the ground it does not raise the force.
+            if (_takeOff && CurEngineForce < MaxEngineForce * 0.7f)
                 CurEngineForce = MaxEngineForce * 0.7f;
             {
 

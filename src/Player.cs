@@ -226,7 +226,7 @@ public class Player : MonoBehaviour
     public Material[][] materials;
     public Renderer[] renders;
     /// <summary>
-    /// True gives every slot a fresh copy of the alpha material; false restores the arrays cached
+    /// True gives every slot the shared alpha material; false restores the arrays cached
     /// by InitMaterials, so renders and materials must still describe the same car.
     /// </summary>
     public void SetPlayerCarAlpha(bool b)
@@ -238,7 +238,7 @@ public class Player : MonoBehaviour
                 Material[] tempMats = new Material[renders[i].materials.Length];
                 for (int j = 0; j < renders[i].materials.Length; j++)
                 {
-                    tempMats[j] = GameObject.Instantiate(alpha) as Material;
+                    tempMats[j] = alpha;
                 }
                 renders[i].materials = tempMats;
             }

@@ -36,20 +36,19 @@ public class PlayerCarCollision : MonoBehaviour {
 
     void OnCollisionExit(Collision collision)
     {
-        if (collision.contacts.Length > 0)
-        {
-            if (collision.contacts[0].otherCollider.gameObject.layer == LayerMask.NameToLayer("NoCrash"))
-                return;
+        // An exit carries no contact points: the collider left behind comes from the collision
+        // itself, and the car's own collider is known only when a contact is given.
+        if (collision.collider.gameObject.layer == LayerMask.NameToLayer("NoCrash"))
+            return;
 
-            if (collision.contacts[0].thisCollider.gameObject.layer
-                != LayerMask.NameToLayer("Wheel")
-                &&
-                collision.contacts[0].otherCollider.gameObject.layer
-                != LayerMask.NameToLayer("PlayerCar")
-                )
-            {
-                Player.Instance().OnPlayerCarCollisionExit();
-            }
+        if ((collision.contacts.Length == 0 || collision.contacts[0].thisCollider.gameObject.layer
+            != LayerMask.NameToLayer("Wheel"))
+            &&
+            collision.collider.gameObject.layer
+            != LayerMask.NameToLayer("PlayerCar")
+            )
+        {
+            Player.Instance().OnPlayerCarCollisionExit();
         }
     }
 

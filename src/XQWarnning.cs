@@ -75,13 +75,17 @@ public class XQWarnning : MonoBehaviour {
 
     /// <summary>
     /// Removes one message every two seconds even when several came in at once; the repeating call
-    /// keeps running after the list is empty.
+    /// stops once the list is empty, so the next warning starts it again.
     /// </summary>
     void TimeToClean()
     {
         if (m_ArrayList.Count > 0)
         {
             m_ArrayList.RemoveAt(0);
+        }
+        if (m_ArrayList.Count == 0)
+        {
+            CancelInvoke("TimeToClean");
         }
 
         m_ShowText = "";

@@ -100,7 +100,7 @@ public class ExtrasTests
         var controls = TouchUIManager.Instance();
         Rigidbody car = null;
         CarFlyPhysics flyer = null;
-        HeliPhysics heli = null;
+        HeliPhysics heli = null, damaged = null;
         Engine.Deferred(() =>
         {
             car = Scenes.Add<Rigidbody>(null, "car");
@@ -108,6 +108,8 @@ public class ExtrasTests
             flyer = Scenes.Make(null, "flyer", typeof(Rigidbody), typeof(HingeJoint), typeof(MeshRenderer), typeof(CarFlyPhysics)).GetComponent<CarFlyPhysics>();
             flyer.playerCarRigidBody = car;
             heli = Scenes.Make(null, "heli", typeof(Rigidbody), typeof(HeliPhysics)).GetComponent<HeliPhysics>();
+            damaged = Scenes.Make(null, "damaged", typeof(Rigidbody), typeof(HeliPhysics)).GetComponent<HeliPhysics>();
+            damaged.heliState = HeliPhysics.HeliState.Damaged;
         });
         Play.Do("key UpArrow down", "key RightArrow down", "wait 1");
         Assert.Equal(Vector3.zero, flyer.transform.position);
@@ -118,10 +120,16 @@ public class ExtrasTests
         Assert.Equal(ControlMode.Fly, GameConfig.PlayerControlMode);
         Assert.True(heli.GetEngineForceValue() > 0.3f);
         Assert.True(heli.transform.position.y > 0);
+        Assert.Equal(0, damaged.GetEngineForceValue()); // a grounded one sinking stays down
         Assert.True(flyer.transform.position.magnitude > 0.1f);
         var bank = flyer.GetComponent<HingeJoint>().limits;
         Assert.Equal(2, bank.max - bank.min, 3);
         Assert.True(bank.min > -1);
+        for (int i = 0; i < 6; i++) // a release in each of the six frames of a physics cycle, one of which has no step
+        {
+            Play.Do("key D down", "key D up", "frames 5");
+            Assert.Equal(0, heli.horizontalMove);
+        }
     }
 
     [Fact]
@@ -129,21 +137,39 @@ public class ExtrasTests
     {
         Play.Start();
         Material road = new Material(Shader.Find("Mobile/Diffuse")) { name = "road" };
+        Material lit = new Material(Shader.Find("Mobile/Unlit (Supports Lightmap)")) { name = "lit" };
+        Material atlas = new Material(Shader.Find("Mobile/Diffuse")) { name = "Buildings_DS_Atlas" };
+        MeshRenderer[] houses = null;
         Engine.Deferred(() =>
         {
             Scenes.Make(null, "Directional Light", typeof(Light));
             Scenes.Make(null, "OtherLights");
-            Scenes.Add<MeshRenderer>(Scenes.Make(null, "Road"), "lane").sharedMaterial = road;
+            var roads = Scenes.Make(null, "Road");
+            Scenes.Add<MeshRenderer>(roads, "lane").sharedMaterial = road;
+            Scenes.Add<MeshRenderer>(roads, "lamp").sharedMaterial = lit;
+            houses = Enumerable.Range(0, 20).Select(i => Scenes.Add<MeshRenderer>(null, "house" + i)).ToArray();
+            foreach (var house in houses) house.sharedMaterial = atlas;
         });
+        var baked = new[] { new LightmapData() };
+        LightmapSettings.lightmaps = baked;
         var lighting = new DayNightManager();
         lighting.SetIsNight(true, EffectLevel.Fast);
         Assert.Equal(new Color(0.4f, 0.4f, 0.4f), RenderSettings.ambientLight);
         Assert.Null(GameObject.Find("Directional Light"));
         Assert.Null(GameObject.Find("OtherLights"));
         Assert.Equal("Diffuse", road.shader.name);
+        Assert.Equal("Diffuse", lit.shader.name);
+        Assert.Null(LightmapSettings.lightmaps);
+        Assert.Contains(houses, h => h.sharedMaterial.name == "Buildings_DS_Atlas_Night"); // about two in three get lit windows
 
         lighting.SetIsNight(false, EffectLevel.Fast);
         Assert.Equal("Mobile/Diffuse", road.shader.name);
+        Assert.Equal("Mobile/Unlit (Supports Lightmap)", lit.shader.name);
+        Assert.All(houses, h => Assert.Same(atlas, h.sharedMaterial));
+        Assert.Same(baked, LightmapSettings.lightmaps);
         Assert.Equal(LightShadows.None, GameObject.Find("Directional Light").GetComponent<Light>().shadows);
+        lighting.SetIsNight(true, EffectLevel.Fast);
+        lighting.SetIsNight(false, EffectLevel.Fast);
+        Assert.Single(Object.FindObjectsOfType(typeof(GameObject)), o => o.name == "SpaceSun(Clone)");
     }
 }

@@ -115,9 +115,11 @@ public class MenuTests
         Assert.Equal("car1skin2", ChooseCar3D.instance.GetCurMesh().sharedMaterial.name);
         Play.Do("tap " + P + "Return");
         Assert.NotNull(Host.Find("UI Root/MainLayer"));
+        GameSave.instance.SetCarSkin(CarType.car3, 1); // every car value has its slot
         Play.Restart();
         Menu();
         Assert.Equal("car1skin2", ChooseCar3D.instance.GetCurMesh().sharedMaterial.name);
+        Assert.Equal(1, GameSave.instance.GetCarSkin(CarType.car3));
     }
 
     [Fact]
