@@ -31,6 +31,9 @@ public class HandDrag : MonoBehaviour
 	private Rect bgRect = new Rect(); ////背景纹理绘制的矩形
 	private Rect bgDragRect = new Rect(); ////背景响应触点拖拽的矩形区域
 	public Rect padelRect = new Rect(); ////按钮纹理绘制的矩形区域
+	// The areas as last reserved with EasyTouch, which only removes an area equal to one it holds.
+	private Rect reservedDragRect = new Rect();
+	private Rect reservedBgDragRect = new Rect();
 
 	public float VariableSpeedValue = 30;
 
@@ -180,7 +183,8 @@ public class HandDrag : MonoBehaviour
 		EasyTouch.On_TouchUp -= On_TouchUp;
 		if (Application.isPlaying)
 		{
-			EasyTouch.RemoveReservedArea(padelRect);
+			EasyTouch.RemoveReservedArea(reservedDragRect);
+			EasyTouch.RemoveReservedArea(reservedBgDragRect);
 		}
 	}
 	private void On_TouchStart(Gesture gesture)
@@ -244,14 +248,10 @@ public class HandDrag : MonoBehaviour
 	}
 	private void On_TouchUp(Gesture gesture)
 	{
-		// Released fingers are ignored while not activated, so FingerIndex can stay set until
-		// OnDisable calls TouchUp.
-		if (isActivated)
+		// A finger lifted while not activated is released too, so the knob springs back.
+		if (gesture.fingerIndex == FingerIndex)
 		{
-			if (gesture.fingerIndex == FingerIndex)
-			{
-				TouchUp();
-			}
+			TouchUp();
 		}
 	}
 	private void TouchUp()
@@ -342,18 +342,18 @@ public class HandDrag : MonoBehaviour
 					{
 						texAlpha = PlayerControlConfig.minAlpha;
 					}
-					EasyTouch.RemoveReservedArea(dragRect);
-					EasyTouch.AddReservedArea(dragRect);
-					EasyTouch.RemoveReservedArea(bgDragRect);
-					EasyTouch.AddReservedArea(bgDragRect);
+					EasyTouch.RemoveReservedArea(reservedDragRect);
+					EasyTouch.AddReservedArea(reservedDragRect = dragRect);
+					EasyTouch.RemoveReservedArea(reservedBgDragRect);
+					EasyTouch.AddReservedArea(reservedBgDragRect = bgDragRect);
 				}
 			}else
 			{
 				if(Application.isPlaying)
 				{
 					texAlpha = PlayerControlConfig.NotActivatedAlpha;
-					EasyTouch.RemoveReservedArea(dragRect);
-					EasyTouch.RemoveReservedArea(bgDragRect);
+					EasyTouch.RemoveReservedArea(reservedDragRect);
+					EasyTouch.RemoveReservedArea(reservedBgDragRect);
 				}
 			}
 

@@ -163,6 +163,10 @@ public class HandDragTurn : MonoBehaviour {
 	
 	void OnDisable()
 	{
+		// The lift of a finger held now is not heard, so the knob is let go here.
+		FingerIndex = -1;
+		isDraged = false;
+		isCanMove = false;
 		UnsubscribeEvent();
 	}
 	
@@ -238,7 +242,7 @@ public class HandDragTurn : MonoBehaviour {
 	
 	void On_TouchUp(Gesture gesture)
 	{
-		if(isActivated && gesture.fingerIndex == FingerIndex)
+		if(gesture.fingerIndex == FingerIndex)
 		{
 			FingerIndex = -1;
 			isDraged = false;

@@ -136,6 +136,10 @@ public class MyCarPadel : MonoBehaviour {
 	}
 	
 	void OnDisable() {
+		// The lift of a finger held now is not heard, so the pedal lets go here.
+		padelFingerIndex = -1;
+		isDraged=false;
+		zengliang2 = 0;
 		UnsubscribeEvent();
 	}
 	
@@ -220,8 +224,8 @@ public class MyCarPadel : MonoBehaviour {
 	
 	// Touch Up
 	void On_TouchUp (Gesture gesture) {
-		//check if it is the correct finger or if object is enabled
-		if (isActivated && gesture.fingerIndex==padelFingerIndex) {
+		//check if it is the correct finger
+		if (gesture.fingerIndex==padelFingerIndex) {
 			padelFingerIndex = -1;
 			isDraged=false;
 			zengliang2 = 0;

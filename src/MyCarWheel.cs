@@ -13,9 +13,11 @@ public class MyCarWheel : MonoBehaviour
 		set {
 			isEnable = value;
 			
-			// Disabling centres the output at once, but does not undo the rotation already applied
-			// to SteerWheel.
+			// Disabling centres the output and the SteerWheel model at once.
 			if( !value ) {
+				if(SteerWheel){
+					SteerWheel.Rotate(0, 0, -wheelAngle );
+				}
 				wheelAngle = 0;
 				outputValue = 0;
 			}
@@ -109,9 +111,7 @@ public class MyCarWheel : MonoBehaviour
 			wheelRect.x = Screen.width - pointx*dpi-wheelRect.width*0.5f;
 		}
 		
-		// The y offset uses width rather than height, so it only centres vertically when the
-		// texture is square.
-		wheelRect.y = Screen.height - pointy*dpi-wheelRect.width*0.5f;
+		wheelRect.y = Screen.height - pointy*dpi-wheelRect.height*0.5f;
 		if(MathTools.IsBigScreen()){
 			wheelRect.height = wheelRadius * dpi * 4.0f;
 			wheelRect.width = texScale*wheelRect.height;
@@ -122,7 +122,7 @@ public class MyCarWheel : MonoBehaviour
 				wheelRect.x = Screen.width - pointx*dpi*2-wheelRect.width*0.5f;
 			}
 			
-			wheelRect.y = Screen.height - pointy*dpi*2-wheelRect.width*0.5f;
+			wheelRect.y = Screen.height - pointy*dpi*2-wheelRect.height*0.5f;
 		}
 		
 		
@@ -140,6 +140,9 @@ public class MyCarWheel : MonoBehaviour
 	}
 	
 	void OnDisable() {
+		// The lift of a finger held now is not heard, so the wheel is let go here.
+		wheelIndex = -1;
+		isDraged=false;
 		UnsubscribeEvent();
 	}
 	
@@ -252,8 +255,8 @@ public class MyCarWheel : MonoBehaviour
 	
 	// Touch Up
 	void On_TouchUp (Gesture gesture) {
-		//check if it is the correct finger or if object is enabled
-		if (isActivated && gesture.fingerIndex==wheelIndex) {
+		//check if it is the correct finger
+		if (gesture.fingerIndex==wheelIndex) {
 			wheelIndex = -1;
 			isDraged=false;
 		}
@@ -387,13 +390,12 @@ public class MyCarWheel : MonoBehaviour
 		sqrtOA = 0.0f;
 		sqrtOB = 0.0f;
 		
-		// A vector that lies on either axis, even a nonzero one, counts as length zero here, so
-		// the step returns 0.
-		if (pointOA.x != 0 && pointOA.y != 0) {
+		// Only a zero vector has length zero, and then the step returns 0.
+		if (pointOA.x != 0 || pointOA.y != 0) {
 			sqrtOA = Mathf.Sqrt( Mathf.Pow( pointOA.x, 2 ) + Mathf.Pow( pointOA.y, 2 ) );
 		}
 
-		if (pointOB.x != 0 && pointOB.y != 0) {
+		if (pointOB.x != 0 || pointOB.y != 0) {
 			sqrtOB = Mathf.Sqrt( Mathf.Pow( pointOB.x, 2 ) + Mathf.Pow( pointOB.y, 2 ) );
 		}
 

@@ -41,6 +41,8 @@ public class MyPadelDrag : MonoBehaviour {
 
 	public Rect texRect;
 	public Rect padelDragRect;
+	// The area as last reserved with EasyTouch, which only removes an area equal to one it holds.
+	private Rect reservedRect;
 	
 	public bool isDraged=false;
 	private float texAlpha=1f;
@@ -113,6 +115,9 @@ public class MyPadelDrag : MonoBehaviour {
 	}
 	
 	void OnDisable() {
+		// The lift of a finger held now is not heard, so the throttle lets go here.
+		padelFingerIndex = -1;
+		isDraged=false;
 		UnsubscribeEvent();
 	}
 	
@@ -126,7 +131,7 @@ public class MyPadelDrag : MonoBehaviour {
 		EasyTouch.On_TouchUp -= On_TouchUp;
 		
 		if (Application.isPlaying) {
-			EasyTouch.RemoveReservedArea(texRect);
+			EasyTouch.RemoveReservedArea(reservedRect);
 		}
 	}
 	
@@ -179,8 +184,8 @@ public class MyPadelDrag : MonoBehaviour {
 	
 	// Touch Up
 	void On_TouchUp (Gesture gesture) {
-		//check if it is the correct finger or if object is enabled
-		if (isActivated && gesture.fingerIndex==padelFingerIndex) {
+		//check if it is the correct finger
+		if (gesture.fingerIndex==padelFingerIndex) {
 			padelFingerIndex = -1;
 			isDraged=false;
 			
@@ -248,14 +253,14 @@ public class MyPadelDrag : MonoBehaviour {
 						texAlpha = 
 						PlayerControlConfig.minAlpha;
 					
-					EasyTouch.RemoveReservedArea(texRect);
-					EasyTouch.AddReservedArea(texRect);
+					EasyTouch.RemoveReservedArea(reservedRect);
+					EasyTouch.AddReservedArea(reservedRect = texRect);
 				}
 			}
 			else {
 				if (Application.isPlaying) {
 					texAlpha = PlayerControlConfig.NotActivatedAlpha;
-					EasyTouch.RemoveReservedArea(texRect);
+					EasyTouch.RemoveReservedArea(reservedRect);
 				}
 			}
 			

@@ -94,10 +94,52 @@ public class LevelTests
         Assert.True(controls.GetComponentInChildren<MyCarBrake>().texRect.x > 1500);
         Assert.False(controls.GetComponentInChildren<MyCarWheel>().IsEnable);
         Assert.Equal(0.6f, controls.GetSteerInput(), 3);
+        Play.Do("tilt -0.8 0 0", "frames 2");
+        Assert.Equal(-1f, controls.GetSteerInput(), 3);
         PlayerControlConfig.playerControlMode = PlayerControlMode.BUTTONS;
         Play.Do("tilt 0 0 -1", "frames 2");
         Assert.True(controls.GetComponentInChildren<HandDragTurn>().IsEnable);
         Assert.Equal(0f, controls.GetSteerInput(), 3);
+    }
+
+    [Fact]
+    public void ControlsLetGoWhenPausedOrTurnedOffAndFreeTheTouchAreasTheyLeave()
+    {
+        Begin();
+        var controls = TouchUIManager.Instance();
+        Play.Do("touch 0 1680 320", "frames 2", "back", "lift 0", "tap GameGUI/UI/Pause/close", "wait 1");
+        Assert.Equal(0f, controls.GetThrolleInput()); // lifted while paused
+
+        var wheel = controls.GetComponentInChildren<MyCarWheel>();
+        wheel.SteerWheel = Scenes.Make(null, "SteerWheelModel").transform;
+        Play.Do("touch 0 470 420", "move 0 420 470", "frames 1");
+        Assert.NotEqual(0f, wheel.SteerWheel.localEulerAngles.z, 1);
+        PlayerControlConfig.playerControlMode = PlayerControlMode.BUTTONS;
+        Play.Do("frames 1", "lift 0");
+        Assert.Equal(0f, wheel.SteerWheel.localEulerAngles.z, 1);
+
+        var steer = controls.GetComponentInChildren<HandDragTurn>();
+        Play.Do("touch 0 400 240", "move 0 600 240", "frames 1");
+        Assert.Equal(1f, controls.GetSteerInput(), 3);
+        steer.enabled = false;
+        Play.Do("lift 0");
+        steer.enabled = true;
+        Play.Do("wait 0.5");
+        Assert.Equal(0f, controls.GetSteerInput(), 3);
+
+        // The fly knob at the top centre, dragged down and let go: only its resting areas stay reserved.
+        var cam = Play.At("FollowCamera(Clone)").GetComponent<FollowCamera>();
+        var hand = controls.transform.Find("FlyHand").GetComponent<HandDrag>();
+        controls.SetFlyHandVisible(true);
+        hand.SetRect(2.4f, 2f, 0.5f);
+        Play.Do("frames 1", "touch 0 960 800", "move 0 960 700", "lift 0", "wait 0.5");
+        float turned = cam.rotationX;
+        Play.Do("touch 0 960 550", "move 0 1060 550", "move 0 1160 550", "lift 0");
+        Assert.NotEqual(turned, cam.rotationX);
+        hand.enabled = false;
+        turned = cam.rotationX;
+        Play.Do("touch 0 960 800", "move 0 1060 800", "move 0 1160 800", "lift 0");
+        Assert.NotEqual(turned, cam.rotationX);
     }
 
     [Fact]
