@@ -50,7 +50,9 @@ namespace XQPlugins
                 m_adArray = new List<XQADConfig.ADData>(new XQADParser().startParseConfigNet(text));
 
                 if (m_adArray.Count == 0)
-                { }
+                {
+                    GetADLocConfig();
+                }
                 else
                 {
                     XQADFile.instance.createFile("ADConfig", XQADConfig.ADType.Banner.ToString(), text);

@@ -68,6 +68,11 @@ namespace XQPlugins
             {
                 AndroidHandle.Call("AD_showInsert");
             }
+            else
+            {
+                // Ads turned off since init: nothing is shown, so nothing will report a close.
+                onCloseAD();
+            }
         }
 
         public void clickAD()

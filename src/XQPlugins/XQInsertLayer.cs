@@ -39,6 +39,8 @@ namespace XQPlugins
 #elif UNITY_IPHONE
             var ret = _initInsert((int)data.adMode, data.pid, data.key, data.spaceid);
             return ret;
+#else
+            return false;
 #endif
 
         }

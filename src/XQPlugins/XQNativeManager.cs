@@ -55,12 +55,13 @@ namespace XQPlugins
         {
             if (request.State == BestHTTP.HTTPRequestStates.Finished)
             {
-                // A finished request with an unparsable body leaves the array empty. Neither the
-                // cache nor the bundled defaults are tried then, so init never completes.
+                // A finished request with an unparsable body leaves the array empty; the cache and
+                // then the bundled defaults are tried instead.
                 string dataAsTest = response.DataAsText;
                 m_adArray = new List<XQADConfig.ADData>((new XQADParser()).startParseConfigNet(dataAsTest));
                 if (m_adArray.Count == 0)
                 {
+                    GetADLocConfig();
                 }
                 else
                 {

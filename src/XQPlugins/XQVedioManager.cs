@@ -47,16 +47,16 @@ namespace XQPlugins
 
         public void initAD()
         {
-            // The network config is tried first. Only a failed request falls through to the cached
-            // file and then to Resources.
+            // The network config is tried first. A failed request, or one with no usable entries,
+            // falls through to the cached file and then to Resources.
             XQADNet.instance.GetADNetConfig(XQADConfig.ADType.Vedio, GetADNetConfigCB);
         }
 
         #region NetManager部分
 
         /// <summary>
-        /// A finished request with no usable entries returns without a fallback and without
-        /// initFinish. In that case the manager stays uninitialised until initAD runs again.
+        /// A finished request with no usable entries falls back to the cached file and then to
+        /// Resources, as a failed request does.
         /// </summary>
         private void GetADNetConfigCB(HTTPRequest request, HTTPResponse response)
         {
@@ -66,6 +66,7 @@ namespace XQPlugins
                 m_adArray = new List<XQADConfig.ADData>(new XQADParser().startParseConfigNet(responseStr));
                 if (m_adArray.Count == 0)
                 {
+                    GetADLocConfig();
                     return;
                 }
                 // The cache is overwritten only after the response parsed into at least one entry,
@@ -265,9 +266,15 @@ namespace XQPlugins
                 return;
             }
 
-            // adData is used below without a null check. The list holds entries only after
-            // callback_HaveRelive, which takes them from m_adArray.
+            // The list holds entries only after callback_HaveRelive, which takes them from
+            // m_adArray. Ready entries that all weigh zero give nothing to play either.
             XQADConfig.ADData adData = randomAD(m_adListRelive);
+            if (adData == null)
+            {
+                XQPopUpRate.instance.showToast("视频还没有准备好,请稍后再试");
+                callback_FailOfRelive();
+                return;
+            }
 
             XQVedioLayer.instance.playADOfRelive(adData);
             XQADStatistics.instance.SendVedioStatistics(adData.adMode, XQADStatistics.ADVedioState.play_relive);
@@ -304,6 +311,12 @@ namespace XQPlugins
             }
 
             XQADConfig.ADData adData = randomAD(m_adListUnLock);
+            if (adData == null)
+            {
+                XQPopUpRate.instance.showToast("视频还没有准备好,请稍后再试");
+                callback_FailOfUnLock();
+                return;
+            }
 
             // Stored before playback so that callback_FinishOfUnLock knows which level to unlock.
             this.m_unLockLevel = level;

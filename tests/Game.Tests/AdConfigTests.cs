@@ -118,15 +118,17 @@ public class AdConfigTests
     }
 
     [Fact]
-    public void EmptyReplyStopsThenCacheThenResourcesAreUsed()
+    public void EmptyReplyOrNoServerFallsBackToTheCacheThenToResources()
     {
-        Play.Start();
+        Play.Start(); // the ad policy starts the insert and video managers
         using (new Server(Directory.CreateTempSubdirectory().FullName))
         {
-            XQInsertManager.instance.initAD();
-            Play.Do("frames 2");
-            Assert.Empty(XQInsertManager.instance.m_adArray);
-            Assert.False(File.Exists(Cache("Insert")) || Called("AD_initInsert", 1, "1000000000", "0", "1000000000"));
+            XQBannerManager.instance.initAD();
+            XQNative.instance.initAD();
+            Play.Do("frames 3");
+            Assert.True(Called("AD_initInsert", 1, "1000000000", "0", "1000000000") && Called("AD_initBanner", 1, "1000000000", "0", "1000000000"));
+            Assert.True(Called("AD_haveVedioUnLock", 1) && Called("AD_requestNative", 1));
+            Assert.False(File.Exists(Cache("Insert")));
         }
         Directory.CreateDirectory(Path.GetDirectoryName(Cache("Insert")));
         File.WriteAllText(Cache("Insert"), "adplatform=Admob|weight=1|pid=cached");
@@ -155,5 +157,18 @@ public class AdConfigTests
         Assert.True(Called("AD_initBanner", 3, "3", "", null) && !Called("AD_deleteBanner", 3));
         banner.callback_receivefail();
         Assert.True(Called("AD_deleteBanner", 3) && Called("AD_initBanner", 1, "1", "", null) && !Called("AD_initBanner", 2, "2", "", null));
+
+        var data = Directory.CreateTempSubdirectory().FullName;
+        File.WriteAllText(Path.Combine(data, "vedio.txt"), "adplatform=GDT|weight=0|pid=1");
+        using (new Server(data))
+        {
+            Play.Restart();
+            Play.Do("frames 3");
+            Assert.True(Called("AD_haveVedioUnLock", 1));
+            XQVedioManager.instance.playADOfUnLock(3); // a ready video that weighs zero is not played
+            Play.Do("frames 2");
+            Assert.False(Called("AD_playVedioUnLock", 1));
+            Assert.Equal(GameSave.LevelState.Lock, GameSave.instance.GetLevelData(CarType.CAR_C, 3).nLevelState);
+        }
     }
 }

@@ -53,6 +53,10 @@ public class PluginTests
         GameSave.instance.removeAds = false;
         Play.Do("frames 2");
         Assert.Equal(1, N("AD_showInsert"));
+        GameSave.instance.removeAds = true;
+        XQSystem.instance.sysQuit(); // no ad to close before quitting
+        Assert.Equal(1, N("AD_showInsert"));
+        Assert.False(XQHandle.isPlayAD);
     }
 
     [Fact]
