@@ -60,7 +60,7 @@ public class AD3DView : MonoBehaviour {
 
 	public void resetTexture()
 	{
-        XQNativeItemGroup.NativeInfo data = XQNative.instance.ramdonData;
+        XQNativeItemGroup.NativeInfo data = XQNative.instance.randomData;
         Debug.Log("nativeData = " + data);
         if (data == null)
         {
@@ -88,20 +88,20 @@ public class AD3DView : MonoBehaviour {
         {
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
-                deltime = Time.time;
-                tmpVec2 = Input.GetTouch(0).position;
+                touchTime = Time.time;
+                touchStart = Input.GetTouch(0).position;
             }
 
             // A tap counts only if released within 0.7 s of touching down.
-            if (Input.GetTouch(0).phase == TouchPhase.Ended && Time.time - deltime < 0.7f)
+            if (Input.GetTouch(0).phase == TouchPhase.Ended && Time.time - touchTime < 0.7f)
             {
                 // Movement must stay under 5 pixels on each axis, so drags do not trigger a click.
-                if (Mathf.Abs(Input.mousePosition.x - tmpVec2.x) < 5)
+                if (Mathf.Abs(Input.mousePosition.x - touchStart.x) < 5)
                 {
-                    if (Mathf.Abs(Input.mousePosition.y - tmpVec2.y) < 5)
+                    if (Mathf.Abs(Input.mousePosition.y - touchStart.y) < 5)
                     {
-                        GameObject t = GetPickeGameObject(Input.mousePosition);
-                        if (t == this.gameObject)
+                        GameObject picked = GetPickedGameObject(Input.mousePosition);
+                        if (picked == this.gameObject)
                         {
                             OnClick();
                         }
@@ -111,7 +111,7 @@ public class AD3DView : MonoBehaviour {
         }
     }
 	
-	GameObject GetPickeGameObject(Vector2 screenPos) {
+	GameObject GetPickedGameObject(Vector2 screenPos) {
 		Ray ray = Camera.main.ScreenPointToRay(screenPos);
 		RaycastHit hit;
 		if (Physics.Raycast(ray, out hit, float.MaxValue, mask)){
@@ -129,6 +129,6 @@ public class AD3DView : MonoBehaviour {
         XQNative.instance.onClick(m_NativeData);
     }
 
-    Vector2 tmpVec2;
-    float deltime = 0;
+    Vector2 touchStart;
+    float touchTime = 0;
 }

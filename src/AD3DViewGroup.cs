@@ -36,7 +36,7 @@ public class AD3DViewGroup : MonoBehaviour
     /// so it does nothing when no active object is named exactly "AD3DViewGroup". GameObject.Find
     /// skips inactive objects.
     /// </summary>
-    public static void startResetTexure()
+    public static void startResetTexture()
     {
         GameObject group = GameObject.Find("AD3DViewGroup");
         if (group == null)

@@ -45,7 +45,7 @@ namespace XQPlugins
         }
 
         // 调用随机的资源并显示
-        public XQNativeItemGroup.NativeInfo ramdonData
+        public XQNativeItemGroup.NativeInfo randomData
         {
             // This returns null while the current ad is still downloading (wait is true), when
             // there is no group, or when the list is empty. After a finished batch the list holds

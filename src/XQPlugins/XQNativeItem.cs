@@ -46,7 +46,7 @@ namespace XQPlugins
             if (www.error != null)
             {
                 Debug.LogError("Loading error : " + www.url + "\n" + www.error);
-                m_NativeGroup.fail_DonwTexture2D(_Index);
+                m_NativeGroup.fail_DownTexture2D(_Index);
                 GameObject.DestroyObject(this.gameObject);
             }
             else {
@@ -55,14 +55,14 @@ namespace XQPlugins
                 // into a texture.
                 if (www.bytes.Length < 100)
                 {
-                    m_NativeGroup.fail_DonwTexture2D(_Index);
+                    m_NativeGroup.fail_DownTexture2D(_Index);
                     GameObject.DestroyObject(this.gameObject);
                 }
                 else
                 {
                     // Exactly one report (done or fail) goes to the group for each index, and the
                     // group relies on this to know when the batch is complete.
-                    m_NativeGroup.done_DonwTexture2D(www.texture, _Index);
+                    m_NativeGroup.done_DownTexture2D(www.texture, _Index);
                     GameObject.DestroyObject(this.gameObject);
                 }
             }

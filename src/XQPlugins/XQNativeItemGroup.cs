@@ -28,7 +28,7 @@ namespace XQPlugins
                 done = false;
             }
         }
-        public void dowload(XQADConfig.ADData addata, string[] imagesPath)
+        public void download(XQADConfig.ADData addata, string[] imagesPath)
         {
             m_ADData = addata;
             // On every platform other than Android, the image list from the callback is replaced
@@ -42,7 +42,7 @@ namespace XQPlugins
                 imagesPath[2] = "http://pic.wenwen.soso.com/p/20110124/20110124163415-1620942391.jpg";
             }
 
-            // With an empty list nothing is added, so wait stays true and ramdonData keeps
+            // With an empty list nothing is added, so wait stays true and randomData keeps
             // returning null.
             if (imagesPath.Length == 0)
             {
@@ -60,7 +60,7 @@ namespace XQPlugins
                 XQNativeItem.startNewDownLoad(this, imagesPath[i], i);
             }
         }
-        public void fail_DonwTexture2D(int index)
+        public void fail_DownTexture2D(int index)
         {
             // An index from an older, replaced list can be out of range, and those reports are
             // ignored.
@@ -68,13 +68,13 @@ namespace XQPlugins
             {
                 return;
             }
-            NativeInfo temp = m_nativeInfos[index];
-            temp.tex = null;
+            NativeInfo info = m_nativeInfos[index];
+            info.tex = null;
             // done is set even though no texture arrived, so the batch can still finish when some
             // images fail.
-            temp.done = true;
-            temp.index = index;
-            temp.admode = m_ADData.adMode;
+            info.done = true;
+            info.index = index;
+            info.admode = m_ADData.adMode;
 
             int loadcount = 0;
             bool finish = true;
@@ -110,38 +110,38 @@ namespace XQPlugins
                 {
                     // 删除不需要的
                     // 先赋值到一个新的列表，再重新赋值
-                    List<NativeInfo> m_newnativeinfos = new List<NativeInfo>();
+                    List<NativeInfo> loaded = new List<NativeInfo>();
                     foreach (NativeInfo nativeinfo in m_nativeInfos)
                     {
                         if (nativeinfo.tex != null)
                         {
-                            m_newnativeinfos.Add(nativeinfo);
+                            loaded.Add(nativeinfo);
                         }
                     }
                     // Failed entries are removed, so each entry's stored index still holds its
                     // original position. That original position is what the click is reported
                     // with.
-                    m_nativeInfos = new List<NativeInfo>(m_newnativeinfos);
-                    AD3DViewGroup.startResetTexure();
+                    m_nativeInfos = new List<NativeInfo>(loaded);
+                    AD3DViewGroup.startResetTexture();
                 }
             }
 
         }
         /// <summary>
-        /// This mirrors fail_DonwTexture2D, except that an all-failed batch calls
+        /// This mirrors fail_DownTexture2D, except that an all-failed batch calls
         /// callback_downloadfail, which drops the provider right away.
         /// </summary>
-        public void done_DonwTexture2D(Texture2D tex, int index)
+        public void done_DownTexture2D(Texture2D tex, int index)
         {
             if (index >= m_nativeInfos.Count)
             {
                 return;
             }
-            NativeInfo temp = m_nativeInfos[index];
-            temp.tex = tex;
-            temp.done = true;
-            temp.index = index;
-            temp.admode = m_ADData.adMode;
+            NativeInfo info = m_nativeInfos[index];
+            info.tex = tex;
+            info.done = true;
+            info.index = index;
+            info.admode = m_ADData.adMode;
 
             int loadcount = 0;
             bool finish = true;
@@ -171,16 +171,16 @@ namespace XQPlugins
                 {
                     // 删除不需要的
                     // 先赋值到一个新的列表，再重新赋值
-                    List<NativeInfo> m_newnativeinfos = new List<NativeInfo>();
+                    List<NativeInfo> loaded = new List<NativeInfo>();
                     foreach (NativeInfo nativeinfo in m_nativeInfos)
                     {
                         if (nativeinfo.tex != null)
                         {
-                            m_newnativeinfos.Add(nativeinfo);
+                            loaded.Add(nativeinfo);
                         }
                     }
-                    m_nativeInfos = new List<NativeInfo>(m_newnativeinfos);
-                    AD3DViewGroup.startResetTexure();
+                    m_nativeInfos = new List<NativeInfo>(loaded);
+                    AD3DViewGroup.startResetTexture();
 
                 }
             }

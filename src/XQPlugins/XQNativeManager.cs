@@ -57,8 +57,8 @@ namespace XQPlugins
             {
                 // A finished request with an unparsable body leaves the array empty; the cache and
                 // then the bundled defaults are tried instead.
-                string dataAsTest = response.DataAsText;
-                m_adArray = new List<XQADConfig.ADData>((new XQADParser()).startParseConfigNet(dataAsTest));
+                string configText = response.DataAsText;
+                m_adArray = new List<XQADConfig.ADData>((new XQADParser()).startParseConfigNet(configText));
                 if (m_adArray.Count == 0)
                 {
                     GetADLocConfig();
@@ -67,7 +67,7 @@ namespace XQPlugins
                 {
                     // The server response is cached only when it parses to at least one ad, so a
                     // bad payload never overwrites a good cached file.
-                    XQADFile.instance.createFile("ADConfig", CUR_TYPE.ToString(), dataAsTest);
+                    XQADFile.instance.createFile("ADConfig", CUR_TYPE.ToString(), configText);
                     initFinish();
                 }
             }
@@ -97,14 +97,14 @@ namespace XQPlugins
         void loadLocConfigInResource()
         {
             // The platform folder is always "Android", whatever platform is running.
-            string plaetform = "Android";
-            GUILog.instance.Log(CUR_TYPE.ToString() + " - 从Resource总载入配置文件：ADConfig/" + XQPluginsConfig.nLanguage + "_" + plaetform + "/" + CUR_TYPE.ToString());
-            TextAsset path = (TextAsset)Resources.Load("ADConfig/" + XQPluginsConfig.nLanguage + "_" + plaetform + "/" + CUR_TYPE.ToString(), typeof(TextAsset));
-            Debug.Log("text=" + (path != null ? path.text : null));
-            if (path != null)
+            string platform = "Android";
+            GUILog.instance.Log(CUR_TYPE.ToString() + " - 从Resource总载入配置文件：ADConfig/" + XQPluginsConfig.nLanguage + "_" + platform + "/" + CUR_TYPE.ToString());
+            TextAsset textasset = (TextAsset)Resources.Load("ADConfig/" + XQPluginsConfig.nLanguage + "_" + platform + "/" + CUR_TYPE.ToString(), typeof(TextAsset));
+            Debug.Log("text=" + (textasset != null ? textasset.text : null));
+            if (textasset != null)
             {
                 XQADParser parser = new XQADParser();
-                m_adArray = new List<XQADConfig.ADData>(parser.startParseConfigNet((path as TextAsset).text));
+                m_adArray = new List<XQADConfig.ADData>(parser.startParseConfigNet(textasset.text));
             }
             // This runs even when the resource is missing. initFinish then returns early because
             // the array is empty.
@@ -271,7 +271,7 @@ namespace XQPlugins
 
             string[] images = paths.Split('|');  //开始解析
             m_curADData.nativeItemGroup = new XQNativeItemGroup();
-            m_curADData.nativeItemGroup.dowload(m_curADData, images);
+            m_curADData.nativeItemGroup.download(m_curADData, images);
             Debug.Log("m_curADData.nativeItemGroup = " + m_curADData.nativeItemGroup);
 
         }
