@@ -23,8 +23,7 @@ namespace XQPlugins
         {
             get
             {
-                string baseUrl = urlHeader + ":" + urlPort + "/default.aspx";
-                return baseUrl;
+                return urlHeader + ":" + urlPort + "/default.aspx";
             }
         }
 

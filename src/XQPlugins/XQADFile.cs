@@ -113,8 +113,7 @@ namespace XQPlugins
             Debug.Log("bytes path = " + sPath + adtype + ".bytes");
             // Loading through WWW with a file URL makes the read asynchronous, which is why the
             // caller yields on it in a coroutine.
-            WWW www = new WWW("file:///" + sPath + adtype + ".bytes");
-            return www;
+            return new WWW("file:///" + sPath + adtype + ".bytes");
         }
     }
 }

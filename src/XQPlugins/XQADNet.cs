@@ -41,13 +41,13 @@ namespace XQPlugins
         /// <returns></returns>
         public void GetADNetConfig(XQADConfig.ADType type, OnRequestFinishedDelegate CB)
         {
-            string naAndroidADType = "android";
-            string strTalbe = XQADConfig.projectname + "_" + naAndroidADType + "_normal_" + XQPluginsConfig.nLanguage.ToString().ToLower() + "_" + type.ToString().ToLower();
-            Debug.Log("tabel = " + strTalbe);
+            string platform = "android";
+            string table = XQADConfig.projectname + "_" + platform + "_normal_" + XQPluginsConfig.nLanguage.ToString().ToLower() + "_" + type.ToString().ToLower();
+            Debug.Log("tabel = " + table);
 
             string url = XQADConfig.aspURL;
             url += "?Action=get_ad_config";
-            url += "&table=" + strTalbe;
+            url += "&table=" + table;
 
             Debug.Log(url);
             SendHttp(url, CB);
@@ -59,13 +59,13 @@ namespace XQPlugins
         /// <returns></returns>
         public void GetMoreGamesUrl(OnRequestFinishedDelegate CB)
         {
-            string naAndroidADType = "android";
+            string platform = "android";
 
             string url = XQADConfig.aspURL;
 
             url += "?Action=moregame";
             url += "&name=" + XQADConfig.projectname;
-            url += "&system=" + naAndroidADType;
+            url += "&system=" + platform;
             url += "&version=2.0.1";
             url += "&language=" + XQPluginsConfig.nLanguage.ToString().ToLower();
             url += "&channel=normal";

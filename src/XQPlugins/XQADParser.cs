@@ -30,27 +30,27 @@ namespace XQPlugins
             for (int i = 0; i < dataStrs.Length; i++)
             {
                 string str = dataStrs[i];
-                XQADConfig.ADData temp = parseConfigNet(str);
+                XQADConfig.ADData adData = parseConfigNet(str);
 
-                if (temp.adMode == XQADConfig.ADMode.Count)
+                if (adData.adMode == XQADConfig.ADMode.Count)
                 {
                     continue;
                 }
-                if (string.IsNullOrEmpty(temp.pid))
+                if (string.IsNullOrEmpty(adData.pid))
                 {
                     continue;
                 }
-                if (temp.disable)
+                if (adData.disable)
                 {
                     continue;
                 }
-                list.Add(temp);
+                list.Add(adData);
             }
 
             for (int i = 0; i < list.Count; i++)
             {
-                XQADConfig.ADData temp = list[i];
-                Debug.Log(i + "- mode:" + temp.adMode + " percent:" + temp.percent + " pid:" + temp.pid + " key:" + temp.key + " spaceid:" + temp.spaceid + " first:" + temp.first + " enable:" + temp.enable + " failCount:" + temp.failCount + " disable:" + temp.disable);
+                XQADConfig.ADData adData = list[i];
+                Debug.Log(i + "- mode:" + adData.adMode + " percent:" + adData.percent + " pid:" + adData.pid + " key:" + adData.key + " spaceid:" + adData.spaceid + " first:" + adData.first + " enable:" + adData.enable + " failCount:" + adData.failCount + " disable:" + adData.disable);
             }
             return list;
         }
@@ -84,10 +84,10 @@ namespace XQPlugins
                         // Count. Names compare case-insensitively, so "admob" maps to Admob.
                         for (int j = 0; j < (int)XQADConfig.ADMode.Count; j++)
                         {
-                            XQADConfig.ADMode temp = (XQADConfig.ADMode)j;
-                            if (kv[1].ToLower().Equals(temp.ToString().ToLower()))
+                            XQADConfig.ADMode mode = (XQADConfig.ADMode)j;
+                            if (kv[1].ToLower().Equals(mode.ToString().ToLower()))
                             {
-                                adData.adMode = temp;
+                                adData.adMode = mode;
                                 break;
                             }
                         }
@@ -95,8 +95,7 @@ namespace XQPlugins
                     case "weight":
                         try
                         {
-                            int percent = Convert.ToInt32(kv[1]);
-                            adData.percent = percent;
+                            adData.percent = Convert.ToInt32(kv[1]);
                         }
                         catch (Exception ex)
                         {

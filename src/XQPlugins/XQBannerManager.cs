@@ -82,18 +82,18 @@ namespace XQPlugins
 
         void loadLocConfigInResource()
         {
-            string patf = "";
+            string platform = "";
 #if UNITY_EDITOR
-            patf = "Android";
+            platform = "Android";
 #elif UNITY_ANDROID
-            patf = "Android";
+            platform = "Android";
 #elif UNITY_IPHONE
-            patf = "IOS";
+            platform = "IOS";
 #endif
 
-            GUILog.instance.Log("Banner - 从Resource总载入配置文件：ADConfig/" + XQPluginsConfig.nLanguage + "_" + patf + "/" + XQADConfig.ADType.Banner.ToString());
+            GUILog.instance.Log("Banner - 从Resource总载入配置文件：ADConfig/" + XQPluginsConfig.nLanguage + "_" + platform + "/" + XQADConfig.ADType.Banner.ToString());
 
-            TextAsset textasset = (TextAsset)Resources.Load("ADConfig/" + XQPluginsConfig.nLanguage + "_" + patf + "/" + XQADConfig.ADType.Banner.ToString(), typeof(TextAsset));
+            TextAsset textasset = (TextAsset)Resources.Load("ADConfig/" + XQPluginsConfig.nLanguage + "_" + platform + "/" + XQADConfig.ADType.Banner.ToString(), typeof(TextAsset));
             if (textasset != null)
             {
                 XQADParser parse = new XQADParser();

@@ -37,8 +37,7 @@ namespace XQPlugins
 #if UNITY_ANDROID
             return AndroidHandle.Call<bool>("AD_initInsert", new object[] { (int)data.adMode, data.pid, data.key, data.spaceid });
 #elif UNITY_IPHONE
-            var ret = _initInsert((int)data.adMode, data.pid, data.key, data.spaceid);
-            return ret;
+            return _initInsert((int)data.adMode, data.pid, data.key, data.spaceid);
 #else
             return false;
 #endif
@@ -102,7 +101,7 @@ namespace XQPlugins
             {
                 int index = System.Convert.ToInt32(mode);
 
-                if (index < 6 && index >= 0)
+                if (index < (int)XQADConfig.ADMode.Count && index >= 0)
                 {
                     return (XQADConfig.ADMode)index;
                 }

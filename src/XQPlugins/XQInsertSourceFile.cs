@@ -53,7 +53,7 @@ namespace XQPlugins
         }
 
         //创建文件保存图片
-        public void createImage(string foldad, string foldtype, string imagename, byte[] text)
+        public void createImage(string foldad, string foldtype, string imagename, byte[] bytes)
         {
             createPath(foldad);
             // Parent folder must exist before the subfolder, and both before the write, or
@@ -65,7 +65,7 @@ namespace XQPlugins
 
             // Overwrites any existing file of the same name; the ".bytes" suffix is always
             // appended to imagename.
-            File.WriteAllBytes(path + imagename + ".bytes", text);
+            File.WriteAllBytes(path + imagename + ".bytes", bytes);
         }
 
         //图片文件是否存在
@@ -106,13 +106,11 @@ namespace XQPlugins
             Debug.Log("path = " + path + imagename + ".bytes");
             // Returns the request unfinished; the caller must wait for isDone and check error,
             // even when haveimage is false.
-            WWW www = new WWW("file:///" + path + imagename + ".bytes");
-
-            return www;
+            return new WWW("file:///" + path + imagename + ".bytes");
         }
 
         //创建文件保存XML
-        public void createXML(string foldad, string foldtype, string xmlname, byte[] text)
+        public void createXML(string foldad, string foldtype, string xmlname, byte[] bytes)
         {
             createPath(foldad);
             createPath(foldad + "//" + foldtype);
@@ -120,7 +118,7 @@ namespace XQPlugins
             Debug.Log("XML path = " + path + xmlname + ".bytes");
 
             // Same layout as images: foldad/foldtype/xmlname.bytes, overwritten if present.
-            File.WriteAllBytes(path + xmlname + ".bytes", text);
+            File.WriteAllBytes(path + xmlname + ".bytes", bytes);
         }
 
         //XML文件是否存在
@@ -153,9 +151,7 @@ namespace XQPlugins
             Debug.Log("XML path = " + path + xmlname + ".bytes");
             // As with loadImage, the caller polls this request and handles a missing file through
             // its error.
-            WWW www = new WWW("file:///" + path + xmlname + ".bytes");
-
-            return www;
+            return new WWW("file:///" + path + xmlname + ".bytes");
         }
     }
 }

@@ -110,10 +110,10 @@ namespace XQPlugins
         /// </summary>
         private void loadLocConfigInResource()
         {
-            string naAndroidADRes = "Android";
+            string platform = "Android";
 
-            GUILog.instance.Log("Vedio - 从Resource总载入配置文件：ADConfig/" + XQPluginsConfig.nLanguage + "_" + naAndroidADRes + "/" + XQADConfig.ADType.Vedio.ToString());
-            TextAsset text = (TextAsset)Resources.Load("ADConfig/" + XQPluginsConfig.nLanguage + "_" + naAndroidADRes + "/" + XQADConfig.ADType.Vedio.ToString(), typeof(TextAsset));
+            GUILog.instance.Log("Vedio - 从Resource总载入配置文件：ADConfig/" + XQPluginsConfig.nLanguage + "_" + platform + "/" + XQADConfig.ADType.Vedio.ToString());
+            TextAsset text = (TextAsset)Resources.Load("ADConfig/" + XQPluginsConfig.nLanguage + "_" + platform + "/" + XQADConfig.ADType.Vedio.ToString(), typeof(TextAsset));
             Debug.Log("text=" + (text != null ? text.text : null));
             if (text != null)
             {
