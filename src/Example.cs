@@ -6,7 +6,7 @@ public class Example : MonoBehaviour
     void Awake()
     {
         // Reading the instances forces both singletons to be created when the object wakes.
-        XQUmengStatistics a = XQUmengStatistics.instance;
+        XQUmengStatistics statistics = XQUmengStatistics.instance;
         XQUMengSocial social = XQUMengSocial.instance;
     }
 

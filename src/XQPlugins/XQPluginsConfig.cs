@@ -48,7 +48,7 @@ namespace XQPlugins
 
         //version
         public const string nVersion = "2.0.1";
-        public const string nVersionBulid = "2.0.1.0";
+        public const string nVersionBuild = "2.0.1.0";
 		
 		// CN release info
         public const string releaseConfig_id_CN = "YOUR_RELEASE_CONFIG_ID";

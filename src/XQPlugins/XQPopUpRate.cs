@@ -70,8 +70,7 @@ namespace XQPlugins
             // dropped.
             if (Application.platform == RuntimePlatform.Android)
             {
-                string method = "Other_showToast";
-                AndroidHandle.Call(method, message);
+                AndroidHandle.Call("Other_showToast", message);
             }
         }
 
@@ -84,8 +83,7 @@ namespace XQPlugins
         public void openMoreGame(string moreGameURL)
         {
             Debug.Log("openMoreGame:" + moreGameURL);
-            string method = "Other_openMoreGame";
-            AndroidHandle.Call(method, moreGameURL);
+            AndroidHandle.Call("Other_openMoreGame", moreGameURL);
         }
         public void openRate()
         {
@@ -100,8 +98,7 @@ namespace XQPlugins
         public void openRateLink()
         {
             Debug.Log("openRateLink:" + XQPluginsConfig.nAppleID);
-            string method = "Other_openRate";
-            AndroidHandle.Call(method, XQPluginsConfig.nAppleID);
+            AndroidHandle.Call("Other_openRate", XQPluginsConfig.nAppleID);
         }
 
         /// <summary>
@@ -112,9 +109,7 @@ namespace XQPlugins
         {
             string cachedVersion = XQOtherSave.instance.version;
 
-            string currentVersion;
-
-            currentVersion = XQPluginsConfig.nVersion;
+            string currentVersion = XQPluginsConfig.nVersion;
          
             if (currentVersion.Equals(cachedVersion))
             {
@@ -152,8 +147,8 @@ namespace XQPlugins
                 _RateCount++;
                 if (_RateCount % 2 != 0)
                 {
-                    int w = UnityEngine.Random.Range(0, 3);
-                    if (w % 3 == 0)
+                    int draw = UnityEngine.Random.Range(0, 3);
+                    if (draw % 3 == 0)
                     {
                         ret = true;
                     }

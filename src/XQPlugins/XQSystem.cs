@@ -27,10 +27,9 @@ namespace XQPlugins
                     DontDestroyOnLoad(_instance.gameObject);
 
                     // Android Init
-                    string method = "initPolicy";
                     // Runs once, when the singleton is first created; the native side is then
                     // expected to answer through setPolicy.
-                    AndroidHandle.Call(method);
+                    AndroidHandle.Call("initPolicy");
 
                 }
                 return _instance;
@@ -87,8 +86,7 @@ namespace XQPlugins
             }
             if (Application.platform == RuntimePlatform.Android)
             {
-                string method = "Sys_QuitAPP";
-                AndroidHandle.Call(method);
+                AndroidHandle.Call("Sys_QuitAPP");
             }
 
         }

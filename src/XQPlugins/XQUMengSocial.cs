@@ -71,8 +71,7 @@ namespace XQPlugins
         public void openShareWithType(SocialType socialType, string message)
         {
             Debug.Log("openShareWithType:" + socialType + " message:" + message);
-            int type = (int)socialType;
-            AndroidHandle.Call("UM_shareWithType", type, message);
+            AndroidHandle.Call("UM_shareWithType", (int)socialType, message);
         }
 
         /// <summary>

@@ -106,8 +106,7 @@ namespace XQPlugins
         }
         public void onEvent(string eventId, int label)
         {
-            string str = Convert.ToString(label);
-            onEvent(eventId, str);
+            onEvent(eventId, Convert.ToString(label));
         }
         public void onEvent(string eventId, string label)
         {
@@ -154,24 +153,18 @@ namespace XQPlugins
         //成功通过关卡的统计
         public void GameAnalytics_StartLevel(int level)
         {
-            string level_s = LevelToString(level);
-
             //Android
-            AndroidHandle.Call("UM_gameStartLevel", level_s);
+            AndroidHandle.Call("UM_gameStartLevel", LevelToString(level));
         }
         public void GameAnalytics_FinishLevel(int level)
         {
-            string level_s = LevelToString(level);
-
             //Android
-            AndroidHandle.Call("UM_gameFinishLevel", level_s);
+            AndroidHandle.Call("UM_gameFinishLevel", LevelToString(level));
         }
         public void GameAnalytics_FailLevel(int level)
         {
-            string level_s = LevelToString(level);
-
             //Android
-            AndroidHandle.Call("UM_gameFailLevel", level_s);
+            AndroidHandle.Call("UM_gameFailLevel", LevelToString(level));
         }
 
         /// <summary>
@@ -179,8 +172,7 @@ namespace XQPlugins
         /// </summary>
         string LevelToString(int level)
         {
-            string level_s = "" + (level + 1);
-            return level_s;
+            return "" + (level + 1);
         }
     }
 }
