@@ -151,13 +151,13 @@ namespace XQPlugins
                 {
                     return;
                 }
-                string str = null;
+                string summary = null;
                 for (int i = 0; i < m_adArray.Count; i++)
                 {
-                    str += m_adArray[i].adMode.ToString() + "," + m_adArray[i].percent + " | ";
+                    summary += m_adArray[i].adMode.ToString() + "," + m_adArray[i].percent + " | ";
                 }
-                if (!string.IsNullOrEmpty(str))
-                    GUILog.instance.Log(CUR_TYPE.ToString() + " - 当前广告配置:" + str);
+                if (!string.IsNullOrEmpty(summary))
+                    GUILog.instance.Log(CUR_TYPE.ToString() + " - 当前广告配置:" + summary);
                 confirmAD();
                 init = true;
 
@@ -242,17 +242,17 @@ namespace XQPlugins
         XQADConfig.ADData convertToADData(XQADConfig.ADMode admode)
         {
 
-            XQADConfig.ADData lastactdata = null;
+            XQADConfig.ADData match = null;
             for (int i = 0; i < m_adArray.Count; i++)
             {
                 XQADConfig.ADData data = m_adArray[i];
                 if (data.adMode == admode)
                 {
-                    lastactdata = data;
+                    match = data;
                     break;
                 }
             }
-            return lastactdata;
+            return match;
         }
 
         #region Native图文配置
