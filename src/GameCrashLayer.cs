@@ -32,8 +32,8 @@ public class GameCrashLayer : MonoBehaviour {
     public void InitUI()
     {
 
-        // Language 0 swaps in the -cn title and unlock images. Other languages keep the defaults.
-        if (GameConfig.m_language == 0)
+        // Chinese swaps in the -cn title and unlock images. Other languages keep the defaults.
+        if (GameConfig.m_language == GameLanguage.CHINESE)
         {
             title.spriteName = "title-cn";
             title.MakePixelPerfect();

@@ -118,10 +118,10 @@ public class GameFailLayer : MonoBehaviour
 
         // Levels wrap every 20: finishing level index 19 moves to level 0 of the next car.
         // Example: Level 19 gives next 0 with currentCar + 1.
-        int next = (GameConfig.Level + 1) % 20;
+        int next = (GameConfig.Level + 1) % GameConfig.levelMAX;
 
         int car = -1;
-        if (GameConfig.Level + 1 == 20)
+        if (GameConfig.Level + 1 == GameConfig.levelMAX)
         {
             car = (int)GameSave.instance.currentCar + 1;
         }
@@ -185,10 +185,10 @@ public class GameFailLayer : MonoBehaviour
 	{
         // Same wrap rule as initLayer; both places must change together or the button shown and
         // the level loaded disagree.
-        int next = (GameConfig.Level + 1) % 20;
+        int next = (GameConfig.Level + 1) % GameConfig.levelMAX;
 
         int car = -1;
-        if (GameConfig.Level + 1 == 20)
+        if (GameConfig.Level + 1 == GameConfig.levelMAX)
         {
             car = (int)GameSave.instance.currentCar + 1;
         }

@@ -50,11 +50,11 @@ public class GameLevelLayer : MonoBehaviour {
 		m_PageIndex = 0;
 		// 20 levels at 10 per page gives 2 pages. When the count divides evenly, lastPageNum
 		// becomes 10 so the last page is full.
-		m_PageNum = Mathf.CeilToInt( 20/10);
-		lastPageNum = 20 % 10;
+		m_PageNum = Mathf.CeilToInt( GameConfig.levelMAX/GameConfig.onePageLevels);
+		lastPageNum = GameConfig.levelMAX % GameConfig.onePageLevels;
 		if(lastPageNum == 0)
 		{
-			lastPageNum = 10;
+			lastPageNum = GameConfig.onePageLevels;
 		}
 
 		for( int index = 0; index < m_PageNum; ++index) {
@@ -66,8 +66,8 @@ public class GameLevelLayer : MonoBehaviour {
 			objPage.transform.localPosition = Vector3.zero;
 			
 			if( index < m_PageNum - 1) {
-				for( int i = 0; i < 10; ++i) {
-					int a = index * 10 + i;
+				for( int i = 0; i < GameConfig.onePageLevels; ++i) {
+					int a = index * GameConfig.onePageLevels + i;
 					GameObject objButton = Instantiate (m_PrefabOfLevel) as GameObject;
 					objButton.SetActive( true);
 					objButton.name = a.ToString("d2")+ "-AButton";
@@ -86,7 +86,7 @@ public class GameLevelLayer : MonoBehaviour {
 				}
 			} else {
 				for( int i = 0; i < lastPageNum; ++i) {
-					int a = index * 10 + i;
+					int a = index * GameConfig.onePageLevels + i;
 					GameObject objButton = Instantiate (m_PrefabOfLevel) as GameObject;
 					objButton.SetActive( true);
 					objButton.name = a.ToString("d2")+ "-AButton";

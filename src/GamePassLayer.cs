@@ -177,10 +177,10 @@ public class GamePassLayer : MonoBehaviour {
 	private void OnNext(GameObject obj) {
 		// After the last of the 20 levels, play wraps to level 0 of the next car. A car type
 		// this build does not have stops here.
-		int nle = (GameConfig.Level + 1) % 20;
+		int nle = (GameConfig.Level + 1) % GameConfig.levelMAX;
 
 		int type = -1;
-		if(GameConfig.Level+1 == 20){
+		if(GameConfig.Level+1 == GameConfig.levelMAX){
 			type = (int)GameSave.instance.currentCar + 1;
 		} else {
 			type = (int)GameSave.instance.currentCar;

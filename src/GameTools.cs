@@ -152,9 +152,9 @@ public class GameTools
         // Width in UI units at the root's active height, never below 1920, e.g. height 1080 on a
         // 2340x1080 screen gives 2340.
         float num = component.activeHeight * ((float)componentInChildren.pixelWidth / (float)componentInChildren.pixelHeight);
-        if (num < 1920f)
+        if (num < GameConfig.Max_width)
         {
-            num = 1920f;
+            num = GameConfig.Max_width;
         }
         return num;
     }

@@ -63,7 +63,7 @@ public class LevelLayer : Singleton<LevelLayer>
         lastPageNum = 0;
         if (lastPageNum == 0)
         {
-            lastPageNum = 10;
+            lastPageNum = GameConfig.onePageLevels;
         }
 
         for (int i = 0; i < m_PageNum; i++)
@@ -76,9 +76,9 @@ public class LevelLayer : Singleton<LevelLayer>
             pageGO.transform.localPosition = Vector3.zero;
             if (i < m_PageNum - 1)
             {
-                for (int j = 0; j < 10; j++)
+                for (int j = 0; j < GameConfig.onePageLevels; j++)
                 {
-                    int tmpindex = 10 * i + j;
+                    int tmpindex = GameConfig.onePageLevels * i + j;
                     GameObject go = (GameObject)Instantiate(m_PrefabOfLevel);
                     go.SetActive(true);
                     go.name = tmpindex.ToString("d2") + "-AButton";
@@ -103,7 +103,7 @@ public class LevelLayer : Singleton<LevelLayer>
             {
                 for (int j = 0; j < lastPageNum; j++)
                 {
-                    int tmpindex = 10 * i + j;
+                    int tmpindex = GameConfig.onePageLevels * i + j;
                     GameObject go = (GameObject)Instantiate(m_PrefabOfLevel);
                     go.SetActive(true);
                     go.name = tmpindex.ToString("d2") + "-AButton";

@@ -9,7 +9,7 @@ public class SoundControl : Singleton<SoundControl>
     /// Cache indexed by (int)SoundEnum, so it needs more slots than the highest enum value that can
     /// be played; a larger value throws IndexOutOfRangeException.
     /// </summary>
-    private static AudioClip[] _AudioClips = new AudioClip[16];
+    private static AudioClip[] _AudioClips = new AudioClip[(int)SoundEnum.Length];
 
     void Awake()
     {
