@@ -184,7 +184,7 @@ public class ChoiseCarCamera : MonoBehaviour
         Debug.DrawLine(this.target.position, tempPo, Color.blue);
         float dis;
         RaycastHit hit;
-        if (Physics.Linecast(this.target.position, tempPo, out hit, (int)isIgnoreColliders))
+        if (Physics.Linecast(this.target.position, tempPo, out hit, isIgnoreColliders))
         {
             dis = Vector3.Distance(this.target.position, hit.point);
         }

@@ -37,7 +37,7 @@ public class ChooseCar3D : Singleton<ChooseCar3D>
         // car.
         for (int i = 0; i < 1; i++)
         {
-            GameObject tempGO = m_carGroup[i].gameObject as GameObject;
+            GameObject tempGO = m_carGroup[i].gameObject;
             tempGO.layer = LayerMask.NameToLayer("Default");
             
             

@@ -41,7 +41,7 @@ public class GameLayerCountDown : Singleton<GameLayerCountDown>
 	/// 更新时间的显示
 	/// </summary>
 	public void updateLabel(){
-		m_LabelCountDown.text = GameTools.timeToString ((int)Mathf.FloorToInt (m_Time));
+		m_LabelCountDown.text = GameTools.timeToString (Mathf.FloorToInt (m_Time));
 	}
 	/// <summary>
 	/// 更新星级的显示

@@ -88,10 +88,10 @@ public class GamePassLayer : MonoBehaviour {
 			labeldouble.gameObject.SetActive(false);
 		}
 		// The run time is floored to whole seconds for display, saving, stars and score.
-		labelyourtime.text = GameTools.timeToString((int)Mathf.FloorToInt( GameUIManager.instance.m_GameLayer.coutdown.Time));
+		labelyourtime.text = GameTools.timeToString(Mathf.FloorToInt( GameUIManager.instance.m_GameLayer.coutdown.Time));
 		float mtime = GameLayerCountDown.TIMES[GameConfig.Level];
 		int target = (int)mtime;
-		labeltargetitme.text = GameTools.timeToString((int)target);
+		labeltargetitme.text = GameTools.timeToString(target);
 		labelmission.text = (GameConfig.Level + 1).ToString("d2");
 		// The time is saved before the best time is read back, so the best shown already includes
 		// this run.

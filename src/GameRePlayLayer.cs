@@ -121,11 +121,11 @@ public class GameRePlayLayer : MonoBehaviour
         // drag would fight the user's input.
         if (m_Move != 0)
         {
-            m_Slider.value = (float)m_CurFrame / (float)m_CountFrame;
+            m_Slider.value = (float)m_CurFrame / m_CountFrame;
         }
         // This is the fill width in pixels, capped at 0..700. For example, frame 50 of 200 gives
         // 175.
-        int viewFull = (int)(((float)m_CurFrame / (float)m_CountFrame) * SLIDERFULL);
+        int viewFull = (int)(((float)m_CurFrame / m_CountFrame) * SLIDERFULL);
         viewFull = Mathf.Max(0, viewFull);
         viewFull = Mathf.Min(700, viewFull);
         m_SliderFull.width = viewFull;

@@ -33,10 +33,10 @@ public class GameShopAdjustLocation : MonoBehaviour
 
             // This centres the grid. For 2 columns the offsets are -0.5 and +0.5 cells. For
             // example, a width of 750 gives cells of 375, so x is -187.5 or 187.5.
-            mpx = xx - (column - 1) / (float)2;//用于计算当前按钮在x轴上的坐标
+            mpx = xx - (column - 1) / 2;//用于计算当前按钮在x轴上的坐标
             px = (mpx) * cellWidth;//计算实际X轴的坐标
 
-            mpy = yy - (row - 1) / (float)2;//用于计算当前按钮在y轴上的坐标                                   
+            mpy = yy - (row - 1) / 2;//用于计算当前按钮在y轴上的坐标                                   
             // Y is negated so row 0 sits above row 1.
             py = -(mpy) * cellHeight;//计算实际Y轴的坐标
 

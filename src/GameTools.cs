@@ -151,7 +151,7 @@ public class GameTools
         UIRoot component = obj.transform.root.GetComponent<UIRoot>();
         // Width in UI units at the root's active height, never below 1920, e.g. height 1080 on a
         // 2340x1080 screen gives 2340.
-        float num = component.activeHeight * ((float)componentInChildren.pixelWidth / (float)componentInChildren.pixelHeight);
+        float num = component.activeHeight * ((float)componentInChildren.pixelWidth / componentInChildren.pixelHeight);
         if (num < GameConfig.Max_width)
         {
             num = GameConfig.Max_width;

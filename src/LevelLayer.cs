@@ -126,7 +126,7 @@ public class LevelLayer : Singleton<LevelLayer>
         gd = m_GridObj.gameObject.AddComponent<UIGrid>();
         // Each grid cell is exactly one page wide, which is what lets the page index be recovered
         // as -target.x / m_PageWidth.
-        gd.cellWidth = (float)m_PageWidth;
+        gd.cellWidth = m_PageWidth;
         gd.cellHeight = 600;
 
         // Hide runs last so the picker starts closed after its buttons exist; Show only
