@@ -55,7 +55,7 @@ public class GameConfig
         get { return nNight; }
     }
 
-    public static void ComputNightLevel()
+    public static void ComputeNightLevel()
     {
     }
 

@@ -58,9 +58,9 @@ public class GameLayer : MonoBehaviour
 	}
 
     #region 进度条设置
-    public void setPrograss(int a, int b)
+    public void setProgress(int passed, int total)
     {
-        m_LabelProgross.text = a + "/" + b;
+        m_LabelProgross.text = passed + "/" + total;
     }
     #endregion
 

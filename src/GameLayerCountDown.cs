@@ -17,7 +17,7 @@ public class GameLayerCountDown : Singleton<GameLayerCountDown>
 			// Setting Time refreshes the label and stars at once, not only on the next frame.
 			m_Time=value;
 			updateLabel();
-			updateStarts();
+			updateStars();
 		}
 	}
     /// <summary>
@@ -33,7 +33,7 @@ public class GameLayerCountDown : Singleton<GameLayerCountDown>
 	void Start () {
 		m_Time = 0;
 		updateLabel ();
-		updateStarts ();
+		updateStars ();
 	}
 	
 	
@@ -46,7 +46,7 @@ public class GameLayerCountDown : Singleton<GameLayerCountDown>
 	/// <summary>
 	/// 更新星级的显示
 	/// </summary>
-	public void updateStarts(){
+	public void updateStars(){
 		int n = GameTools.getStarNumber(GameConfig.Level, (int)m_Time);
 		for (int i = 0; i < m_SpriteStars.Length; i++) {
 		// Stars at index n and above fade out; a star with a TweenAlpha already present is not
@@ -73,6 +73,6 @@ public class GameLayerCountDown : Singleton<GameLayerCountDown>
         // Time only advances in the playing state, so pause, countdown and results freeze it.
         m_Time += UnityEngine.Time.deltaTime;
 		updateLabel ();
-		updateStarts ();
+		updateStars ();
 	}
 }

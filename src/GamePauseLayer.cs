@@ -87,7 +87,7 @@ public class GamePauseLayer : MonoBehaviour {
 		// Every control is set from saved settings, so the menu matches GameSave each time it
 		// starts.
 		updateSound();
-		updateLefrOrRight();
+		updateLeftOrRight();
 		updateControlMode();
 		updateQuality();
 		UpdateOthers();
@@ -208,9 +208,9 @@ public class GamePauseLayer : MonoBehaviour {
 			GameSave.instance.controlDirection = PlayerControlDirection.RIGHT;
 			PlayerControlConfig.playerControlDirection = PlayerControlDirection.RIGHT;
 		}
-		updateLefrOrRight();
+		updateLeftOrRight();
 	}
-	private void updateLefrOrRight() {
+	private void updateLeftOrRight() {
 		// Exactly one of the two shows as on, whichever matches the saved direction.
 		left.isOn = (GameSave.instance.controlDirection == PlayerControlDirection.LEFT);
 		right.isOn = (GameSave.instance.controlDirection == PlayerControlDirection.RIGHT);

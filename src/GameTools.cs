@@ -22,7 +22,7 @@ public class GameTools
         Application.LoadLevel("LoadingScene");
     }
 
-    public static void setScollViewEnble(GameObject parentObj, bool enable)
+    public static void setScrollViewEnable(GameObject parentObj, bool enable)
     {
         UIDragScrollView[] componentsInChildren = parentObj.GetComponentsInChildren<UIDragScrollView>();
         for (int i = 0; i < componentsInChildren.Length; i++)

@@ -85,13 +85,13 @@ public class LevelLayer : Singleton<LevelLayer>
                     go.transform.parent = pageGO.transform;
                     go.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 
-                    int cloumn = j % 5;
+                    int column = j % 5;
                     int row = j / 5;
 
                     // Five columns centred on zero: column 0 sits at -2 page-fifths and column 4
                     // at +2; row 0 is at y 200 and row 1 at y -200. With a width of 1000, column 1
                     // lands at x -200.
-                    go.transform.localPosition = new Vector3((cloumn - 2) * (m_PageWidth / 5f), row == 1 ? -200 : 200, 0);
+                    go.transform.localPosition = new Vector3((column - 2) * (m_PageWidth / 5f), row == 1 ? -200 : 200, 0);
                     LevelButton levelButton = go.GetComponent<LevelButton>();
                     // Level index is 10 * page + slot, so the button in slot 3 of page 1 gets
                     // level 13.
@@ -110,10 +110,10 @@ public class LevelLayer : Singleton<LevelLayer>
                     go.transform.parent = pageGO.transform;
                     go.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 
-                    int cloumn = j % 5;
+                    int column = j % 5;
                     int row = j / 5;
 
-                    go.transform.localPosition = new Vector3((cloumn - 2) * (m_PageWidth / 5f), row == 1 ? -200 : 200, 0);
+                    go.transform.localPosition = new Vector3((column - 2) * (m_PageWidth / 5f), row == 1 ? -200 : 200, 0);
                     LevelButton levelButton = go.GetComponent<LevelButton>();
                     levelButton.init(tmpindex);
                     temparray.Add(levelButton);

@@ -72,7 +72,7 @@ public class PathCircleManager : MonoBehaviour {
 	
 	void Start()
 	{
-		GameUIManager.instance.m_GameLayer.setPrograss(0 , pathPoints.Length);
+		GameUIManager.instance.m_GameLayer.setProgress(0 , pathPoints.Length);
 	}
 	//reset路标的状态
 	public void ResetPathPointsState(PathPointState[] _pathPointStates)
@@ -152,7 +152,7 @@ public class PathCircleManager : MonoBehaviour {
 			GameConfig.IsPathOver = true;
 		}
 		// Progress is reported as count passed out of total, such as 1 of 5 after index 0.
-		GameUIManager.instance.m_GameLayer.setPrograss(pathIndex + 1 , pathPoints.Length);
+		GameUIManager.instance.m_GameLayer.setProgress(pathIndex + 1 , pathPoints.Length);
 	}
 	
 	void FixedUpdate()

@@ -116,7 +116,7 @@ public class PathManagerNew : MonoBehaviour
 
 	void Start ()
 	{
-		GameUIManager.instance.m_GameLayer.setPrograss (0,pathPoints.Length);
+		GameUIManager.instance.m_GameLayer.setProgress (0,pathPoints.Length);
 	}
 
 	/// <summary>
@@ -135,7 +135,7 @@ public class PathManagerNew : MonoBehaviour
 		if ((pathPoints.Length - 1) == pathIndex) {
 			GameConfig.IsPathOver=true;
 		}
-		GameUIManager.instance.m_GameLayer.setPrograss (pathIndex+1,pathPoints.Length);
+		GameUIManager.instance.m_GameLayer.setProgress (pathIndex+1,pathPoints.Length);
 	}
 
 	void Update ()

@@ -75,7 +75,7 @@ public class Player : MonoBehaviour
     {
         Player._instance = this;
 
-        GameConfig.ComputNightLevel();
+        GameConfig.ComputeNightLevel();
 
         _replay = new Replay();
 

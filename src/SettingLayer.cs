@@ -37,7 +37,7 @@ public class SettingLayer : Singleton<SettingLayer> {
 	void Start () {
 		InitUI ();
 		updateSound ();
-		updateLefrOrRight ();
+		updateLeftOrRight ();
 		updateControlMode ();
 		updateQuality ();
 		InitLayer ();
@@ -153,10 +153,10 @@ public class SettingLayer : Singleton<SettingLayer> {
 		}else if(m_ButtonRight.gameObject.Equals (obj)){
 			GameSave.instance.controlDirection = PlayerControlDirection.RIGHT;
 		}
-		updateLefrOrRight ();
+		updateLeftOrRight ();
 	}
 
-	private void updateLefrOrRight(){
+	private void updateLeftOrRight(){
 		m_ButtonLeft.isOn = (GameSave.instance.controlDirection == PlayerControlDirection.LEFT);
 		m_ButtonRight.isOn = (GameSave.instance.controlDirection == PlayerControlDirection.RIGHT);
 	}
