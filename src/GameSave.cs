@@ -272,21 +272,21 @@ public class GameSave
     /// </summary>
     private void reportScore()
     {
-        int num = 0;
-        int num2 = 0;
-        int num3 = 0;
+        int totalScore = 0;
+        int passedLevels = 0;
+        int totalStars = 0;
         for (int i = 0; i < 20; i++)
         {
             if (this.m_gameData.nLevelDatas[i].nLevelState == GameSave.LevelState.Pass)
             {
-                num2++;
-                num += this.m_gameData.nLevelDatas[i].nScore;
-                num3 += this.m_gameData.nLevelDatas[i].nStar;
+                passedLevels++;
+                totalScore += this.m_gameData.nLevelDatas[i].nScore;
+                totalStars += this.m_gameData.nLevelDatas[i].nStar;
             }
         }
-        XQPlugins.IOS_GameCenter.instance.reportScore(num, XQPlugins.GameCenterScore.Score);
-        XQPlugins.IOS_GameCenter.instance.reportScore(num2, XQPlugins.GameCenterScore.Level);
-        XQPlugins.IOS_GameCenter.instance.reportScore(num3, XQPlugins.GameCenterScore.Stars);
+        XQPlugins.IOS_GameCenter.instance.reportScore(totalScore, XQPlugins.GameCenterScore.Score);
+        XQPlugins.IOS_GameCenter.instance.reportScore(passedLevels, XQPlugins.GameCenterScore.Level);
+        XQPlugins.IOS_GameCenter.instance.reportScore(totalStars, XQPlugins.GameCenterScore.Stars);
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ public class GameStateManager : Singleton<GameStateManager>
     {
         InitInstance();
         // GameSave.instance is touched only so that it exists before anything else reads it.
-        GameSave test = GameSave.instance;
+        GameSave save = GameSave.instance;
         // The starting state is GameWaitReady.
         m_GameState = GameState.GameWaitReady;
     }

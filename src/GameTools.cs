@@ -24,23 +24,23 @@ public class GameTools
 
     public static void setScrollViewEnable(GameObject parentObj, bool enable)
     {
-        UIDragScrollView[] componentsInChildren = parentObj.GetComponentsInChildren<UIDragScrollView>();
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        UIDragScrollView[] dragViews = parentObj.GetComponentsInChildren<UIDragScrollView>();
+        for (int i = 0; i < dragViews.Length; i++)
         {
-            Collider component = componentsInChildren[i].GetComponent<Collider>();
-            if (component != null)
+            Collider collider = dragViews[i].GetComponent<Collider>();
+            if (collider != null)
             {
-                component.enabled = enable;
+                collider.enabled = enable;
             }
         }
     }
 
     public static void setButtonsEnable(GameObject parentObj, bool enable)
     {
-        BoxCollider[] componentsInChildren = parentObj.GetComponentsInChildren<BoxCollider>();
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        BoxCollider[] colliders = parentObj.GetComponentsInChildren<BoxCollider>();
+        for (int i = 0; i < colliders.Length; i++)
         {
-            componentsInChildren[i].enabled = enable;
+            colliders[i].enabled = enable;
         }
     }
 
@@ -83,11 +83,11 @@ public class GameTools
     private static UIFont getFont(string path)
     {
         UIFont result = null;
-        GameObject gameObject = null;
-        gameObject = (Resources.Load(path) as GameObject);
-        if (gameObject)
+        GameObject fontObject = null;
+        fontObject = (Resources.Load(path) as GameObject);
+        if (fontObject)
         {
-            result = gameObject.GetComponent<UIFont>();
+            result = fontObject.GetComponent<UIFont>();
         }
         else
         {
@@ -120,21 +120,21 @@ public class GameTools
 
     public static int getScoreByTime(int level, int time)
     {
-        float num = GameLayerCountDown.TIMES[level];
+        float targetTime = GameLayerCountDown.TIMES[level];
         // Score falls as time rises: e.g. base 60, difficulty 1, time 30 gives 2000.
-        return (int)(num / time * GameConfig.DiffDegree[level] * 1000f);
+        return (int)(targetTime / time * GameConfig.DiffDegree[level] * 1000f);
     }
 
     public static int getStarNumber(int level, int time)
     {
-        float num = GameLayerCountDown.TIMES[level];
+        float targetTime = GameLayerCountDown.TIMES[level];
         int result = 3;
         // Three stars up to the base time, two up to 1.5 times it, one beyond.
-        if (time <= 1f * num)
+        if (time <= 1f * targetTime)
         {
             result = 3;
         }
-        else if (time <= 1.5f * num)
+        else if (time <= 1.5f * targetTime)
         {
             result = 2;
         }
@@ -147,15 +147,15 @@ public class GameTools
 
     public static float GetDisplayWidth(GameObject obj)
     {
-        Camera componentInChildren = obj.transform.root.GetComponentInChildren<Camera>();
-        UIRoot component = obj.transform.root.GetComponent<UIRoot>();
+        Camera camera = obj.transform.root.GetComponentInChildren<Camera>();
+        UIRoot root = obj.transform.root.GetComponent<UIRoot>();
         // Width in UI units at the root's active height, never below 1920, e.g. height 1080 on a
         // 2340x1080 screen gives 2340.
-        float num = component.activeHeight * ((float)componentInChildren.pixelWidth / componentInChildren.pixelHeight);
-        if (num < GameConfig.Max_width)
+        float width = root.activeHeight * ((float)camera.pixelWidth / camera.pixelHeight);
+        if (width < GameConfig.Max_width)
         {
-            num = GameConfig.Max_width;
+            width = GameConfig.Max_width;
         }
-        return num;
+        return width;
     }
 }
