@@ -96,23 +96,23 @@ public class GameFailLayer : MonoBehaviour
     {
         // TIMES is indexed by level, so GameConfig.Level must stay within 0..19 or this throws.
         float targetTime = GameLayerCountDown.TIMES[GameConfig.Level];
-        int ttime = (int)targetTime;
-        labeltargettime.text = GameTools.timeToString(ttime);
+        int targetSeconds = (int)targetTime;
+        labeltargettime.text = GameTools.timeToString(targetSeconds);
 
         labelmission.text = (GameConfig.Level + 1).ToString("d2");
 
 
-        GameSave.LevelData h = GameSave.instance.GetLevelData(
+        GameSave.LevelData levelData = GameSave.instance.GetLevelData(
             GameSave.instance.currentCar, GameConfig.Level);
         // A used time under 4 is shown as "---"; an unplayed level records 0 here, so it never
         // shows a best time.
-        if (h.nUsedTime < 4)
+        if (levelData.nUsedTime < 4)
         {
             labelbesttime.text = "---";
         }
         else
         {
-            labelbesttime.text = GameTools.timeToString(h.nUsedTime);
+            labelbesttime.text = GameTools.timeToString(levelData.nUsedTime);
 
         }
 
@@ -136,11 +136,11 @@ public class GameFailLayer : MonoBehaviour
             Debug.Log("car type error");
             return;
         }
-        GameSave.LevelData e =
+        GameSave.LevelData nextLevel =
                                 GameSave.instance.GetLevelData((CarType)car, next);
         // With the next level locked, retry moves to x = 350 to take the place of the hidden next
         // button; otherwise it sits at -350 beside next.
-        if (e.nLevelState == GameSave.LevelState.Lock)
+        if (nextLevel.nLevelState == GameSave.LevelState.Lock)
         {
             btnnext.gameObject.SetActive(false);
             Vector2 position = btnretry.transform.localPosition;
@@ -201,9 +201,9 @@ public class GameFailLayer : MonoBehaviour
             Debug.Log("car type error");
             return;
         }
-        GameSave.LevelData e =
+        GameSave.LevelData nextLevel =
                                 GameSave.instance.GetLevelData((CarType)car, next);
-        if (e.nLevelState == GameSave.LevelState.Lock)
+        if (nextLevel.nLevelState == GameSave.LevelState.Lock)
         {
            
                 // A locked next level opens the unlock layer for that level index instead of

@@ -47,11 +47,11 @@ public class GameLayerCountDown : Singleton<GameLayerCountDown>
 	/// 更新星级的显示
 	/// </summary>
 	public void updateStars(){
-		int n = GameTools.getStarNumber(GameConfig.Level, (int)m_Time);
+		int stars = GameTools.getStarNumber(GameConfig.Level, (int)m_Time);
 		for (int i = 0; i < m_SpriteStars.Length; i++) {
-		// Stars at index n and above fade out; a star with a TweenAlpha already present is not
+		// Stars past the earned count fade out; a star with a TweenAlpha already present is not
 		// restarted, and one fades back in only when its alpha is fully 0.
-		if (n <= i) {
+		if (stars <= i) {
 			if(m_SpriteStars[i].GetComponent<TweenAlpha>()==null){
 				TweenAlpha.Begin (m_SpriteStars [i].gameObject, 0.5f, 0);
 			}

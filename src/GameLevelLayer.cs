@@ -67,10 +67,10 @@ public class GameLevelLayer : MonoBehaviour {
 			
 			if( index < m_PageNum - 1) {
 				for( int i = 0; i < GameConfig.onePageLevels; ++i) {
-					int a = index * GameConfig.onePageLevels + i;
+					int level = index * GameConfig.onePageLevels + i;
 					GameObject objButton = Instantiate (m_PrefabOfLevel) as GameObject;
 					objButton.SetActive( true);
-					objButton.name = a.ToString("d2")+ "-AButton";
+					objButton.name = level.ToString("d2")+ "-AButton";
 					objButton.transform.parent = objPage.transform;
 					objButton.transform.localScale = new Vector3(0.8f,0.8f,0.8f);
 					int x = i % 5;
@@ -80,16 +80,16 @@ public class GameLevelLayer : MonoBehaviour {
 					objButton.transform.localPosition = new Vector3( (x - 2) * (m_PageWidth / 5.0f), y == 1 ? -200 : 200, 0);
 
 					GameLevelButton lvbtn = objButton.GetComponent<GameLevelButton>();
-					lvbtn.init(a);
+					lvbtn.init(level);
 					
 					arr.Add( lvbtn);
 				}
 			} else {
 				for( int i = 0; i < lastPageNum; ++i) {
-					int a = index * GameConfig.onePageLevels + i;
+					int level = index * GameConfig.onePageLevels + i;
 					GameObject objButton = Instantiate (m_PrefabOfLevel) as GameObject;
 					objButton.SetActive( true);
-					objButton.name = a.ToString("d2")+ "-AButton";
+					objButton.name = level.ToString("d2")+ "-AButton";
 					objButton.transform.parent = objPage.transform;
 					objButton.transform.localScale = new Vector3(0.8f,0.8f,0.8f);
 					int x = i % 5;
@@ -97,7 +97,7 @@ public class GameLevelLayer : MonoBehaviour {
 					objButton.transform.localPosition = new Vector3( (x - 2) * (m_PageWidth / 5.0f), y == 1 ? -200 : 200, 0);
 
 					GameLevelButton lvbtn = objButton.GetComponent<GameLevelButton>();
-					lvbtn.init(a);
+					lvbtn.init(level);
 					
 					arr.Add( lvbtn);
 				}

@@ -89,8 +89,8 @@ public class GamePassLayer : MonoBehaviour {
 		}
 		// The run time is floored to whole seconds for display, saving, stars and score.
 		labelyourtime.text = GameTools.timeToString(Mathf.FloorToInt( GameUIManager.instance.m_GameLayer.coutdown.Time));
-		float mtime = GameLayerCountDown.TIMES[GameConfig.Level];
-		int target = (int)mtime;
+		float targetTime = GameLayerCountDown.TIMES[GameConfig.Level];
+		int target = (int)targetTime;
 		labeltargetitme.text = GameTools.timeToString(target);
 		labelmission.text = (GameConfig.Level + 1).ToString("d2");
 		// The time is saved before the best time is read back, so the best shown already includes
@@ -177,30 +177,30 @@ public class GamePassLayer : MonoBehaviour {
 	private void OnNext(GameObject obj) {
 		// After the last of the 20 levels, play wraps to level 0 of the next car. A car type
 		// this build does not have stops here.
-		int nle = (GameConfig.Level + 1) % GameConfig.levelMAX;
+		int next = (GameConfig.Level + 1) % GameConfig.levelMAX;
 
-		int type = -1;
+		int car = -1;
 		if(GameConfig.Level+1 == GameConfig.levelMAX){
-			type = (int)GameSave.instance.currentCar + 1;
+			car = (int)GameSave.instance.currentCar + 1;
 		} else {
-			type = (int)GameSave.instance.currentCar;
+			car = (int)GameSave.instance.currentCar;
 		}
-		if(type >= (int)CarType.CAR_MAXNUM || type < 0){
+		if(car >= (int)CarType.CAR_MAXNUM || car < 0){
 			Debug.Log("car type error");
 			return;
 		}
-		GameSave.LevelState state = GameSave.instance.GetLevelData((CarType)type,nle).nLevelState;
+		GameSave.LevelState state = GameSave.instance.GetLevelData((CarType)car,next).nLevelState;
 		//没解锁
 		if(state == GameSave.LevelState.Lock)
 		{
-			GameUIManager.instance.m_GameUnLockLayer.unLockLevel = nle;
+			GameUIManager.instance.m_GameUnLockLayer.unLockLevel = next;
 			GameUIManager.instance.m_GameUnLockLayer.showLayer();
 		}
 		else{
 			// The car and level are changed only when the target level is unlocked; otherwise the
 			// unlock layer is shown with that level.
-			GameSave.instance.currentCar = (CarType)type;
-			GameConfig.Level = nle;
+			GameSave.instance.currentCar = (CarType)car;
+			GameConfig.Level = next;
 			GameTools.LoadLevel( SceneName.LevelName(GameSave.instance.currentCar,GameConfig.Level));
 		}
 	}

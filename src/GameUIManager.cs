@@ -65,12 +65,12 @@ public class GameUIManager : MonoBehaviour
 
     }
 
-    public void ControlAllTrigger(bool b)
+    public void ControlAllTrigger(bool isTrigger)
     {
         BoxCollider[] boxColliders = gameObject.GetComponentsInChildren<BoxCollider>();
         for (int i = 0; i < boxColliders.Length; ++i)
         {
-            boxColliders[i].isTrigger = b;
+            boxColliders[i].isTrigger = isTrigger;
         }
     }
     void Start()
