@@ -129,7 +129,7 @@ public class ChoiseCarCamera : MonoBehaviour
     /// </summary>
     private void RayCastSomeThing()
     {
-        var distance1 = 0f;
+        var nearestDistance = 0f;
         // All four near-plane corners are tested so that no edge of the view is blocked, not only
         // the centre.
         var view_Left_Bottom_Origin = GetComponent<Camera>().ViewportToWorldPoint(new Vector3(0, 0, GetComponent<Camera>().nearClipPlane));
@@ -146,31 +146,31 @@ public class ChoiseCarCamera : MonoBehaviour
 
         if (distance2 < distance3)
         {
-            distance1 = distance2;
+            nearestDistance = distance2;
         }
         else
         {
-            distance1 = distance3;
+            nearestDistance = distance3;
         }
 
-        if (distance4 < distance1)
+        if (distance4 < nearestDistance)
         {
-            distance1 = distance4;
+            nearestDistance = distance4;
         }
 
-        if (distance5 < distance1)
+        if (distance5 < nearestDistance)
         {
-            distance1 = distance5;
+            nearestDistance = distance5;
         }
 
         this.distance = Mathf.Clamp(this.distance, this.distMinLimit, this.distMaxLimit);
         this.distanceTemp = this.distance;
         // Only shortens. With no hit, LineHit returns distance and nothing changes.
-        if (distance1 < this.distanceTemp)
+        if (nearestDistance < this.distanceTemp)
         {
             // 0.2 is added to the hit distance. For example, a hit at 8 with distance 15 gives
             // 8.2.
-            this.distanceTemp = distance1 + 0.2f;
+            this.distanceTemp = nearestDistance + 0.2f;
         }
         this.dist = this.distanceTemp;
     }
@@ -255,10 +255,10 @@ public class ChoiseCarCamera : MonoBehaviour
         Vector2 pt = gesture.position;
         // 0.3 degrees per pixel. A 100 px drag to the right adds 30 to yaw, and an upward drag
         // lowers the pitch.
-        float masx = (pt.x - ptCache.x) * 0.3f;
-        float masy = (pt.y - ptCache.y) * 0.3f;
-        x += masx;
-        y -= masy;
+        float yawDelta = (pt.x - ptCache.x) * 0.3f;
+        float pitchDelta = (pt.y - ptCache.y) * 0.3f;
+        x += yawDelta;
+        y -= pitchDelta;
         ptCache = pt;
 
     }

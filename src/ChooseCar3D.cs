@@ -58,13 +58,13 @@ public class ChooseCar3D : Singleton<ChooseCar3D>
 
         for (int i = 0; i < 1; i++)
         {
-            Transform tempGO = (Transform)m_carArray[i];
+            Transform car = (Transform)m_carArray[i];
             if (i == (int)GameSave.instance.currentCar)
             {
-                int num = i + 1;
+                int carNumber = i + 1;
                 // Sprite name uses the one-based car number, so car 0 shows "maincar1title".
-                Singleton<MainLayer>.instance.spname.spriteName = "maincar" + num.ToString("d1") + "title";
-                m_curTrans = tempGO;
+                Singleton<MainLayer>.instance.spname.spriteName = "maincar" + carNumber.ToString("d1") + "title";
+                m_curTrans = car;
                 m_curTrans.gameObject.SetActive(true);
                 m_curTrans.localRotation = Quaternion.identity;
                 GetCurMesh().sharedMaterial = SkinManager.instance.GetCurrentMat()[GameSave.instance.GetCarSkin(GameSave.instance.currentCar)];
@@ -72,9 +72,9 @@ public class ChooseCar3D : Singleton<ChooseCar3D>
             }
             else
             {
-                if (tempGO.gameObject.activeSelf)
+                if (car.gameObject.activeSelf)
                 {
-                    tempGO.gameObject.SetActive(false);
+                    car.gameObject.SetActive(false);
                 }
             }
         }

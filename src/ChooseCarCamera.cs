@@ -155,11 +155,11 @@ public class ChooseCarCamera : Singleton<ChooseCarCamera>
         float distanceTemp;
 
         Vector3 tmpvec = target.position;
-        Vector3 dis = (target.position - po).normalized;
+        Vector3 dir = (target.position - po).normalized;
 
         // Each line runs distMaxLimit from the target, away from the corner point, which is the
         // side the camera sits on.
-        tmpvec -= distMaxLimit * dis;
+        tmpvec -= distMaxLimit * dir;
         Debug.DrawLine(target.position, tmpvec, Color.blue);
 
         RaycastHit hit;
@@ -233,16 +233,16 @@ public class ChooseCarCamera : Singleton<ChooseCarCamera>
         if (EasyTouch.GetTouchCount() == 2) {
             return;
         }
-        Vector2 tt = gesture.position;
+        Vector2 pt = gesture.position;
         // 0.3 degrees per pixel; the cache is advanced each call so deltas do not accumulate.
-        float adset = (tt.x - ptCache.x) * 0.3f;
+        float yawDelta = (pt.x - ptCache.x) * 0.3f;
       
-        float angle2 = (tt.y - ptCache.y) * 0.3f;
+        float pitchDelta = (pt.y - ptCache.y) * 0.3f;
 
-        x += adset;
+        x += yawDelta;
 
-        y -= angle2;
-        ptCache = tt;
+        y -= pitchDelta;
+        ptCache = pt;
 
     }
 

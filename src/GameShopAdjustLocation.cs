@@ -14,7 +14,7 @@ public class GameShopAdjustLocation : MonoBehaviour
     public float pageHeight = 400;//页面高度
     void Start ()
     {
-        int num = btns.Length;
+        int count = btns.Length;
         pageWidth = GameUIManager.instance.m_GameShopLayer.pageWidth - 250f;
         pageHeight = GameUIManager.instance.m_GameShopLayer.pageHeight;
         Debug.Log("pageHeight " + pageHeight);
@@ -22,14 +22,14 @@ public class GameShopAdjustLocation : MonoBehaviour
         float cellHeight = pageHeight / row;
         float px = 0, py = 0;//用于保存item的坐标
         float mpx = 0, mpy = 0;
-        for (int i = 0; i<num; i++)
+        for (int i = 0; i<count; i++)
         {
-            int ival = i % num;
-            // The column is i modulo num/2 and the row is i divided by num/2. The layout therefore
-            // assumes num is 4 or at least even, since num/2 is integer division.
-            int xx = ival % (num / (int)column);//mod 全部数目/列数	从0开始
+            int index = i % count;
+            // The column is i modulo count/2 and the row is i divided by count/2. The layout therefore
+            // assumes count is 4 or at least even, since count/2 is integer division.
+            int xx = index % (count / (int)column);//mod 全部数目/列数	从0开始
 
-            int yy = ival / (num / (int)row);// 除以行数	
+            int yy = index / (count / (int)row);// 除以行数	
 
             // This centres the grid. For 2 columns the offsets are -0.5 and +0.5 cells. For
             // example, a width of 750 gives cells of 375, so x is -187.5 or 187.5.

@@ -48,12 +48,12 @@ public class LevelLayer : Singleton<LevelLayer>
         m_PageWidth = (int)m_UIScrollView.GetComponent<UIPanel>().finalClipRegion.z;
         Debug.Log("m_PageWidth = " +m_PageWidth);
 
-        UIGrid gd = m_GridObj.gameObject.GetComponent<UIGrid>();
-        if (gd)
+        UIGrid grid = m_GridObj.gameObject.GetComponent<UIGrid>();
+        if (grid)
         {
             // The grid is removed while pages are built by hand and added back afterwards, so it
             // lays out the finished pages instead of repositioning children during construction.
-            DestroyObject(gd);
+            DestroyObject(grid);
         }
 
         m_PageIndex = 0;
@@ -71,17 +71,17 @@ public class LevelLayer : Singleton<LevelLayer>
             GameObject pageGO = new GameObject();
             pageGO.transform.parent = m_GridObj.transform;
             pageGO.name = i + "-page";
-            ArrayList temparray = new ArrayList();
+            ArrayList pageButtons = new ArrayList();
             pageGO.transform.localScale = Vector3.one;
             pageGO.transform.localPosition = Vector3.zero;
             if (i < m_PageNum - 1)
             {
                 for (int j = 0; j < GameConfig.onePageLevels; j++)
                 {
-                    int tmpindex = GameConfig.onePageLevels * i + j;
+                    int level = GameConfig.onePageLevels * i + j;
                     GameObject go = (GameObject)Instantiate(m_PrefabOfLevel);
                     go.SetActive(true);
-                    go.name = tmpindex.ToString("d2") + "-AButton";
+                    go.name = level.ToString("d2") + "-AButton";
                     go.transform.parent = pageGO.transform;
                     go.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 
@@ -95,18 +95,18 @@ public class LevelLayer : Singleton<LevelLayer>
                     LevelButton levelButton = go.GetComponent<LevelButton>();
                     // Level index is 10 * page + slot, so the button in slot 3 of page 1 gets
                     // level 13.
-                    levelButton.init(tmpindex);
-                    temparray.Add(levelButton);
+                    levelButton.init(level);
+                    pageButtons.Add(levelButton);
                 }
             }
             else
             {
                 for (int j = 0; j < lastPageNum; j++)
                 {
-                    int tmpindex = GameConfig.onePageLevels * i + j;
+                    int level = GameConfig.onePageLevels * i + j;
                     GameObject go = (GameObject)Instantiate(m_PrefabOfLevel);
                     go.SetActive(true);
-                    go.name = tmpindex.ToString("d2") + "-AButton";
+                    go.name = level.ToString("d2") + "-AButton";
                     go.transform.parent = pageGO.transform;
                     go.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 
@@ -115,19 +115,19 @@ public class LevelLayer : Singleton<LevelLayer>
 
                     go.transform.localPosition = new Vector3((column - 2) * (m_PageWidth / 5f), row == 1 ? -200 : 200, 0);
                     LevelButton levelButton = go.GetComponent<LevelButton>();
-                    levelButton.init(tmpindex);
-                    temparray.Add(levelButton);
+                    levelButton.init(level);
+                    pageButtons.Add(levelButton);
                 }
             }
 
-            m_PageArray.Add(temparray);
+            m_PageArray.Add(pageButtons);
         }
 
-        gd = m_GridObj.gameObject.AddComponent<UIGrid>();
+        grid = m_GridObj.gameObject.AddComponent<UIGrid>();
         // Each grid cell is exactly one page wide, which is what lets the page index be recovered
         // as -target.x / m_PageWidth.
-        gd.cellWidth = m_PageWidth;
-        gd.cellHeight = 600;
+        grid.cellWidth = m_PageWidth;
+        grid.cellHeight = 600;
 
         // Hide runs last so the picker starts closed after its buttons exist; Show only
         // reactivates it.

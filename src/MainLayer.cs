@@ -59,10 +59,10 @@ public class MainLayer : Singleton<MainLayer>
     public void ControlAllTrigger()
     {
         // Searches from the parent, so colliders on sibling objects are also made non-triggers.
-        BoxCollider[] childs = transform.parent.GetComponentsInChildren<BoxCollider>();
-        for (int i = 0; i < childs.Length; i ++ )
+        BoxCollider[] colliders = transform.parent.GetComponentsInChildren<BoxCollider>();
+        for (int i = 0; i < colliders.Length; i ++ )
         {
-            childs[i].isTrigger = false;
+            colliders[i].isTrigger = false;
         }
     }
 
@@ -200,10 +200,10 @@ public class MainLayer : Singleton<MainLayer>
         Hide();
     }
 
-    public void ControlEasyTouch(bool b)
+    public void ControlEasyTouch(bool enable)
     {
         // Touch is switched on the EasyTouch at the root, which also stops the camera gestures.
-        gameObject.transform.root.GetComponent<EasyTouch>().enable = b;
+        gameObject.transform.root.GetComponent<EasyTouch>().enable = enable;
     }
 
     /// <summary>

@@ -23,11 +23,11 @@ public class NGUIShopAdjustLocation : MonoBehaviour {
 		float tempX = 0f;
 		float tempY = 0f;
 		for(int i=0 ; i<length; i++){
-			int num = i % length;
-			int modx = num % (int)(length / column);
+			int index = i % length;
+			int modx = index % (int)(length / column);
 			posX = modx - (column - 1)/2 ;
 			tempX = posX * offsetX;
-			int mody = num / (int)(length / row);
+			int mody = index / (int)(length / row);
 			tempY = mody -(row - 1)/2;
 			posY = -tempY * offsetY;
 			Debug.Log(tempX + " " + posY);

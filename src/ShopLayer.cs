@@ -54,13 +54,13 @@ public class ShopLayer : Singleton<ShopLayer> {
 
 	// Use this for initialization
 	void Start () {
-		UIGrid uIGrid = uiGrid.GetComponent<UIGrid>();
-		if(uIGrid){
-			Destroy(uIGrid);
+		UIGrid grid = uiGrid.GetComponent<UIGrid>();
+		if(grid){
+			Destroy(grid);
 		}
-		uIGrid = uiGrid.AddComponent<UIGrid>();
-		uIGrid.cellWidth = pageWidth;
-		uIGrid.cellHeight = 800f;
+		grid = uiGrid.AddComponent<UIGrid>();
+		grid.cellWidth = pageWidth;
+		grid.cellHeight = 800f;
 
 		UIEventListener.Get (btnCar1.gameObject).onClick = OnCar1;
 		UIEventListener.Get (btnCar2.gameObject).onClick = OnCar2;
