@@ -48,7 +48,7 @@ public class GameConfig
     }
 
     /// <summary>
-    /// Read-only here; the only assignment shown is the false initializer.
+    /// Read-only; only its false initializer sets it.
     /// </summary>
     public static bool NNight
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Component with no behaviour; the class name differs from its file name.
+/// Component with no behaviour.
 /// </summary>
 public class GameRePlayButtonNex : MonoBehaviour {
 
