@@ -59,8 +59,8 @@ public class LevelLayer : Singleton<LevelLayer>
         m_PageIndex = 0;
         // Two pages are built; every page but the last holds 10 buttons, and the last holds
         // lastPageNum buttons, so there are 20 levels numbered 0 to 19.
-        m_PageNum = Mathf.CeilToInt(2);
-        lastPageNum = 0;
+        m_PageNum = Mathf.CeilToInt(GameConfig.levelMAX / GameConfig.onePageLevels);
+        lastPageNum = GameConfig.levelMAX % GameConfig.onePageLevels;
         if (lastPageNum == 0)
         {
             lastPageNum = GameConfig.onePageLevels;
