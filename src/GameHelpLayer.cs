@@ -102,10 +102,10 @@ public class GameHelpLayer : MonoBehaviour {
 	private void OnClose(GameObject obj){
         // On the first login, closing help starts play and clears the flag; later it returns to
         // the pause screen.
-        if (GameSave.instance.m_gameData.BFristLogin)
+        if (GameSave.instance.m_gameData.BFirstLogin)
         {
             GameUIManager.instance.m_GameLayer.showLayer();
-            GameSave.instance.m_gameData.BFristLogin = false;
+            GameSave.instance.m_gameData.BFirstLogin = false;
         }
         else
         {

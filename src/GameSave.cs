@@ -29,7 +29,7 @@ public class GameSave
         public const string nOOKeyLevelTime = "OOLevelTime";
         public const string nOOKeyRewindTime = "OOKeyRewindTime";
         public const string nOOKeyRemoveAds = "OOKeyRemoveAds";
-        public const string nKeyFisrtLogin = "KeyFirstLogin";
+        public const string nKeyFirstLogin = "KeyFirstLogin";
     }
 
     public struct LevelData
@@ -67,7 +67,7 @@ public class GameSave
         public bool bRemoveAds;
         public bool bDouble;
         public bool bOwnedSkin;
-        private bool bFristLogin;
+        private bool bFirstLogin;
 
         public GameData()
         {
@@ -83,16 +83,16 @@ public class GameSave
         /// Setting this writes through to ObscuredPrefs and saves at once, including during
         /// loadGameData.
         /// </summary>
-        public bool BFristLogin
+        public bool BFirstLogin
         {
             get
             {
-                return this.bFristLogin;
+                return this.bFirstLogin;
             }
 
             set
             {
-                this.bFristLogin = value;
+                this.bFirstLogin = value;
                 ObscuredPrefs.SetBool("KeyFirstLogin", value);
                 ObscuredPrefs.Save();
             }
@@ -335,7 +335,7 @@ public class GameSave
         PlayerControlConfig.playerControlDirection = this.m_gameData.nControlDirection;
         PlayerControlConfig.playerControlMode = this.m_gameData.nControlMode;
 
-        this.m_gameData.BFristLogin = ObscuredPrefs.GetBool("KeyFirstLogin", true);
+        this.m_gameData.BFirstLogin = ObscuredPrefs.GetBool("KeyFirstLogin", true);
         
         this.m_gameData.bDouble = ObscuredPrefs.GetBool("scoredouble", false);
         this.m_gameData.bRewindTime = ObscuredPrefs.GetBool("OOKeyRewindTime", false);

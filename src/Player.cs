@@ -277,7 +277,7 @@ public class Player : MonoBehaviour
         speedoMeter.gameObject.SetActive(true);
 
         // On first login the help layer is shown in place of the game layer.
-        if (GameSave.instance.m_gameData.BFristLogin)
+        if (GameSave.instance.m_gameData.BFirstLogin)
         {
             GameUIManager.instance.m_GameLayer.hideLayer();
             GameUIManager.instance.m_GameHelpLayer.showLayer();

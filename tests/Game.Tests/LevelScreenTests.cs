@@ -94,7 +94,7 @@ public class LevelScreenTests
         Play.Do("tap GameGUI/UI/Help/m_ButtonPre", "wait 1");
         Assert.Equal("hint-white", Ui<UISprite>("Help/hints1").spriteName);
         Play.Do("tap GameGUI/UI/Help/m_ButtonClose");
-        Assert.False(GameSave.instance.m_gameData.BFristLogin);
+        Assert.False(GameSave.instance.m_gameData.BFirstLogin);
         Assert.Equal(GameStateManager.GameState.GamePlaying, State);
     }
 
