@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The values index SoundControl's clip cache of 16; Length means no sound and must stay last.
+/// The values index SoundControl's clip cache, which Length sizes; Length means no sound and must stay last.
 /// </summary>
 public enum SoundEnum
 {
