@@ -201,17 +201,17 @@ public class MyCarGear : MonoBehaviour {
 			
 			curVector = gesture.position;
 			
-			float val = (curVector.y - tempVector.y);
+			float deltaY = (curVector.y - tempVector.y);
 			// The finger must move more than 0.1 density units vertically before a swipe counts;
 			// canChange limits it to one change per touch.
-			if(Mathf.Abs(val) > 0.1*MathTools.dpi)
+			if(Mathf.Abs(deltaY) > 0.1*MathTools.dpi)
 			{
-				if(val > 0)
+				if(deltaY > 0)
 				{
 					DragUp();
 					canChange = false;
 				}
-				else if(val < 0)
+				else if(deltaY < 0)
 				{
 					DragDown();
 					canChange = false;

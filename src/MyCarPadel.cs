@@ -195,16 +195,16 @@ public class MyCarPadel : MonoBehaviour {
 				
 				// EasyTouch positions count from the bottom, GUI rects from the top, so y is
 				// flipped before comparing.
-				float moveTagret = Screen.height - gesture.position.y;
+				float moveTarget = Screen.height - gesture.position.y;
 				
 				// The finger marks the knob centre; the knob top is clamped to [startY,
 				// maxHeight].
-				if(moveTagret <= startY + padelDragRect.height * 0.5f ){
+				if(moveTarget <= startY + padelDragRect.height * 0.5f ){
 					padelDragRect.y = startY;
-				}else if(moveTagret >= maxHeight + padelDragRect.height * 0.5f){
+				}else if(moveTarget >= maxHeight + padelDragRect.height * 0.5f){
 					padelDragRect.y = maxHeight;
 				}else{
-					padelDragRect.y = moveTagret - padelDragRect.height * 0.5f;
+					padelDragRect.y = moveTarget - padelDragRect.height * 0.5f;
 				}
 				
 				
@@ -263,19 +263,19 @@ public class MyCarPadel : MonoBehaviour {
 					return;
 				}
 				
-				float tmpmoveSpeed = 0f;
-				float tmpMove = 0;
+				float deltaTime = 0f;
+				float current = 0;
 				
-				tmpMove = padelDragRect.y;
-				tmpmoveSpeed = Time.deltaTime;
+				current = padelDragRect.y;
+				deltaTime = Time.deltaTime;
 				
 				// The speed is scaled so a full travel returns in alltime (0.5 s) whatever the
 				// frame rate.
-				moveSpeed = Mathf.Abs(maxHeight-startY)*tmpmoveSpeed/alltime;
+				moveSpeed = Mathf.Abs(maxHeight-startY)*deltaTime/alltime;
 				
-				if(tmpMove>startY){
+				if(current>startY){
 					
-					if(tmpMove - moveSpeed <= startY){
+					if(current - moveSpeed <= startY){
 					
 						padelDragRect.y = startY;
 					}else{

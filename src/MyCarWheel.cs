@@ -65,14 +65,14 @@ public class MyCarWheel : MonoBehaviour
 	
 	private float outputValue;
 	private float angle;
-	private bool temp;// temp save the direction 
+	private bool counterClockwise;// the direction of the last move
 	
 	Vector2 pointOA = new Vector2();
 	Vector2 pointOB = new Vector2();
 	float sqrtOA = 0.0f;
 	float sqrtOB = 0.0f;
-	float tempa = 0.0f;
-	float qurtab = 0.0f;
+	float cosAngle = 0.0f;
+	float lengthProduct = 0.0f;
 
 	
 	public float OutputValue
@@ -167,8 +167,8 @@ public class MyCarWheel : MonoBehaviour
 			Vector2 rotatePt = new Vector2(wheelPivotPoint.x, Screen.height - wheelPivotPoint.y);
 			// Only touches inside the circle inscribed in DragRect grab the wheel; the rect test
 			// alone would also accept its corners.
-			float from = Mathf.Floor(DragRect.width / 2.0f);
-			if((gesture.position - rotatePt).sqrMagnitude < from * from)
+			float radius = Mathf.Floor(DragRect.width / 2.0f);
+			if((gesture.position - rotatePt).sqrMagnitude < radius * radius)
 			{
 				wheelIndex = gesture.fingerIndex;
 				isDraged = true;
@@ -185,7 +185,7 @@ public class MyCarWheel : MonoBehaviour
 		
 		if (IsEnable && isActivated) {
 			Vector2 rotatePt = new Vector2(wheelPivotPoint.x, Screen.height - wheelPivotPoint.y);
-			float _scopeSqrtt = Mathf.Floor(DragRect.width / 2.0f);
+			float radius = Mathf.Floor(DragRect.width / 2.0f);
 			
 			
 			if (gesture.fingerIndex != wheelIndex) {
@@ -194,7 +194,7 @@ public class MyCarWheel : MonoBehaviour
 			
 			// When resetFingerExit is set, moves outside that circle are ignored but the finger
 			// stays bound; otherwise moves anywhere keep steering.
-			if (((gesture.position - rotatePt).sqrMagnitude < _scopeSqrtt * _scopeSqrtt && resetFingerExit) || !resetFingerExit ) {
+			if (((gesture.position - rotatePt).sqrMagnitude < radius * radius && resetFingerExit) || !resetFingerExit ) {
 				
 				float tmpalpha = (PlayerControlConfig.maxAlpha - PlayerControlConfig.minAlpha) * Time.deltaTime * 5;
 				
@@ -206,18 +206,18 @@ public class MyCarWheel : MonoBehaviour
 				// Each move turns the wheel by the unsigned angle between the previous and current
 				// finger vectors; the winding test supplies the direction.
 				angle = getAngleByPt(prevPosition,gesture.position);
-				temp = judgeConterClockWise(wheelPivotPoint,prevPosition,gesture.position);
+				counterClockwise = judgeCounterClockWise(wheelPivotPoint,prevPosition,gesture.position);
 				
 					if(SteerWheel){
 						// Transform.Rotate adds to the current rotation, so the old angle is taken
 						// off before the new one is applied.
 						SteerWheel.Rotate(0, 0, -wheelAngle);
 					}
-					if(temp){
+					if(counterClockwise){
 						
 						// Counter-clockwise drags lower the angle. Example: with wheelRotate 540,
 						// an angle of -530 followed by a 20° step clamps to -540.
-						if(temp && (wheelAngle - angle >= -wheelRotate)){
+						if(counterClockwise && (wheelAngle - angle >= -wheelRotate)){
 							
 							wheelAngle -= angle;
 						}else{
@@ -225,7 +225,7 @@ public class MyCarWheel : MonoBehaviour
 						}
 					}else{
 						
-						if(!temp && (wheelAngle + angle <= wheelRotate)){
+						if(!counterClockwise && (wheelAngle + angle <= wheelRotate)){
 							
 							wheelAngle += angle;
 						}else{
@@ -399,22 +399,22 @@ public class MyCarWheel : MonoBehaviour
 			sqrtOB = Mathf.Sqrt( Mathf.Pow( pointOB.x, 2 ) + Mathf.Pow( pointOB.y, 2 ) );
 		}
 
-		qurtab = (sqrtOA) * (sqrtOB);
+		lengthProduct = (sqrtOA) * (sqrtOB);
 		
-		if (qurtab == 0) {
+		if (lengthProduct == 0) {
 			return 0.0f;
 		}
 
-		tempa = ( pointOA.x * pointOB.x + pointOA.y * pointOB.y ) / qurtab;
+		cosAngle = ( pointOA.x * pointOB.x + pointOA.y * pointOB.y ) / lengthProduct;
 		// Rounding can push the cosine slightly outside [-1, 1], where Acos returns NaN.
-		if (tempa > 1) {
-			tempa = 1;
+		if (cosAngle > 1) {
+			cosAngle = 1;
 		}
-		if (tempa < -1) {
-			tempa = -1;
+		if (cosAngle < -1) {
+			cosAngle = -1;
 		}
 		
-		angle = Mathf.Acos(tempa);
+		angle = Mathf.Acos(cosAngle);
 		
 		angle = angle * Mathf.Rad2Deg;
 		
@@ -426,7 +426,7 @@ public class MyCarWheel : MonoBehaviour
 	/// p1 comes in GUI coordinates and is flipped to match p2 and p3; a zero cross product (no
 	/// turn) counts as counter-clockwise.
 	/// </summary>
-	bool judgeConterClockWise(Vector2 p1,Vector2 p2,Vector2 p3){
+	bool judgeCounterClockWise(Vector2 p1,Vector2 p2,Vector2 p3){
 		
 
 		

@@ -137,8 +137,8 @@ public class SteerButtonInput : MonoBehaviour {
 				}
 				// Maps scale to input 0..1: scale 1 gives 0, scale 0.8 gives 1. Left sends it
 				// negated, right positive.
-				float temp = 1 - (leftScale - PlayerControlConfig.minScale) / (PlayerControlConfig.maxScale - PlayerControlConfig.minScale);
-				TouchUIManager.Instance().SetSteerInput(-temp);
+				float press = 1 - (leftScale - PlayerControlConfig.minScale) / (PlayerControlConfig.maxScale - PlayerControlConfig.minScale);
+				TouchUIManager.Instance().SetSteerInput(-press);
 				TextureLeftRect.height = leftTempHeight * leftScale;
 				TextureLeftRect.width = leftTempWidth * leftScale;
 				TextureLeftRect.x = LeftCenterPoint.x - TextureLeftRect.width * 0.5f;
@@ -154,8 +154,8 @@ public class SteerButtonInput : MonoBehaviour {
 				{
 					rightScale = PlayerControlConfig.minScale;
 				}
-				float temp = 1 - (rightScale - PlayerControlConfig.minScale) / (PlayerControlConfig.maxScale - PlayerControlConfig.minScale);
-				TouchUIManager.Instance().SetSteerInput(temp);
+				float press = 1 - (rightScale - PlayerControlConfig.minScale) / (PlayerControlConfig.maxScale - PlayerControlConfig.minScale);
+				TouchUIManager.Instance().SetSteerInput(press);
 				TextureRightRect.height = rightTempHeight * rightScale;
 				TextureRightRect.width = rightTempWidth * rightScale;
 				TextureRightRect.x = RightCenterPoint.x - TextureRightRect.width * 0.5f;

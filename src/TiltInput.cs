@@ -19,13 +19,13 @@ public class TiltInput : MonoBehaviour
 	}
 
 	private Gyroscope gyro;
-	private bool gyroBool;
+	private bool hasGyro;
 	private float outputValue;
 
 	private void Start()
 	{
-		gyroBool = SystemInfo.supportsGyroscope;
-		if (gyroBool)
+		hasGyro = SystemInfo.supportsGyroscope;
+		if (hasGyro)
 		{
 			gyro = Input.gyro;
 			gyro.enabled = true;
@@ -36,7 +36,7 @@ public class TiltInput : MonoBehaviour
 	{
 		if (isEnable)
 		{
-			if (gyroBool)
+			if (hasGyro)
 			{
 				// Gyro gravity x runs -1..1; doubling and clamping gives a 0.5 tilt → ±1.
 				float gVectorX = gyro.gravity.x;

@@ -13,7 +13,7 @@ public class TouchUIManager : MonoBehaviour {
     TiltInput tiltInput;
     MyCarGear carGear;
     MyCarBrake carBrake;
-    MyCarPadel padelDrag ;
+    MyCarPadel carPadel ;
     HandDrag flyHand;
     HandDrag throlleDrag;
     bool startEngineInput = false;
@@ -97,7 +97,7 @@ public class TouchUIManager : MonoBehaviour {
             return throlle;
         }
         else {
-            return padelDrag.OutputValue;
+            return carPadel.OutputValue;
         }
     }
 
@@ -105,7 +105,7 @@ public class TouchUIManager : MonoBehaviour {
     {
 
         // Writes only the pedal; a held key still overrides it on read.
-        padelDrag.OutputValue = v;
+        carPadel.OutputValue = v;
     }
 
     public float GetFlyInput()
@@ -153,7 +153,7 @@ public class TouchUIManager : MonoBehaviour {
         carWheel = transform.Find("MyCarWheel").GetComponent<MyCarWheel>();
         carGear = transform.Find("MyCarGear").GetComponent<MyCarGear>();
         carBrake = transform.Find("MyCarBrake").GetComponent<MyCarBrake>();
-        padelDrag = transform.Find("MyCarPadel").GetComponent<MyCarPadel>();
+        carPadel = transform.Find("MyCarPadel").GetComponent<MyCarPadel>();
         steerButtons = transform.Find("MyCarSteerButton").GetComponent<HandDragTurn>();
         tiltInput = transform.Find("MyCarTiltController").GetComponent<TiltInput>();
         flyHand = transform.Find("FlyHand").GetComponent<HandDrag>();
@@ -190,7 +190,7 @@ public class TouchUIManager : MonoBehaviour {
 
     public void SetPadelShow(bool b)
     {
-        padelDrag.IsEnable = b;
+        carPadel.IsEnable = b;
     }
 
     public void SetTiltVisible(bool b)
@@ -213,7 +213,7 @@ public class TouchUIManager : MonoBehaviour {
         carWheel.setRect();
         steerButtons.SetRect();
         carBrake.setRect();
-        padelDrag.setRect();
+        carPadel.setRect();
         carGear.setRect();
         flyHand.SetRect();
         throlleDrag.SetRect();
@@ -264,7 +264,7 @@ public class TouchUIManager : MonoBehaviour {
         carWheel.isActivated = b;
         steerButtons.isActivated = b;
         carBrake.isActivated = b;
-        padelDrag.isActivated = b;
+        carPadel.isActivated = b;
         carGear.isActivated = b;
         flyHand.isActivated = b;
         throlleDrag.isActivated = b;
@@ -366,8 +366,8 @@ public class TouchUIManager : MonoBehaviour {
         carBrake.isDraged = false;
         carBrake.brakeFingerIndex = -1;
 
-        padelDrag.isDraged = false;
-        padelDrag.padelFingerIndex = -1;
+        carPadel.isDraged = false;
+        carPadel.padelFingerIndex = -1;
 
 
         steerButtons.isDraged = false ;
