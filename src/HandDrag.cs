@@ -239,10 +239,8 @@ public class HandDrag : MonoBehaviour
 				{
 					padelRect.y = startY - offset;
 				}
-				float value = 0;
 				// Normalised by half the travel: knob at minHeight gives -1, so the output is +1.
-				value = (padelRect.y - startY) / ((maxHeight - minHeight) / 2);
-				outputValue = -value;
+				outputValue = -((padelRect.y - startY) / ((maxHeight - minHeight) / 2));
 			}
 		}
 	}
@@ -318,9 +316,7 @@ public class HandDrag : MonoBehaviour
 				padelRect.y += moveSpeed;
 			}
 		}
-		float value = 0;
-		value = (padelRect.y - startY) / ((maxHeight - minHeight) / 2);
-		outputValue = -value;
+		outputValue = -((padelRect.y - startY) / ((maxHeight - minHeight) / 2));
 
 	}
 

@@ -232,11 +232,9 @@ public class HandDragTurn : MonoBehaviour {
 				padelRect.x = pointX - padelRect.width*0.5f;
 			}
 			
-			float val = 0.0f;
 			// Normalised by half the travel. Example: min 80, max 440 gives centre 260; knob at
 			// 440 gives (440-260)/180 = 1.
-			val = 1.0f*(padelRect.x - startX)/((maxWidth - minWidth)*0.5f);
-			outputValue = val;
+			outputValue = 1.0f*(padelRect.x - startX)/((maxWidth - minWidth)*0.5f);
 		}
 	}
 	
@@ -308,9 +306,7 @@ public class HandDragTurn : MonoBehaviour {
 			}
 		}
 		
-		float val = 0.0f;
-		val = 1.0f * (padelRect.x - startX) / ((maxWidth - minWidth) / 2.0f);
-		outputValue = val;
+		outputValue = 1.0f * (padelRect.x - startX) / ((maxWidth - minWidth) / 2.0f);
 	}
 	
 	void OnGUI()

@@ -191,11 +191,9 @@ public class MyCarBrake : MonoBehaviour {
 			if(currentScale <= PlayerControlConfig.minScale)
 				currentScale = PlayerControlConfig.minScale;
 			
-			float val = 0.0f;
 			// Maps scale to brake strength. Example: minScale 0.6, maxScale 1, scale 0.8 gives
 			// 1-(0.2/0.4) = 0.5. If maxScale equals minScale this divides by zero.
-			val = 1.0f - (currentScale-PlayerControlConfig.minScale)/(PlayerControlConfig.maxScale-PlayerControlConfig.minScale);
-			outputValue = val;
+			outputValue = 1.0f - (currentScale-PlayerControlConfig.minScale)/(PlayerControlConfig.maxScale-PlayerControlConfig.minScale);
 			
 			// Height changes and y is moved so the pedal stays anchored at MaxY.
 			texRect.height = tmpHeight*currentScale;
@@ -242,9 +240,7 @@ public class MyCarBrake : MonoBehaviour {
 			if(currentScale >= PlayerControlConfig.maxScale)
 				currentScale = PlayerControlConfig.maxScale;
 			
-			float val = 0.0f;
-			val = 1.0f - (currentScale-PlayerControlConfig.minScale)/(PlayerControlConfig.maxScale-PlayerControlConfig.minScale);
-			outputValue = val;
+			outputValue = 1.0f - (currentScale-PlayerControlConfig.minScale)/(PlayerControlConfig.maxScale-PlayerControlConfig.minScale);
 			
 			texRect.height = tmpHeight*currentScale;
 			texRect.y = MaxY-texRect.height;

@@ -62,8 +62,8 @@ public class MyCarPadel : MonoBehaviour {
 	void Awake(){
 		// Width/height ratio of the knob texture, used to derive the knob height from its width; a
 		// texture of zero height gives infinity here.
-		textureScale = (float)padelCurTexture.width/(float)padelCurTexture.height;
-		textureBgScale = (float)bgTexture.width/(float)bgTexture.height;
+		textureScale = (float)padelCurTexture.width/padelCurTexture.height;
+		textureBgScale = (float)bgTexture.width/bgTexture.height;
 		
 		
 		texAlpha =PlayerControlConfig.minAlpha;

@@ -82,7 +82,7 @@ public class MyCarWheel : MonoBehaviour
 	}
 
 	void Awake () {
-		texScale = (float)currentTexture.width/(float)currentTexture.height;
+		texScale = (float)currentTexture.width/currentTexture.height;
 		setRect();
 	}
 
@@ -237,12 +237,7 @@ public class MyCarWheel : MonoBehaviour
 						SteerWheel.Rotate(0, 0, wheelAngle );
 					}
 					
-					float tmpOutPutValue = 0;
-					
-					tmpOutPutValue = wheelAngle/wheelRotate;
-					
-					
-					outputValue = tmpOutPutValue;
+					outputValue = wheelAngle/wheelRotate;
 					
 					
 					// The next step is measured from here, so total rotation can exceed 180° over
@@ -311,9 +306,7 @@ public class MyCarWheel : MonoBehaviour
 				if(SteerWheel){
 					SteerWheel.Rotate(0, 0, wheelAngle );
 				}
-				float tmpOutPutValue = 0;
-				tmpOutPutValue = wheelAngle/wheelRotate;
-				outputValue = tmpOutPutValue;
+				outputValue = wheelAngle/wheelRotate;
 
 			}
 		}

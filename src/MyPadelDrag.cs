@@ -51,7 +51,7 @@ public class MyPadelDrag : MonoBehaviour {
 	private float moveSpeed=0;
 	
 	void Awake(){
-		textureScale = (float)padelTexture.width/(float)padelTexture.height;
+		textureScale = (float)padelTexture.width/padelTexture.height;
 		
 		
 		texAlpha =PlayerControlConfig.minAlpha;
