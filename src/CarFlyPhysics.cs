@@ -51,7 +51,7 @@ public class CarFlyPhysics
 	private void GetInputInfo()
 	{
 		upAndDown = TouchUIManager.Instance().GetFlyInput();
-		beforeAndAfterMove = TouchUIManager.Instance().GetThrolleInput();
+		beforeAndAfterMove = TouchUIManager.Instance().GetThrottleInput();
 		horizontalRotate = TouchUIManager.Instance().GetSteerInput();
 	}
 	
@@ -66,10 +66,10 @@ public class CarFlyPhysics
 		{
 			float factor = 0;
 			float am = 0.03f;
-			if(TouchUIManager.Instance().GetThrolleInput()<0)
+			if(TouchUIManager.Instance().GetThrottleInput()<0)
 			{
 				beforeAndAfterMove = 0;
-				factor = am * TouchUIManager.Instance().GetThrolleInput();
+				factor = am * TouchUIManager.Instance().GetThrottleInput();
 			}
 			
 			// Speed keeps 99.2% each step plus 0.8% of throttle, so full throttle settles near 1;

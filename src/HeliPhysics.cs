@@ -152,7 +152,7 @@ public class HeliPhysics : MonoBehaviour
         if (GameConfig.PlayerControlMode == ControlMode.Fly)
         {
             upAndDown = TouchUIManager.Instance().GetFlyInput();
-            beforeAndAfterMove = TouchUIManager.Instance().GetThrolleInput();
+            beforeAndAfterMove = TouchUIManager.Instance().GetThrottleInput();
             horizontalRotate = TouchUIManager.Instance().GetSteerInput();
         }
 

@@ -173,7 +173,7 @@ public class MyPadelDrag : MonoBehaviour {
 			// Example: with minScale 0.8 and maxScale 1, a scale of 0.9 gives throttle 0.5; equal
 			// limits would divide by zero.
 			float ProcessRate = 1-(currentScale-PlayerControlConfig.minScale)/(PlayerControlConfig.maxScale-PlayerControlConfig.minScale);
-			TouchUIManager.Instance().SetThrolleInput(ProcessRate);
+			TouchUIManager.Instance().SetThrottleInput(ProcessRate);
 			// Brake input is forced to zero every frame the throttle is held.
 			TouchUIManager.Instance().SetBrakeInput(0);
 			
@@ -191,7 +191,7 @@ public class MyPadelDrag : MonoBehaviour {
 			
 			// Throttle drops to zero at once on release, then LateUpdate keeps sending the
 			// shrinking remainder while the button grows back.
-			TouchUIManager.Instance().SetThrolleInput(0);
+			TouchUIManager.Instance().SetThrottleInput(0);
 			TouchUIManager.Instance().SetBrakeInput(0);
 		}
 		else
@@ -225,7 +225,7 @@ public class MyPadelDrag : MonoBehaviour {
 				}
 				
 				float ProcessRate = 1-(currentScale-PlayerControlConfig.minScale)/(PlayerControlConfig.maxScale-PlayerControlConfig.minScale);
-				TouchUIManager.Instance().SetThrolleInput(ProcessRate);
+				TouchUIManager.Instance().SetThrottleInput(ProcessRate);
 				
 				texRect.height = tmpHeight*currentScale;
 				texRect.y = MaxY-texRect.height;

@@ -663,7 +663,7 @@ public class Player : MonoBehaviour
     public void ResetControllers()
     {
         TouchUIManager.Instance().SetBrakeInput(0);
-        TouchUIManager.Instance().SetThrolleInput(0);
+        TouchUIManager.Instance().SetThrottleInput(0);
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ public class PlayerCarInput : MonoBehaviour
         EVP.VehicleController vehicle = GetComponent<EVP.VehicleController>();
         TouchUIManager controls = TouchUIManager.Instance();
         vehicle.steerInput = controls.GetSteerInput();
-        vehicle.throttleInput = controls.GetThrolleInput();
+        vehicle.throttleInput = controls.GetThrottleInput();
         if (controls.getGearInput() == AutoMaticState.Back)
             vehicle.throttleInput = -vehicle.throttleInput;
         vehicle.brakeInput = controls.getBrakeInput();

@@ -38,7 +38,7 @@ public class Thruster : MonoBehaviour {
     void FixedUpdate()
     {
         float steer = TouchUIManager.Instance().GetSteerInput();
-        float throttle = TouchUIManager.Instance().GetThrolleInput();
+        float throttle = TouchUIManager.Instance().GetThrottleInput();
         if (TouchUIManager.Instance().getGearInput() == AutoMaticState.Back)
             throttle = -throttle;
 

@@ -15,7 +15,7 @@ public class TouchUIManager : MonoBehaviour {
     MyCarBrake carBrake;
     MyCarPadel carPadel ;
     HandDrag flyHand;
-    HandDrag throlleDrag;
+    HandDrag throttleDrag;
     bool startEngineInput = false;
 
     private float SteerButtonOffset = 0.4f;
@@ -39,7 +39,7 @@ public class TouchUIManager : MonoBehaviour {
     bool IsSteerKeyInput = false;
     bool IsThrottleKeyInput = false;
     bool IsBrakeKeyInput = false;
-    float throlle = 0;
+    float throttle = 0;
     float steer = 0;
     float brake = 0;
     public float GetSteerInput()
@@ -87,21 +87,21 @@ public class TouchUIManager : MonoBehaviour {
         SetSteerInput(0);
         // Brake resets to 0.05, not zero.
         SetBrakeInput(.05f);
-        SetThrolleInput(0);
+        SetThrottleInput(0);
     }
 
-    public float GetThrolleInput()
+    public float GetThrottleInput()
     {
         if (IsThrottleKeyInput)
         {
-            return throlle;
+            return throttle;
         }
         else {
             return carPadel.OutputValue;
         }
     }
 
-    public void SetThrolleInput(float v)
+    public void SetThrottleInput(float v)
     {
 
         // Writes only the pedal; a held key still overrides it on read.
@@ -157,7 +157,7 @@ public class TouchUIManager : MonoBehaviour {
         steerButtons = transform.Find("MyCarSteerButton").GetComponent<HandDragTurn>();
         tiltInput = transform.Find("MyCarTiltController").GetComponent<TiltInput>();
         flyHand = transform.Find("FlyHand").GetComponent<HandDrag>();
-        throlleDrag = transform.Find("MoveHand").GetComponent<HandDrag>();
+        throttleDrag = transform.Find("MoveHand").GetComponent<HandDrag>();
 
         playerControlDirectionTemp = PlayerControlConfig.playerControlDirection;
         playerControlMode = PlayerControlConfig.playerControlMode;
@@ -203,9 +203,9 @@ public class TouchUIManager : MonoBehaviour {
         flyHand.IsEnable = b;
     }
 
-    public void SetThrolleDragVisible(bool b)
+    public void SetThrottleDragVisible(bool b)
     {
-        throlleDrag.IsEnable = b;
+        throttleDrag.IsEnable = b;
     }
 
     void ResetControlsDirection()
@@ -216,7 +216,7 @@ public class TouchUIManager : MonoBehaviour {
         carPadel.setRect();
         carGear.setRect();
         flyHand.SetRect();
-        throlleDrag.SetRect();
+        throttleDrag.SetRect();
     }
 
     public void ResetControlMode()
@@ -231,7 +231,7 @@ public class TouchUIManager : MonoBehaviour {
                 SetBrakeShow(true);
                 SetPadelShow(true);
                 SetFlyHandVisible(false);
-                SetThrolleDragVisible(false);
+                SetThrottleDragVisible(false);
                 break;
             case PlayerControlMode.TILT:
                 SetWheelControlShow(false);
@@ -241,7 +241,7 @@ public class TouchUIManager : MonoBehaviour {
                 SetBrakeShow(true);
                 SetPadelShow(true);
                 SetFlyHandVisible(false);
-                SetThrolleDragVisible(false);
+                SetThrottleDragVisible(false);
                 break;
             case PlayerControlMode.WHEEL:
                 SetWheelControlShow(true);
@@ -251,7 +251,7 @@ public class TouchUIManager : MonoBehaviour {
                 SetBrakeShow(true);
                 SetPadelShow(true);
                 SetFlyHandVisible(false);
-                SetThrolleDragVisible(false);
+                SetThrottleDragVisible(false);
                 break;
             default:
                 break;
@@ -267,7 +267,7 @@ public class TouchUIManager : MonoBehaviour {
         carPadel.isActivated = b;
         carGear.isActivated = b;
         flyHand.isActivated = b;
-        throlleDrag.isActivated = b;
+        throttleDrag.isActivated = b;
     }
 
     float tempDpi;
@@ -297,14 +297,14 @@ public class TouchUIManager : MonoBehaviour {
                 if(Instance().getGearInput() != AutoMaticState.Back)
                     carGear.OutputValue = AutoMaticState.Back;
                 IsThrottleKeyInput = true;
-                throlle = 1;
+                throttle = 1;
             }
             else
             {
                 if(getGearInput() != AutoMaticState.Forword)
                     carGear.OutputValue = AutoMaticState.Forword;
                 IsThrottleKeyInput = true;
-                throlle = 1;
+                throttle = 1;
             }
         }
         else
@@ -376,7 +376,7 @@ public class TouchUIManager : MonoBehaviour {
         flyHand.isDraged = false;
         flyHand.FingerIndex = -1;
 
-        throlleDrag.isDraged = false;
-        throlleDrag.FingerIndex = -1;
+        throttleDrag.isDraged = false;
+        throttleDrag.FingerIndex = -1;
     }
 }

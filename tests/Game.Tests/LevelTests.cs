@@ -87,7 +87,7 @@ public class LevelTests
         PlayerControlConfig.playerControlDirection = PlayerControlDirection.RIGHT;
         Play.Do("frames 1", "touch 0 240 320", "frames 3");
         Assert.True(controls.GetComponentInChildren<MyCarBrake>().texRect.x < 960);
-        Assert.True(controls.GetThrolleInput() > 0.2f);
+        Assert.True(controls.GetThrottleInput() > 0.2f);
         Play.Do("lift 0");
         PlayerControlConfig.playerControlMode = PlayerControlMode.TILT;
         Play.Do("tilt 0.3 0 0", "frames 2");
@@ -108,7 +108,7 @@ public class LevelTests
         Begin();
         var controls = TouchUIManager.Instance();
         Play.Do("touch 0 1680 320", "frames 2", "back", "lift 0", "tap GameGUI/UI/Pause/close", "wait 1");
-        Assert.Equal(0f, controls.GetThrolleInput()); // lifted while paused
+        Assert.Equal(0f, controls.GetThrottleInput()); // lifted while paused
 
         var wheel = controls.GetComponentInChildren<MyCarWheel>();
         wheel.SteerWheel = Scenes.Make(null, "SteerWheelModel").transform;
