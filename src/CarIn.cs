@@ -77,13 +77,13 @@ public class CarIn : MonoBehaviour {
 
 	void CameraIn()
 	{
-		float temp = cameraLeftRect.x;
-		float temp2 = cameraLeftInRect.x;
+		float leftX = cameraLeftRect.x;
+		float targetX = cameraLeftInRect.x;
 		
 		// Moves 60% of the remaining gap each frame, reaching the target within a few frames.
-		temp = Mathf.Lerp(temp,temp2,0.6f);
+		leftX = Mathf.Lerp(leftX,targetX,0.6f);
 		
-		cameraLeftRect.x = temp;
+		cameraLeftRect.x = leftX;
 		
 		// Snaps within 0.01 of the target and stops, since the lerp alone never lands exactly on
 		// it and isCameraAtPost compares for equality.
@@ -101,12 +101,12 @@ public class CarIn : MonoBehaviour {
 
 	void CameraOut()
 	{
-		float temp = cameraLeftRect.x;
-		float temp2 = cameraLeftOutRect.x;
+		float leftX = cameraLeftRect.x;
+		float targetX = cameraLeftOutRect.x;
 		
-		temp = Mathf.Lerp(temp,temp2,0.6f);
+		leftX = Mathf.Lerp(leftX,targetX,0.6f);
 		
-		cameraLeftRect.x = temp;
+		cameraLeftRect.x = leftX;
 		
 		if(cameraLeftRect.x - cameraLeftOutRect.x <0.01f)
 		{

@@ -10,17 +10,17 @@ public class CarLightManager : MonoBehaviour {
     public GameObject brakeLights;
     public GameObject rearLights;
 
-    bool isOPenFrontLight = true;
-    public bool IsOPenFrontLight
+    bool isOpenFrontLight = true;
+    public bool IsOpenFrontLight
     {
-        get { return isOPenFrontLight; }
-        set { isOPenFrontLight = value; }
+        get { return isOpenFrontLight; }
+        set { isOpenFrontLight = value; }
     }
     // Use this for initialization
     void Start () {
  
-        isOPenFrontLight = GameConfig.NNight;
-        if (isOPenFrontLight)
+        isOpenFrontLight = GameConfig.NNight;
+        if (isOpenFrontLight)
             SetObjectActived(frontLights, true);
         else
             SetObjectActived(frontLights, false);
@@ -28,10 +28,10 @@ public class CarLightManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (isOPenFrontLight != GameConfig.NNight)
+        if (isOpenFrontLight != GameConfig.NNight)
         {
-            isOPenFrontLight = GameConfig.NNight;
-            if (isOPenFrontLight )
+            isOpenFrontLight = GameConfig.NNight;
+            if (isOpenFrontLight )
                 SetObjectActived(frontLights, true);
             else
                 SetObjectActived(frontLights, false);

@@ -115,8 +115,8 @@ public class DayNightManager {
             // suffix and would not match.
             if ((renderer != null) && renderer.sharedMaterial.name.Equals("Buildings_DS_Atlas"))
             {
-                int num = random.Next(1,10);
-                if (num < 4)
+                int draw = random.Next(1,10);
+                if (draw < 4)
                 {
                     continue;
                 }

@@ -388,8 +388,8 @@ public class FollowCamera : MonoBehaviour
 
 				// Pinch distance is scaled by frame time, so zoom speed follows gesture size and
 				// frame rate; pinching in moves the camera out, up to distMaxLimit.
-				float a = Time.deltaTime * gesture.deltaPinch;
-				if ((distance += a) >= distMaxLimit)
+				float zoom = Time.deltaTime * gesture.deltaPinch;
+				if ((distance += zoom) >= distMaxLimit)
 				{	
 					distance = distMaxLimit;
 				}
@@ -424,8 +424,8 @@ public class FollowCamera : MonoBehaviour
 				}
 
 				// Pinching out moves the camera in, down to distMinLimit.
-				float a = Time.deltaTime * gesture.deltaPinch;
-				if ((distance -= a) <= distMinLimit)	
+				float zoom = Time.deltaTime * gesture.deltaPinch;
+				if ((distance -= zoom) <= distMinLimit)	
 				{
 					distance = distMinLimit;
 				}
@@ -712,15 +712,15 @@ public class FollowCamera : MonoBehaviour
 	
 	float LineHit(Vector3 po)
 	{
-		Vector3 temp=CurrentTarget.position;
+		Vector3 probeEnd=CurrentTarget.position;
 		Vector3 dir;
 		dir = (CurrentTarget.position - po).normalized;
 		// Probes out to distMaxLimit past the target, in the direction of the camera corner.
-		temp -= distMaxLimit * dir;
-		Debug.DrawLine(CurrentTarget.position, temp, Color.blue);
+		probeEnd -= distMaxLimit * dir;
+		Debug.DrawLine(CurrentTarget.position, probeEnd, Color.blue);
 		RaycastHit hit;
 		float dist1 = 0;
-		if (Physics.Linecast(CurrentTarget.position, temp, out hit, isChackColliders))
+		if (Physics.Linecast(CurrentTarget.position, probeEnd, out hit, isChackColliders))
 		{
 			dist1 = Vector3.Distance(CurrentTarget.position, hit.point);
 		}

@@ -92,12 +92,12 @@ public class PathManagerNew : MonoBehaviour
 		// Cleared here so a fresh course never starts already finished.
 		GameConfig.IsPathOver=false;
 		_pathManager = this;
-		int num = transform.childCount;
+		int childCount = transform.childCount;
 
-		pathPoints = new PathPointNew[num];
-		pathPointStates=new PathPointState[num];
+		pathPoints = new PathPointNew[childCount];
+		pathPointStates=new PathPointState[childCount];
 
-		for (int i = 0; i < num; i++) {
+		for (int i = 0; i < childCount; i++) {
 			// Every direct child needs a PathPointNew, or the next line throws.
 			pathPoints [i] = transform.GetChild (i).GetComponent<PathPointNew> ();
 			pathPoints [i].PathManager = this;

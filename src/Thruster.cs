@@ -8,7 +8,7 @@ public class Thruster : MonoBehaviour {
 
     private Vector3 pos;
     private Vector3 thrusterVelo;
-    private float steerTmp;
+    private float tilt;
     private float throttleTmp;
 
     private Transform child;
@@ -45,9 +45,9 @@ public class Thruster : MonoBehaviour {
         throttleTmp = throttle;
         // The tilt is the mean of throttle and steer, so full values of both give 1 and a 30
         // degree tilt.
-        steerTmp = (throttleTmp + steer) * .5f;
+        tilt = (throttleTmp + steer) * .5f;
 
-        ChildRotation(steerTmp);
+        ChildRotation(tilt);
     }
 
     void OnTriggerEnter(Collider other)
