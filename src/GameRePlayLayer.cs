@@ -105,7 +105,7 @@ public class GameRePlayLayer : MonoBehaviour
             for (int i = stepMax; i > 0; i--)
             {
                 --m_CurFrame;
-                Player.Instance().LoadReplayInformation(Player.Instance().lostFrameInfo());
+                Player.Instance().LoadReplayInformation(Player.Instance().previousFrameInfo());
             }
         }
         else if(m_CurFrame < m_TargetFrame)

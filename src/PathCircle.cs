@@ -83,7 +83,7 @@ public class PathCircleManager : MonoBehaviour {
 		{
 			for (int i = 0; i < _pathPointStates.Length; i++)
 			{
-				ReplacePathPint(pathPoints[i] , _pathPointStates[i]);
+				ReplacePathPoint(pathPoints[i] , _pathPointStates[i]);
 			}
 		}
 		else
@@ -91,7 +91,7 @@ public class PathCircleManager : MonoBehaviour {
 			Debug.LogError("_pathPointStates.Length != pathPoints.Length");
 		}
 	}
-	public void ReplacePathPint(PathCirclePoint pathPoint , PathPointState state)
+	public void ReplacePathPoint(PathCirclePoint pathPoint , PathPointState state)
 	{
 		switch (state)
 		{

@@ -67,14 +67,14 @@ public class PathManagerNew : MonoBehaviour
 	{
 		if (_pathPointStates.Length == pathPoints.Length) {
 			for (int i = 0; i < _pathPointStates.Length; i++) {
-				ReplacePathPint (pathPoints [i], _pathPointStates [i]);
+				ReplacePathPoint (pathPoints [i], _pathPointStates [i]);
 			}
 		} else {
 			Debug.LogError ("_pathPointStates.Length != pathPoints.Length");
 		}
 	}
 
-	public void ReplacePathPint (PathPointNew pathPoint, PathPointState state)
+	public void ReplacePathPoint (PathPointNew pathPoint, PathPointState state)
 	{
 		switch (state) {
 		case PathPointState.ShowAndDisabled:

@@ -896,9 +896,9 @@ public class Player : MonoBehaviour
     {
         return _replay.CurrentTotalFrame() - 1;
     }
-    public ReplayInformation lostFrameInfo()
+    public ReplayInformation previousFrameInfo()
     {
-        return _replay.LostFrame();
+        return _replay.PreviousFrame();
     }
 
     public ReplayInformation nextFrameInfo()

@@ -124,7 +124,7 @@ public class Replay
     /// <summary>
     /// 回放用的帧分配
     /// </summary>
-    public ReplayInformation LostFrame()
+    public ReplayInformation PreviousFrame()
     {
         // Steps one frame back and stops at frame 0, so repeated calls keep returning the oldest
         // frame.
