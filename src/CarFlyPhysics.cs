@@ -130,7 +130,7 @@ public class CarFlyPhysics
 		{
 			angleToRotate = 0;
 		}
-		angleToRotate = 57.29578f * angleToRotate;
+		angleToRotate = Mathf.Rad2Deg * angleToRotate;
 		
 		tempRot = playerCarRigidBody.transform.localRotation.eulerAngles.z;
 

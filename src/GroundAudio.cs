@@ -39,7 +39,7 @@ public class GroundAudio : MonoBehaviour {
 	}
 		
 	private AudioSource CreateAudioSource(AudioClip clip, bool loop, bool playImmediately,Vector3 position) {
-		AudioSource newSource = gameObject.AddComponent<AudioSource>() as AudioSource;
+		AudioSource newSource = gameObject.AddComponent<AudioSource>();
 		newSource.clip = clip;
 		newSource.playOnAwake = false;
 		newSource.maxDistance = maxDistance;

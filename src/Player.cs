@@ -909,8 +909,7 @@ public class Player : MonoBehaviour
     public float getPlayerCarSpeed()
     {
         // Speed along the car's facing; negative when reversing.
-        float perFrameSpeed = Vector3.Dot(PlayerCar.GetComponent<Rigidbody>().velocity, PlayerCar.transform.forward);
-        return perFrameSpeed;
+        return Vector3.Dot(PlayerCar.GetComponent<Rigidbody>().velocity, PlayerCar.transform.forward);
     }
     void OnGUI()
     {
