@@ -100,10 +100,10 @@ public class CarFlyPhysics
 	{
 		if (playerCarRigidBody)
 		{
-			ComputAngle();
+			ComputeAngle();
 		}
 	}
-	private void ComputAngle()
+	private void ComputeAngle()
 	{
 		float v, c, r = 0f, mr, mass, angleToRotate = 0f, tempRot=0f;
 		mr = forwardSpeed * (1 / Time.fixedDeltaTime);

@@ -194,7 +194,7 @@ public class Player : MonoBehaviour
     {
         if (GameConfig.PlayerState == PlayerState.Play)
         {
-            SaveCurrentFrameReplayInfomation();
+            SaveCurrentFrameReplayInformation();
         }
 
         // Inside the car the camera is always close, so the fade only applies to outside views.
@@ -357,7 +357,7 @@ public class Player : MonoBehaviour
     /// Snapshots car, wheels, path markers, parking stripe offset, countdown, barriers and camera
     /// distance; called once per physics step while playing.
     /// </summary>
-    public void SaveCurrentFrameReplayInfomation()
+    public void SaveCurrentFrameReplayInformation()
     {
         ObjectInfo playerCarBadyInfo;
         playerCarBadyInfo.position = PlayerCar.position;
