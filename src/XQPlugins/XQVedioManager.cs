@@ -258,16 +258,9 @@ namespace XQPlugins
         public void playADOfRelive()
         {
             Debug.Log("m_adListRelive.Count = " + m_adListRelive.Count);
-            // An empty ready-list shows a toast and reports failure instead of playing anything.
-            if (m_adListRelive.Count == 0)
-            {
-                XQPopUpRate.instance.showToast("视频还没有准备好,请稍后再试");
-                callback_FailOfRelive();
-                return;
-            }
-
             // The list holds entries only after callback_HaveRelive, which takes them from
-            // m_adArray. Ready entries that all weigh zero give nothing to play either.
+            // m_adArray. An empty ready-list, or ready entries that all weigh zero, give nothing to
+            // play: a toast and a failure report instead.
             XQADConfig.ADData adData = randomAD(m_adListRelive);
             if (adData == null)
             {
@@ -303,13 +296,6 @@ namespace XQPlugins
         public void playADOfUnLock(int level)
         {
             Debug.Log("m_adListUnLock.Count = " + m_adListUnLock.Count);
-            if (m_adListUnLock.Count == 0)
-            {
-                XQPopUpRate.instance.showToast("视频还没有准备好,请稍后再试");
-                callback_FailOfUnLock();
-                return;
-            }
-
             XQADConfig.ADData adData = randomAD(m_adListUnLock);
             if (adData == null)
             {
